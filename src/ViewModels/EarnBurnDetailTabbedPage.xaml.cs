@@ -1,0 +1,21 @@
+using DormeDex.Constants;
+using DormeDex.DependencyServices;
+using DormeDex.Helpers;
+using DormeDex.Models;
+using DormeDex.ServiceHelpers;
+using DormeDex.Services;
+using DormeDex.Views;
+
+namespace DormeDex.ViewModels
+{
+    /// <summary>
+    /// Holds no state or commands.
+    /// </summary>
+    public class EarnBurnDetailTabbedPageViewModel : ReactiveUI.ReactiveObject
+    {
+        public EarnBurnDetailTabbedPageViewModel()
+        {
+
+        }
+    }
+}

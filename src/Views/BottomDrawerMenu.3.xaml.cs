@@ -1,0 +1,44 @@
+using DormeDex.ViewModels;
+using Microsoft.Maui.Controls;
+using ReactiveUI.Maui;
+using System.Linq.Expressions;
+
+namespace DormeDex.Views
+{
+    public partial class BottomDrawerMenu : ReactiveContentView<BottomDrawerMenuViewModel>
+    {
+        /// <summary>
+        /// Each name here feeds nameof() in the matching BindableProperty.Create below, so renaming
+        /// one also renames the registered property that XAML bindings use. The four registrations
+        /// default to 0.0, an opacity of zero, so every highlight starts fully transparent until a
+        /// binding or setter supplies a value.
+        /// </summary>
+        public double HomeOpacity { get; set; }
+        public double ScanOpacity { get; set; }
+        public double RewardOpacity { get; set; }
+        public double PromotionOpacity { get; set; }
+
+        // BindableProperty for HomeOpacity
+        public static readonly BindableProperty HomeOpacityProperty = BindableProperty.Create
+        (nameof(HomeOpacity), typeof(double), typeof(BottomDrawerMenu),
+            defaultValue: 0.0d, defaultBindingMode: BindingMode.TwoWay,
+            propertyChanged: HomeOpacityPropertyChanged);
+        // BindableProperty for ScanOpacity
+        public static readonly BindableProperty ScanOpacityProperty = BindableProperty.Create
+        (nameof(ScanOpacity), typeof(double), typeof(BottomDrawerMenu),
+            defaultValue: 0.0d, defaultBindingMode: BindingMode.TwoWay,
+            propertyChanged: ScanOpacityPropertyChanged);
+
+        // BindableProperty for RewardOpacity
+        public static readonly BindableProperty RewardOpacityProperty = BindableProperty.Create
+        (nameof(RewardOpacity), typeof(double), typeof(BottomDrawerMenu),
+            defaultValue: 0.0d, defaultBindingMode: BindingMode.TwoWay,
+            propertyChanged: RewardOpacityPropertyChanged);
+
+        // BindableProperty for PromotionOpacity
+        public static readonly BindableProperty PromotionOpacityProperty = BindableProperty.Create
+        (nameof(PromotionOpacity), typeof(double), typeof(BottomDrawerMenu),
+            defaultValue: 0.0d, defaultBindingMode: BindingMode.TwoWay,
+            propertyChanged: PromotionOpacityPropertyChanged);
+    }
+}
