@@ -160,7 +160,7 @@ namespace DormeDex.Models
     /// <summary>
     /// Model class for services
     /// </summary>
-    public class ServiceModel
+    namespace ServiceModel
     {
         /// <summary>
         /// Model class for server response with json content

@@ -11,7 +11,7 @@ using System.Text.Json;
 using System.Text.RegularExpressions;
 using System.Net;
 using DormeDex.Constants;
-using DormeDex.Models.ForgotPasswordModel;
+using static DormeDex.Models.ForgotPasswordModel;
 using DormeDex.Resources.String;
 using DormeDex.Views;
 using Newtonsoft.Json;

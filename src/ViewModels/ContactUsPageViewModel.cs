@@ -12,7 +12,7 @@ using System.Reactive.Subjects;
 using CommunityToolkit.Maui.Views;
 using DormeDex.Constants;
 using DormeDex.Models;
-using DormeDex.Models.ContactUsModel;
+using static DormeDex.Models.ContactUsModel;
 using DormeDex.Views;
 
 namespace DormeDex.ViewModels

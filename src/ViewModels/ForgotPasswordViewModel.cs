@@ -7,7 +7,7 @@ using Microsoft.Maui.Controls;
 using Newtonsoft.Json;
 using ReactiveUI;
 using DormeDex.Models.ServiceModel;
-using DormeDex.Models.ForgotPasswordModel;
+using static DormeDex.Models.ForgotPasswordModel;
 using DormeDex.Views;
 
 namespace DormeDex.ViewModels
