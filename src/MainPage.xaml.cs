@@ -26,8 +26,8 @@ namespace DormeDex
         }
 
         /// <summary>
-        /// Runs alongside forgotpwdBtn's bound ForgotPasswordCommand, so one tap both executes the
-        /// command and pushes the reset page.
+        /// Pushes the reset page; forgotpwdBtn runs the bound ForgotPasswordCommand instead, so one
+        /// tap pushes one page.
         /// </summary>
         private async void clickedForgotPassword(object sender, EventArgs e)
         {

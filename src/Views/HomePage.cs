@@ -72,7 +72,7 @@ public partial class HomePage : ReactiveUI.Maui.ReactiveContentPage<ViewModels.H
                     {
                         // Refetch the User Profile with updated culture
                         var userName = Preferences.Default.Get("loginUserName", string.Empty);
-                        var password = Preferences.Default.Get("loginUserPassword", string.Empty);
+                        var password = await SecureStorage.Default.GetAsync("loginUserPassword");
                         var login = await App.loginService.Login(userName, password);
                         if (login.StatusCode.Equals(System.Net.HttpStatusCode.OK))
                         {

@@ -73,7 +73,7 @@ public partial class LandingPage : ReactiveContentPage<LandingViewModel>
                 if (updateLangCulture.success)
                 {
                     var Username = Preferences.Default.Get("loginUserName", string.Empty);
-                    var Password = Preferences.Default.Get("loginUserPassword", string.Empty);
+                    var Password = await SecureStorage.Default.GetAsync("loginUserPassword");
                     ServiceResponse loginServiceResponse = await App.loginService.Login(Username, Password);
                     if (loginServiceResponse.StatusCode.Equals(HttpStatusCode.OK))
                     {
