@@ -17,6 +17,7 @@ using DormeDex.Models.ServiceModel;
 using System.Text.Json;
 using Microsoft.Maui.Storage;
 using DormeDex.Resources.String;
+using OneSignalSDK.DotNet;
 
 namespace DormeDex.ViewModels;
 
@@ -199,6 +200,8 @@ public class LoginPageViewModel : ReactiveObject
                             // The fields are cleared so that returning to this page does not show
                             // the credentials.
                             Username = Password = string.Empty;
+                            await App.loginService.RegisterDeviceNotification(OneSignal.User.PushSubscription.Id);
+                            CheckGeoLocationPermission();
 
                             // Role "msrdsr" goes to the landing page; every other role goes to the
                             // home page for the profile's program code.
