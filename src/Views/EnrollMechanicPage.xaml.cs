@@ -26,8 +26,9 @@ public partial class EnrollMechanicPage : ReactiveContentPage<EnrollMechanicView
         // EnrollMechanicPage adds one more handler, and nothing shown here removes it.
         MediaOptionPopup.mEventHandler += (s, a) => BackCall(s, a);
         // The view model must be assigned before WhenActivated runs, because the bindings read
-        // ViewModel as their source. Only programcode is passed on to it.
+        // ViewModel as their source. The enrolling user's name is sent with the form.
         ViewModel = new EnrollMechanicViewModel(programcode);
+        ViewModel.Username = userName;
         // Every binding below is registered inside WhenActivated and added to the disposable.
         // Bindings are therefore torn down when the page deactivates and rebuilt when it activates
         // again. Any new binding needs DisposeWith, or it outlives the activation.

@@ -30,6 +30,7 @@ public partial class EnrollReborerPage : ReactiveContentPage<EnrollReborerViewMo
         // The view model must be assigned before WhenActivated runs, because every binding below
         // reads from ViewModel.
         ViewModel = new EnrollReborerViewModel(programcode);
+        ViewModel.Username = userName;
 
         // Every binding is registered inside this block and disposed with it, so bindings exist
         // only while the page is active and are rebuilt on each activation.

@@ -355,11 +355,11 @@ public partial class UpdateMechanicProfilePage : ReactiveContentPage<UpdateMecha
         if(!status.IsChecked)
         {
             ViewModel.OilFilterService = string.Empty;
-            ViewModel.GeneralServiceOpacity = 0.5;
+            ViewModel.OilFilterServiceOpacity = 0.5;
         }
         else
         {
-            ViewModel.GeneralServiceOpacity = 1;
+            ViewModel.OilFilterServiceOpacity = 1;
         }
     }
 
