@@ -1176,6 +1176,7 @@ namespace DormeDex.ViewModels
                     if (string.IsNullOrEmpty(AppConstants.Profile.values.garagephoto))
                     {
                         var poup = new GaragePopup();
+                        Application.Current.MainPage.ShowPopup(poup);
                     }
                 }
             }
