@@ -12,10 +12,8 @@ using DormeDex.Constants;
 using DormeDex.Models;
 using DormeDex.Resources.String;
 using DormeDex.Views;
-using Client;
 using DormeDex.Models.ServiceModel;
 using System.Net;
-using DormeDex.Models.Message;
 
 namespace DormeDex.ViewModels
 {

@@ -2,7 +2,6 @@ using Acr.UserDialogs;
 using Microsoft.Maui.Graphics;
 using ReactiveUI;
 using Sentry.Reflection;
-using Client;
 using System;
 using System.Net.Http;
 using System.Reactive;

@@ -6,11 +6,9 @@ using System;
 using System.Net;
 using System.Reactive.Subjects;
 using DormeDex.Constants;
-using DormeDex.Helpers;
 using DormeDex.Models;
 using DormeDex.Models.ServiceModel;
 using DormeDex.Resources.String;
-using DormeDex.ServiceHelpers;
 using DormeDex.Services;
 using DormeDex.Views;
 

@@ -2,8 +2,6 @@ using ReactiveUI;
 using System;
 using DormeDex.Constants;
 using DormeDex.DependencyServices;
-using DormeDex.Helpers;
-using DormeDex.ServiceHelpers;
 using DormeDex.Views;
 
 namespace DormeDex.ViewModels

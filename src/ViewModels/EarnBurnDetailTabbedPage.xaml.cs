@@ -1,8 +1,6 @@
 using DormeDex.Constants;
 using DormeDex.DependencyServices;
-using DormeDex.Helpers;
 using DormeDex.Models;
-using DormeDex.ServiceHelpers;
 using DormeDex.Services;
 using DormeDex.Views;
 

@@ -36,8 +36,8 @@ public class LandingViewModel : ReactiveObject
         // value that is not an absolute URI throws here and the page cannot be built.
         MainlogoSrc = ImageSource.FromUri(new Uri(AppConstants.Profile.values.logo));
 
-        NotificationCommand = ReactiveCommand.Create(() => ExecuteNotificationCommand());
-        HelpSupportCommand = ReactiveCommand.Create(() => ExecuteHelpSupportCommand());
+        NotificationCommand = ReactiveCommand.CreateFromObservable(() => ExecuteNotificationCommand());
+        HelpSupportCommand = ReactiveCommand.CreateFromObservable(() => ExecuteHelpSupportCommand());
 
         // The collection must exist before SetLanguage adds to it.
         Language = new ObservableCollection<Models.Languages>();

@@ -32,8 +32,8 @@ public class LoginPageViewModel : ReactiveObject
     
     public LoginPageViewModel()
     {
-        LoginCommand = ReactiveCommand.Create(() => ExecuteLoginCommand());
-        ForgotPasswordCommand = ReactiveCommand.Create(() => ExecuteForgotPasswordCommand());
+        LoginCommand = ReactiveCommand.CreateFromObservable(() => ExecuteLoginCommand());
+        ForgotPasswordCommand = ReactiveCommand.CreateFromObservable(() => ExecuteForgotPasswordCommand());
 
         // The user name is read from plain preferences, while the password is read separately from
         // secure storage in RestoreSavedLogin.

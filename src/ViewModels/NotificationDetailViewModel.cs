@@ -33,7 +33,7 @@ public class NotificationDetailViewModel : ReactiveObject
     /// </summary>
     public NotificationDetailViewModel(notificationValueResponse selectionNotification)
     {
-        BackRedirectCommand = ReactiveCommand.Create(() => ExecuteBackRedirectCommand());
+        BackRedirectCommand = ReactiveCommand.CreateFromObservable(() => ExecuteBackRedirectCommand());
         Notification = selectionNotification;
         SetUIComponenets();
     }

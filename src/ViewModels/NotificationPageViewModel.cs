@@ -40,10 +40,10 @@ public class NotificationPageViewModel : ReactiveObject
     [Obsolete]
     public NotificationPageViewModel()
     {
-        ThePromotionTabClicked = ReactiveCommand.Create(() => ExecuteThePromotionTabClickedCommand());
-        TheUpdateTabClicked = ReactiveCommand.Create(() => ExecuteTheUpdateTabClickedCommand());
-        HelpSupportCommand = ReactiveCommand.Create(() => ExecuteHelpSupportCommand());
-        BackRedirectCommand = ReactiveCommand.Create(() => ExecuteBackRedirectCommand());
+        ThePromotionTabClicked = ReactiveCommand.CreateFromObservable(() => ExecuteThePromotionTabClickedCommand());
+        TheUpdateTabClicked = ReactiveCommand.CreateFromObservable(() => ExecuteTheUpdateTabClickedCommand());
+        HelpSupportCommand = ReactiveCommand.CreateFromObservable(() => ExecuteHelpSupportCommand());
+        BackRedirectCommand = ReactiveCommand.CreateFromObservable(() => ExecuteBackRedirectCommand());
 
         // The three loads start together without awaiting one another, each showing and hiding the
         // shared loading dialog, so the first to finish can hide it while the others are still

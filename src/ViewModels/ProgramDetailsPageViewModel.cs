@@ -9,7 +9,6 @@ using DormeDex.Constants;
 using DormeDex.DependencyServices;
 using DormeDex.Models;
 using DormeDex.Models.ServiceModel;
-using DormeDex.Services.UserDialog;
 using DormeDex.Views;
 using Microsoft.Maui.Controls;
 

@@ -14,7 +14,6 @@ using System.Net;
 using DormeDex.Constants;
 using DormeDex.Resources.String;
 using Application = Microsoft.Maui.Controls.Application;
-using DormeDex.Models.Request;
 using DependencyService = Microsoft.Maui.Controls.DependencyService;
 using DormeDex.DependencyServices;
 using Microsoft.Maui.Storage;

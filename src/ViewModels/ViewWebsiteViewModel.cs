@@ -6,7 +6,6 @@ using System.Reactive.Linq;
 using Microsoft.Maui.Controls;
 using DormeDex.DependencyServices;
 using System.Text.RegularExpressions;
-using DormeDex.Common;
 using System.Net.Http;
 using DormeDex.Services.IServices;
 using DormeDex.Models;
@@ -64,9 +63,9 @@ namespace DormeDex.ViewModels
         {
             VisitContent = string.Empty;
             
-            NotificationCommand = ReactiveCommand.Create(() => ExecuteNotificationCommand());
-            HelpSupportCommand = ReactiveCommand.Create(() => ExecuteHelpSupportCommand());
-            BackRedirectCommand = ReactiveCommand.Create(() => ExecuteBackRedirectCommand());
+            NotificationCommand = ReactiveCommand.CreateFromObservable(() => ExecuteNotificationCommand());
+            HelpSupportCommand = ReactiveCommand.CreateFromObservable(() => ExecuteHelpSupportCommand());
+            BackRedirectCommand = ReactiveCommand.CreateFromObservable(() => ExecuteBackRedirectCommand());
             ProgramCode = programCode;
             SetUIComponents();
 

@@ -1,3 +1,4 @@
+using ReactiveUI;
 using ReactiveUI.Maui;
 using System;
 using System.Collections.ObjectModel;

@@ -1,3 +1,4 @@
+using ReactiveUI;
 using ReactiveUI.Maui;
 using DormeDex.ViewModels;
 using System.Reactive.Disposables;

@@ -9,7 +9,6 @@ using Color = Microsoft.Maui.Graphics.Color;
 using Grid = Microsoft.Maui.Controls.Grid;
 using Label = Microsoft.Maui.Controls.Label;
 using ListView = Microsoft.Maui.Controls.ListView;
-using static Microsoft.Maui.Controls.Xaml.XamlStaticExtension;
 using TapGestureRecognizer = Microsoft.Maui.Controls.TapGestureRecognizer;
 
 namespace DormeDex.Views;

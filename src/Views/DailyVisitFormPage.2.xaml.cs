@@ -10,8 +10,6 @@ using DormeDex.Resources.String;
 using ReactiveUI;
 using ReactiveUI.Maui;
 
-using DormeDex.Helper.Utils;
-using DormeDex.Helper;
 using Font = Microsoft.Maui.Font;
 using Rect = Microsoft.Maui.Graphics.Rect;
 using System.Reactive.Linq;

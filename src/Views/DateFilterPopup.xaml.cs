@@ -25,12 +25,12 @@ namespace DormeDex.Views
 
         private void DatePicker_StartDateSelected(object sender, DateChangedEventArgs e)
         {
-            selectedstartDate = e.NewDate; 
+            selectedstartDate = e.NewDate.GetValueOrDefault(); 
             ValidateDateRange();
         }
         private void DatePicker_EndDateSelected(object sender, DateChangedEventArgs e)
         {
-            selectedendDate = e.NewDate;
+            selectedendDate = e.NewDate.GetValueOrDefault();
             ValidateDateRange();
         }
 
@@ -38,8 +38,8 @@ namespace DormeDex.Views
         {
             // Reads the pickers, not the stored fields, so the check also covers dates that
             // DateSelected never reported.
-            DateTime fromDate = startdate.Date;
-            DateTime toDate = enddate.Date;
+            DateTime fromDate = startdate.Date.GetValueOrDefault();
+            DateTime toDate = enddate.Date.GetValueOrDefault();
 
             if (fromDate > toDate)
             {

@@ -1,7 +1,6 @@
 using ReactiveUI;
 using ReactiveUI.Maui;
 using System.Reactive.Disposables;
-using DormeDex.Plugin;
 using DormeDex.ViewModels;
 
 namespace DormeDex.Views;

@@ -5,7 +5,6 @@ using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using DormeDex.ViewModels;
 using Microsoft.Maui.Controls;
-using DormeDex.Popup;
 using DormeDex.Models;
 
 namespace DormeDex.Views;

@@ -2,7 +2,6 @@ using CommunityToolkit.Maui.Views;
 using ReactiveUI.Maui;
 using DormeDex.Models;
 using DormeDex.Renderer;
-using DormeDex.Utility;
 using DormeDex.ViewModels;
 
 

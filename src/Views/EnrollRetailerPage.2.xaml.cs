@@ -9,14 +9,12 @@ using Microsoft.Maui.Storage;
 using Microsoft.Maui.Controls;
 using ReactiveUI;
 using ReactiveUI.Maui;
-using DormeDex.BLObjects;
 using System.Reactive.Subjects;
 using Microsoft.Maui.ApplicationModel;
 using DormeDex.ViewModels;
 using DormeDex.Models;
 using DormeDex.Renderer;
 using CommunityToolkit.Maui.Core.Extensions;
-using DormeDex.Helpers;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 

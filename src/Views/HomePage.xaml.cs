@@ -1,6 +1,5 @@
 using BarcodeScanning;
 using CommunityToolkit.Maui.Views;
-using MB.MobileApp.Controller;
 using Newtonsoft.Json;
 using OneSignalSDK.DotNet;
 using ReactiveUI;
@@ -8,9 +7,6 @@ using ReactiveUI.Maui;
 using System.Net.Mail;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
-using DormeDex.ExtensionBindableProperties;
-using DormeDex.Helpers;
-using DormeDex.Message;
 using DormeDex.Models;
 using DormeDex.ViewModels;
 
@@ -44,7 +40,7 @@ public partial class HomePage: ReactiveContentPage<HomeViewModel>
             this.Bind(ViewModel, x => x.BalancePoints, x => x.balancePoints.Text).DisposeWith(disposable);
             // The same balance feeds two labels, so both always show one value.
             this.Bind(ViewModel, x => x.BalancePoints, x => x.availablePoints.Text).DisposeWith(disposable);
-            this.Bind(ViewModel, x => x.HomeBanner, x => x.homeBanner.Source).DisposeWith(disposable);
+            this.OneWayBind(ViewModel, x => x.HomeBanner, x => x.homeBanner.Source, x => (ImageSource)x).DisposeWith(disposable);
             this.Bind(ViewModel, x => x.TierType, x => x.tierType.Text).DisposeWith(disposable);
             // One flag controls both the tier label and its badge, so they appear and disappear
             // together.

@@ -1,4 +1,5 @@
 using ReactiveUI.Maui;
+using DormeDex.Models;
 using DormeDex.Resources.String;
 using DormeDex.ViewModels;
 
@@ -7,13 +8,32 @@ namespace DormeDex.Views;
 [XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class NotificationPage : ReactiveContentPage<NotificationPageViewModel>
 {
-    public NotificationPage(NotificationPageViewModel vm)
+    public NotificationPage() : this(new NotificationPageViewModel()) { }
+
+    public NotificationPage(NotificationPageViewModel viewModel)
     {
-        // The view model is assigned before InitializeComponent so it is already set when the XAML
-        // bindings are created.
-        ViewModel = vm;
+        // Fails fast instead of showing a page with no view model.
+        if (viewModel == null)
+        {
+            throw new ArgumentNullException(nameof(viewModel));
+        }
+
+        // Layout loads first so bindings attach to controls that already exist.
         InitializeComponent();
+
+        ViewModel = viewModel;
+        BindingContext = ViewModel;
     }
+
+    public static NotificationPage Instance(NotificationPageViewModel viewModel)
+    {
+        return new NotificationPage(viewModel);
+    }
+
+    async void knowMore_Tapped(object sender, TappedEventArgs e) =>
+        await Navigation.PushAsync(new NotificationDetailPage((notificationValueResponse)((BindableObject)sender).BindingContext));
+
+    void knowMore_Tapped_details(object sender, TappedEventArgs e) => knowMore_Tapped(sender, e);
 
     /// <summary>
     /// The factory runs once per displayed entry, so every entry gets its own controls and tap

@@ -6,9 +6,7 @@ using Newtonsoft.Json;
 using DormeDex.Models;
 
 namespace DormeDex.Views;
-using DormeDex.Models.RequestModel;
 using DormeDex.Models.ServiceModel;
-using DormeDex.Utility;
 
 public partial class PromotionContestTermsPopup : Popup
 {

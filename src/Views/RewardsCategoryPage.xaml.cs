@@ -1,4 +1,5 @@
 using ReactiveUI;
+using ReactiveUI.Maui;
 using System.Reactive.Disposables;
 using DormeDex.Constants;
 using DormeDex.Models;

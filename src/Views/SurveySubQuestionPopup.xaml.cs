@@ -3,12 +3,8 @@ using System.Net.Http;
 using System.Text.Json;
 using DormeDex.Constants;
 using DormeDex.DependencyServices;
-using DormeDex.Enums;
 using DormeDex.Models;
 using DormeDex.Models.ServiceModel;
-using DormeDex.PageModels;
-using DormeDex.Popups;
-using DormeDex.Utility;
 namespace DormeDex.Views;
 
 public partial class SurveySubQuestionPopup : Popup

@@ -1,8 +1,7 @@
 using DormeDex.Renderer;
+using ReactiveUI.Maui;
 using CommunityToolkit.Maui.Views;
 using DormeDex.ViewModels;
-using DormeDex.Resx;
-using DormeDex.Service;
 using System.Reactive;
 
 namespace DormeDex.Views;

@@ -3,7 +3,6 @@ using ReactiveUI;
 using System.Reactive;
 using System.Reactive.Disposables;
 using DormeDex.ViewModels;
-using DormeDex.Endpoint.Requests;
 using DormeDex.Models;
 using ReactiveUI.Maui;
 

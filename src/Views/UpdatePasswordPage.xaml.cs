@@ -1,6 +1,5 @@
 using DormeDex.Services;
 using DormeDex.ViewModels;
-using DormeDex.Views.Popup;
 using DormeDex.Renderer;
 using ReactiveUI.Maui;
 using System.Reactive;

@@ -4,7 +4,6 @@ using OneSignalSDK.DotNet;
 using System;
 using System.IO;
 using System.Net.Http;
-using DormeDex.Common;
 using DormeDex.Models;
 using DormeDex.Renderer;
 using DormeDex.ViewModels;

@@ -3,7 +3,6 @@ using Microsoft.Maui.Controls.Compatibility;
 using ReactiveUI;
 using ReactiveUI.Maui;
 using System.Reactive.Disposables;
-using DormeDex.Assets.LanguageResources;
 using DormeDex.Models;
 using DormeDex.Services;
 using DormeDex.ViewModels;

@@ -3,7 +3,6 @@ using ReactiveUI;
 using ReactiveUI.Maui;
 using System;
 using System.Reactive.Disposables;
-using DormeDex.Handler;
 using DormeDex.ViewModels;
 
 namespace DormeDex.Views;

@@ -103,6 +103,12 @@ namespace DormeDex.Resources.String {
             }
         }
         
+        internal static string BottomDrawerMenuScan {
+            get {
+                return ResourceManager.GetString("BottomDrawerMenuScan", resourceCulture);
+            }
+        }
+        
         internal static string BottomDrawerMenuRewards {
             get {
                 return ResourceManager.GetString("BottomDrawerMenuRewards", resourceCulture);

@@ -1,0 +1,10 @@
+namespace DormeDex
+{
+    public partial class AppShell : Shell
+    {
+        public AppShell()
+        {
+            InitializeComponent();
+        }
+    }
+}
