@@ -266,17 +266,17 @@ public static partial class Api
         return Ok($"<p>The profile of {p.firstname} {p.lastname} ({p.username}) has been updated.</p>");
     }
 
+    /// <summary>Creates a member whose user name is the mobile number (the form's username is the enrolling rep's).</summary>
     static object Enrol(Ctx c, string program)
     {
         if (!c.Me.IsRep) return Fail("Only a sales representative can enrol members");
         var mobile = c["s2mobileno"]?.Trim();
         if (mobile == null || mobile.Length != 10 || !mobile.All(char.IsDigit)) return Fail("Enter a valid 10 digit mobile number");
-        var user = string.IsNullOrWhiteSpace(c["username"]) ? mobile : c["username"].Trim();
-        if (c.S.Find(mobile) != null || c.S.Find(user) != null) return Fail($"The mobile number {mobile} is already registered");
-        var name = new[] { c["s1shopownersname"], c["s1garageownername"], c["GarageName"], user }.First(n => !string.IsNullOrWhiteSpace(n)).Trim().Split(' ', 2);
+        if (c.S.Find(mobile) != null) return Fail($"The mobile number {mobile} is already registered");
+        var name = new[] { c["s1shopownersname"], c["s1garageownername"], c["GarageName"], mobile }.First(n => !string.IsNullOrWhiteSpace(n)).Trim().Split(' ', 2);
         var p = c.S.Add(new Pax
         {
-            username = user, password = "Dx@" + c.S.Otp(), programcode = program, firstname = name[0], lastname = name.Length > 1 ? name[1] : "",
+            username = mobile, password = "Dx@" + c.S.Otp(), programcode = program, firstname = name[0], lastname = name.Length > 1 ? name[1] : "",
             region = c.Me.region, areaoffice = c.Me.areaoffice, profile = Clean(c.Body)
         });
         p.profile["s2mobileno"] = mobile;
