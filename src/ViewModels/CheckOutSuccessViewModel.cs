@@ -12,7 +12,6 @@ using DormeDex.Views;
 using DormeDex.DependencyServices;
 using Microsoft.Maui.Storage;
 using Newtonsoft.Json.Linq;
-using CommunityToolkit.Maui.Converters;
 
 namespace DormeDex.ViewModels
 {

@@ -13,7 +13,7 @@ namespace DormeDex.ViewModels
     using Newtonsoft.Json;
     using ReactiveUI;
     using DormeDex.Constants;
-    using DormeDex.Models.ForgotPasswordModel;
+    using static DormeDex.Models.ForgotPasswordModel;
     using DormeDex.Resources.String;
     using DormeDex.Views;
 

@@ -19,7 +19,6 @@ using System.Text.Json;
 using System.Text.Json.Nodes;
 
 using DormeDex.Resources.String;
-using CommunityToolkit.Maui.Alerts;
 
 namespace DormeDex.ViewModels
 {
