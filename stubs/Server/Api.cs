@@ -194,7 +194,7 @@ public static partial class Api
     static object SurveyMain(Ctx c)
     {
         var s = Survey(c);
-        if (s == null || c["surveyid"] != (string)s["id"].ToString()) return Fail("No survey is due");
+        if (s == null || c["surveyid"] != s["id"].ToString()) return Fail("No survey is due");
         var q = s["question"];
         return Ok(new { questionId = (int)q["questionId"], questionValue = Text(q["text"], c["languageid"]), choiceList = Choices(q, c["languageid"]) });
     }
