@@ -46,12 +46,14 @@ namespace DormeDex
             // below still run.
             try
             {
+#if ANDROID
                 FirebaseAnalytics.GetInstance(Platform.CurrentActivity).LogEvent("App_Launcher", bundle);// event name
                 FirebaseAnalytics.GetInstance(Platform.CurrentActivity).LogEvent("Redeem", bundle);
                 FirebaseAnalytics.GetInstance(Platform.CurrentActivity).LogEvent("Notification", bundle);
                 FirebaseAnalytics.GetInstance(Platform.CurrentActivity).LogEvent("HelpSupport", bundle);
                 FirebaseAnalytics.GetInstance(Platform.CurrentActivity).LogEvent("EarnPoints", bundle);
                 FirebaseAnalytics.GetInstance(Platform.CurrentActivity).LogEvent("Login", bundle);
+#endif
 
                 OneSignal.Debug.LogLevel = OneSignalSDK.DotNet.Core.Debug.LogLevel.VERBOSE;
                 OneSignal.Initialize("YOUR_ONESIGNAL_APP_ID");
