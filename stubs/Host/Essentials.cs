@@ -186,9 +186,9 @@ sealed class FileMediaPicker : IMediaPicker
 {
     public bool IsCaptureSupported => true;
 
-    public Task<FileResult> PickPhotoAsync(MediaPickerOptions options = null) => Ask("pick a photo");
+    public Task<FileResult> PickPhotoAsync(MediaPickerOptions options = null) => Ask("[photos] pick a photo");
 
-    public Task<FileResult> CapturePhotoAsync(MediaPickerOptions options = null) => Ask("take a photo");
+    public Task<FileResult> CapturePhotoAsync(MediaPickerOptions options = null) => Ask("[camera] take a photo");
 
     public Task<List<FileResult>> PickPhotosAsync(MediaPickerOptions options = null) => throw new NotSupportedException();
 
@@ -200,7 +200,7 @@ sealed class FileMediaPicker : IMediaPicker
 
     static async Task<FileResult> Ask(string what)
     {
-        var path = await Platform.Ask($"[camera] {what}: file PATH, or no", true);
+        var path = await Platform.Ask($"{what}: file PATH, or no", true);
         return path == null ? null : new FileResult(Path.GetFullPath(path));
     }
 }

@@ -18,12 +18,15 @@ public sealed class Phone
     Window window;
 
     /// <summary>Sets up the platform (data in dataFolder), starts the app and waits until its first page is shown.</summary>
-    public static Phone Start(string dataFolder)
+    public static Phone Start(string dataFolder, bool online = true)
     {
         Platform.Install(dataFolder);
+        Platform.Online = online;
         var phone = new Phone();
         Platform.Ui.Invoke(() =>
         {
+            foreach (var popup in Popup.OpenPopups.ToList())
+                popup.Close();
             var mauiApp = MauiProgram.CreateMauiApp();
             var app = (Application)mauiApp.Services.GetRequiredService<IApplication>();
             Platform.Attach(app);
@@ -81,7 +84,7 @@ public sealed class Phone
 
     /// <summary>
     /// A control on the screen by its x:Name; "NAME#I" is row I of the list NAME, "NAME#I/CHILD" the control
-    /// named CHILD in that row.
+    /// named CHILD in that row (its x:Name, or else the text it shows).
     /// </summary>
     public Element Find(string name) => Platform.Ui.Invoke(() => Locate(name));
 
@@ -252,7 +255,7 @@ public sealed class Phone
             {
                 case null: break;
                 case "type": Type(Word(1), words.Length > 2 ? words[2] : ""); break;
-                case "tap": Tap(Word(1)); break;
+                case "tap": Tap(Word(1) + (words.Length > 2 ? " " + words[2] : "")); break;
                 case "pick": Pick(Word(1), Word(2)); break;
                 case "check": Check(Word(1)); break;
                 case "touch": Touch(Word(1)); break;
@@ -316,7 +319,10 @@ public sealed class Phone
         var rows = Screen.Rows((View)found) ?? throw new InvalidOperationException($"{name} is not a list");
         var row = rows[Index(index, rows.Count)];
         found = (Element)row.Cell ?? row.View;
-        return child == null ? found : found.FindByName(child) as Element ?? throw new InvalidOperationException($"no {child} in {name}#{index}");
+        var shown = ((found as ViewCell)?.View ?? found).GetVisualTreeDescendants().OfType<View>().Where(Screen.Shown);
+        return child == null ? found : found.FindByName(child) as Element
+            ?? shown.FirstOrDefault(v => v is Label or Button && Screen.Text(v) == child)
+            ?? throw new InvalidOperationException($"no {child} in {name}#{index}");
     }
 
     // A finger on a row lands on the first text it shows (or, with none, on its last shown view).

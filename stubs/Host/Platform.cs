@@ -76,6 +76,10 @@ public static class Platform
         SetDefault(typeof(VersionTracking), null); // made again from the preferences and app info above
         SetDefault(typeof(MediaPicker), new FileMediaPicker());
         proxy.Offline = false;
+        lock (questions)
+            questions.Clear();
+        lock (log)
+            log.Clear();
         Acr.UserDialogs.UserDialogs.Output = Output;
         Acr.UserDialogs.UserDialogs.Ask = async message => await Ask($"[confirm] {message} (yes/no)", false, false) != null;
         Android.Widget.Toast.Output = Output;

@@ -133,6 +133,14 @@ public static class Screen
         return text.ToString();
     }
 
+    static string Picture(ImageSource source) => source switch
+    {
+        FileImageSource file => file.File,
+        UriImageSource uri => uri.Uri?.ToString(),
+        null => "(none)",
+        _ => "(picture)",
+    };
+
     /// <summary>The MAUI control the view is (an app's BorderlessEntry is an Entry).</summary>
     static string Kind(View view)
     {
@@ -146,8 +154,8 @@ public static class Screen
     {
         Label or Button or InputView => $" \"{Text(view)}\"" + (view is InputView { Text.Length: 0 } input && input is Entry or Editor or SearchBar
             ? $" (placeholder \"{input.Placeholder}\")" : "") + (view is Entry { IsPassword: true } ? " (password)" : ""),
-        ImageButton imageButton => $" {imageButton.Source}",
-        Image image => $" {image.Source}",
+        ImageButton imageButton => $" {Picture(imageButton.Source)}",
+        Image image => $" {Picture(image.Source)}",
         CheckBox checkBox => checkBox.IsChecked ? " checked" : " unchecked",
         Switch toggle => toggle.IsToggled ? " on" : " off",
         RadioButton radio => $" \"{radio.Content}\" {(radio.IsChecked ? "checked" : "unchecked")}",
