@@ -188,7 +188,7 @@ public static partial class Api
     {
         var s = Survey(c);
         var due = s != null && s["programs"].AsArray().Any(p => c.Me.InProgram((string)p));
-        return Ok(new { surveyRequired = due, terms = false, surveyId = due ? (int)s["id"] : 0, languageList = due ? s["languages"] : new JsonArray() });
+        return Ok(new { surveyRequired = due, terms = !c.Me.terms, surveyId = due ? (int)s["id"] : 0, languageList = due ? s["languages"] : new JsonArray() });
     }
 
     static object SurveyMain(Ctx c)

@@ -11,7 +11,7 @@ public sealed class Pax
 {
     public int id, status = 1, surveydue;
     public string username, password, programcode, firstname, lastname = "", region, areaoffice, distributorcode, distributorname, culture = "en-GB", onesignalid;
-    public bool kyc = true, terms;
+    public bool kyc = true, terms = true;
     public JsonObject profile = new();
     public JsonObject alt;
     public HashSet<int> read = new();
