@@ -28,9 +28,9 @@ public sealed class Phone
             foreach (var popup in Popup.OpenPopups.ToList())
                 popup.Close();
             var mauiApp = MauiProgram.CreateMauiApp();
-            var app = (Application)mauiApp.Services.GetRequiredService<IApplication>();
-            Platform.Attach(app);
             var context = new MauiContext(mauiApp.Services);
+            var app = (Application)mauiApp.Services.GetRequiredService<IApplication>();
+            Platform.Attach(app, context);
             phone.window = (Window)((IApplication)app).CreateWindow(new ActivationState(context));
             Platform.Attach(phone.window, context);
         });
@@ -101,8 +101,9 @@ public sealed class Phone
     });
 
     /// <summary>
-    /// Taps a control: a button is clicked; anything else passes the tap to the nearest tap gesture on it or around
-    /// it, or to the list row it is in. A row ("NAME#I") is tapped on the first text it shows.
+    /// Taps a control: a button is clicked, a check box, switch or radio button is checked as by Check; anything
+    /// else passes the tap to the nearest tap gesture on it or around it, or to the list row it is in. A row
+    /// ("NAME#I") is tapped on the first text it shows.
     /// </summary>
     public void Tap(string name) => Act(name, target =>
     {
@@ -115,6 +116,9 @@ public sealed class Phone
                 return;
             case ImageButton imageButton:
                 imageButton.SendClicked();
+                return;
+            case CheckBox or Switch or RadioButton:
+                Toggle(target);
                 return;
         }
         for (var element = target; element != null && element is not Microsoft.Maui.Controls.Page && element is not Popup; element = element.Parent)
@@ -168,21 +172,27 @@ public sealed class Phone
     /// <summary>Ticks or unticks a check box, flips a switch, or checks a radio button.</summary>
     public void Check(string name) => Act(name, target =>
     {
+        if (!Toggle(target))
+            throw new InvalidOperationException($"{name} is a {target.GetType().Name}: nothing to check");
+    });
+
+    static bool Toggle(Element target)
+    {
         switch (target)
         {
             case CheckBox box:
                 box.IsChecked = !box.IsChecked;
-                break;
+                return true;
             case Switch toggle:
                 toggle.IsToggled = !toggle.IsToggled;
-                break;
+                return true;
             case RadioButton radio:
                 radio.IsChecked = true;
-                break;
+                return true;
             default:
-                throw new InvalidOperationException($"{name} is a {target.GetType().Name}: nothing to check");
+                return false;
         }
-    });
+    }
 
     /// <summary>A finger stroke across the view's TouchEffect: pressed, moved twice, released.</summary>
     public void Touch(string name) => Act(name, target =>

@@ -133,13 +133,17 @@ public static class Platform
         question.Answer.SetResult(answer);
     }
 
-    /// <summary>The app's pages count as shown on the platform once they appear.</summary>
-    internal static void Attach(Application app) => app.PageAppearing += (_, page) => page.IsPlatformEnabled = true;
+    /// <summary>The app gets the platform's part (it can quit), and its pages count as shown once they appear.</summary>
+    internal static void Attach(Application app, IMauiContext context)
+    {
+        app.Handler = new PlatformPart(context, command => Output(command == "Terminate" ? "[quit] the app closes" : $"[app] {command}"));
+        app.PageAppearing += (_, page) => page.IsPlatformEnabled = true;
+    }
 
     /// <summary>The window gets the platform's part (its MauiContext, which pages made from templates need), and its alerts go to the user.</summary>
     internal static void Attach(Window window, IMauiContext context)
     {
-        window.Handler = new WindowPart(context);
+        window.Handler = new PlatformPart(context, _ => { });
         Func<Page, AlertArguments, Task<bool>> alert = async (page, args) =>
             await Ask($"[alert] {args.Title}: {args.Message} ({(args.Accept == null ? "ok" : $"yes = {args.Accept}, no = {args.Cancel}")})", false) != null
             && args.Accept != null;
@@ -166,7 +170,7 @@ public static class Platform
         return false;
     }
 
-    sealed class WindowPart(IMauiContext context) : IElementHandler
+    sealed class PlatformPart(IMauiContext context, Action<string> command) : IElementHandler
     {
         public object PlatformView => null;
 
@@ -182,9 +186,7 @@ public static class Platform
         {
         }
 
-        public void Invoke(string command, object args = null)
-        {
-        }
+        public void Invoke(string name, object args = null) => command(name);
 
         public void DisconnectHandler() => VirtualView = null;
     }
