@@ -5,7 +5,7 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 dotnet build stubs/Server/Server.csproj -v q -nologo >/dev/null
-dotnet build stubs/Host/Host.csproj -p:WithUI=true -v q -nologo >/dev/null
+dotnet build stubs/Host/Host.csproj -v q -nologo >/dev/null
 dotnet stubs/Server/bin/Debug/net10.0/DormeDex.Server.dll --urls http://127.0.0.1:5080 >.phone-server.log 2>&1 &
 server=$!
 trap 'kill $server' EXIT
