@@ -53,6 +53,7 @@ public static class Platform
                 harmony.Patch(typeof(Permissions.BasePlatformPermission).GetMethod(name), new HarmonyMethod(typeof(Platform), nameof(Permitted)));
             harmony.Patch(typeof(FileBase).GetMethod("PlatformOpenReadAsync", BindingFlags.NonPublic | BindingFlags.Instance),
                 new HarmonyMethod(typeof(Platform), nameof(OpenFile)));
+            DependencyService.RegisterSingleton<IFontNamedSizeService>(new NamedFontSizes());
             HttpClient.DefaultProxy = proxy;
             ActivitySource.AddActivityListener(new ActivityListener
             {
@@ -189,6 +190,22 @@ public static class Platform
         public void Invoke(string name, object args = null) => command(name);
 
         public void DisconnectHandler() => VirtualView = null;
+    }
+
+    // The phone's sizes (in device-independent units) for XAML's named font sizes such as FontSize="Medium".
+    sealed class NamedFontSizes : IFontNamedSizeService
+    {
+        public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => size switch
+        {
+            NamedSize.Micro => 10,
+            NamedSize.Caption => 12,
+            NamedSize.Medium => 17,
+            NamedSize.Body or NamedSize.Subtitle => 16,
+            NamedSize.Large => 22,
+            NamedSize.Title => 24,
+            NamedSize.Header => 96,
+            _ => 14,
+        };
     }
 
     sealed class OfflineProxy : IWebProxy
