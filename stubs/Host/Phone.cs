@@ -94,7 +94,7 @@ public sealed class Phone
     public void Type(string name, string text) => Act(name, target =>
     {
         if (target is not InputView input)
-            throw new InvalidOperationException($"{name} is a {target.GetType().Name}: nothing to type into");
+            throw new Refused($"{name} is a {target.GetType().Name}: nothing to type into");
         ((IView)input).IsFocused = true;
         input.Text = text.Length > input.MaxLength ? text[..input.MaxLength] : text;
         ((IView)input).IsFocused = false;
@@ -140,7 +140,7 @@ public sealed class Phone
                 return;
             }
         }
-        throw new InvalidOperationException($"nothing in or around {name} answers a tap");
+        throw new Refused($"nothing in or around {name} answers a tap");
     });
 
     /// <summary>Picks an entry: index I of a picker or list row I, or a date (yyyy-MM-dd) or time (hh:mm).</summary>
@@ -165,7 +165,7 @@ public sealed class Phone
                 items.SelectedItem = Screen.Rows(items)[Index(value, Screen.Rows(items).Count)].Item;
                 break;
             default:
-                throw new InvalidOperationException($"{name} is a {target.GetType().Name}: nothing to pick");
+                throw new Refused($"{name} is a {target.GetType().Name}: nothing to pick");
         }
     });
 
@@ -173,7 +173,7 @@ public sealed class Phone
     public void Check(string name) => Act(name, target =>
     {
         if (!Toggle(target))
-            throw new InvalidOperationException($"{name} is a {target.GetType().Name}: nothing to check");
+            throw new Refused($"{name} is a {target.GetType().Name}: nothing to check");
     });
 
     static bool Toggle(Element target)
@@ -198,7 +198,7 @@ public sealed class Phone
     public void Touch(string name) => Act(name, target =>
     {
         var effect = (target as View)?.Effects.OfType<TouchEffect>().FirstOrDefault()
-            ?? throw new InvalidOperationException($"{name} takes no touches");
+            ?? throw new Refused($"{name} takes no touches");
         var view = (View)target;
         double Size(double laidOut, double requested) => laidOut > 0 ? laidOut : requested > 0 ? requested : 100;
         var (width, height) = (Size(view.Width, view.WidthRequest), Size(view.Height, view.HeightRequest));
@@ -212,7 +212,7 @@ public sealed class Phone
     public void Scan(string code) => Act(null, _ =>
     {
         var camera = Current.GetVisualTreeDescendants().OfType<BarcodeScanning.CameraView>().FirstOrDefault()
-            ?? throw new InvalidOperationException("no camera on the screen");
+            ?? throw new Refused("no camera on the screen");
         camera.See(code);
     });
 
@@ -231,11 +231,11 @@ public sealed class Phone
     /// <summary>Answers the question on top: yes, no, or (when it asks for a file) the file's path; null is no.</summary>
     public void Answer(string answer)
     {
-        var question = Question ?? throw new InvalidOperationException("no question to answer");
+        var question = Question ?? throw new Refused("no question to answer");
         if (question.WantsFile && answer is "yes" || !question.WantsFile && answer is not (null or "yes"))
-            throw new InvalidOperationException($"the question is: {question.Text}");
+            throw new Refused($"the question is: {question.Text}");
         if (question.WantsFile && answer != null && !File.Exists(answer))
-            throw new InvalidOperationException($"no file {answer}");
+            throw new Refused($"no file {answer}");
         Platform.Answer(question, answer);
         Settle();
     }
@@ -258,7 +258,7 @@ public sealed class Phone
     public void Run(string line)
     {
         var words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
-        string Word(int i) => words.Length > i ? words[i] : throw new InvalidOperationException($"{words[0]} needs {(i == 1 ? "a name" : "a value")}");
+        string Word(int i) => words.Length > i ? words[i] : throw new Refused($"{words[0]} needs {(i == 1 ? "a name" : "a value")}");
         try
         {
             switch (words.FirstOrDefault())
@@ -277,10 +277,10 @@ public sealed class Phone
                 case "offline": Offline(); break;
                 case "online": Online(); break;
                 case "show": Platform.Output(Show().TrimEnd()); break;
-                default: throw new InvalidOperationException($"no command {words[0]} (type, tap, pick, check, touch, scan, back, yes, no, file, offline, online, show, quit)");
+                default: throw new Refused($"no command {words[0]} (type, tap, pick, check, touch, scan, back, yes, no, file, offline, online, show, quit)");
             }
         }
-        catch (InvalidOperationException e)
+        catch (Refused e)
         {
             Platform.Output("[?] " + e.Message);
         }
@@ -304,15 +304,22 @@ public sealed class Phone
     void Act(string name, Action<Element> action)
     {
         if (Question is { } question)
-            throw new InvalidOperationException($"answer first: {question.Text}");
+            throw new Refused($"answer first: {question.Text}");
         Platform.Ui.Invoke(() =>
         {
             var target = name == null ? null : Locate(name);
             if (target != null && !Screen.Shown(target))
-                throw new InvalidOperationException($"{name} is not shown");
+                throw new Refused($"{name} is not shown");
             if (target is VisualElement { IsEnabled: false })
-                throw new InvalidOperationException($"{name} is disabled");
-            action(target);
+                throw new Refused($"{name} is disabled");
+            try
+            {
+                action(target);
+            }
+            catch (Exception e) when (e is not Refused)
+            {
+                Platform.Output("[error] " + e); // the app's own code failed, as on the UI thread's loop
+            }
         });
         Settle();
     }
@@ -322,17 +329,17 @@ public sealed class Phone
         var current = Current;
         var name = path.Split('#')[0];
         Element found = Screen.Named(current).FirstOrDefault(n => n.Name == name).View
-            ?? throw new InvalidOperationException($"no {name} on {current.GetType().Name}");
+            ?? throw new Refused($"no {name} on {current.GetType().Name}");
         if (name == path)
             return found;
         var (index, child) = (path[(name.Length + 1)..].Split('/')[0], path.Contains('/') ? path[(path.IndexOf('/') + 1)..] : null);
-        var rows = Screen.Rows((View)found) ?? throw new InvalidOperationException($"{name} is not a list");
+        var rows = Screen.Rows((View)found) ?? throw new Refused($"{name} is not a list");
         var row = rows[Index(index, rows.Count)];
         found = (Element)row.Cell ?? row.View;
         var shown = ((found as ViewCell)?.View ?? found).GetVisualTreeDescendants().OfType<View>().Where(Screen.Shown);
         return child == null ? found : found.FindByName(child) as Element
             ?? shown.FirstOrDefault(v => v is Label or Button && Screen.Text(v) == child)
-            ?? throw new InvalidOperationException($"no {child} in {name}#{index}");
+            ?? throw new Refused($"no {child} in {name}#{index}");
     }
 
     // A finger on a row lands on the first text it shows (or, with none, on its last shown view).
@@ -342,7 +349,10 @@ public sealed class Phone
         return views.FirstOrDefault(v => v is Label or Button && Screen.Text(v).Length > 0) ?? views.LastOrDefault() ?? row;
     }
 
+    /// <summary>What the user cannot do on the screen as it is (no such control, a disabled one, a question waiting...).</summary>
+    public sealed class Refused(string message) : InvalidOperationException(message);
+
     static int Index(string text, int count) =>
         int.TryParse(text, out var index) && index >= 0 && index < count ? index
-            : throw new InvalidOperationException($"{text} is not one of 0..{count - 1}");
+            : throw new Refused($"{text} is not one of 0..{count - 1}");
 }
