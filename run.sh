@@ -4,8 +4,12 @@
 # output goes to .phone-server.log. Commands come from the console or a file piped in (see README).
 set -euo pipefail
 cd "$(dirname "$0")"
-dotnet build stubs/Server/Server.csproj -v q -nologo >/dev/null
-dotnet build stubs/Host/Host.csproj -v q -nologo >/dev/null
+build() {
+    local out
+    out=$(dotnet build "$1" -v q -nologo 2>&1) || { echo "$out" | grep ' error ' | sort -u; exit 1; }
+}
+build stubs/Server/Server.csproj
+build stubs/Host/Host.csproj
 dotnet stubs/Server/bin/Debug/net10.0/DormeDex.Server.dll --urls http://127.0.0.1:5080 >.phone-server.log 2>&1 &
 server=$!
 trap 'kill $server' EXIT
