@@ -230,7 +230,7 @@ public static partial class Api
 
     static object Content(Ctx c)
     {
-        var content = c.S.Seed["content"][c["identifier"] ?? ""] as JsonObject;
+        var content = (c.S.Seed["content"][$"{c["identifier"]}.{c["programcode"]?.ToUpperInvariant()}"] ?? c.S.Seed["content"][c["identifier"] ?? ""]) as JsonObject;
         var prog = c.S.Program(c["programcode"]) ?? c.S.Program(c.Me);
         if (content == null) return Fail("No content for " + c["identifier"]);
         var values = new JsonObject();
