@@ -54,7 +54,7 @@ public partial class HomePage : ReactiveUI.Maui.ReactiveContentPage<ViewModels.H
     {
         if (ViewModel.LanguageDDVisible)
         {
-            if (Preferences.Default.Get("SelectedLang", string.Empty) != (((Renderer.BorderlessPicker)sender).SelectedItem as Models.Languages).culture)
+            if (Preferences.Default.Get("SelectedLang", "en-GB") != (((Renderer.BorderlessPicker)sender).SelectedItem as Models.Languages).culture)
             {
                 Preferences.Default.Set("SelectedLang", (((Renderer.BorderlessPicker)sender).SelectedItem as Models.Languages).culture);
                 System.Globalization.CultureInfo.CurrentUICulture = new System.Globalization.CultureInfo((((Renderer.BorderlessPicker)sender).SelectedItem as Models.Languages).culture);
