@@ -34,6 +34,9 @@ public static partial class Api
         ["lastvisit"] = (true, LastVisit), ["createvisit"] = (true, CreateVisit),
     };
 
+    /// <summary>The app version the store offers (dashboard playstoreversion), "" for none: --playstoreversion V or a test sets it.</summary>
+    public static string PlayStoreVersion = "";
+
     public static object Ok(object values) => new { success = true, values };
     public static object Fail(string error) => new { success = false, error };
     static readonly object NotFound = Fail("Participant not found");
@@ -252,7 +255,7 @@ public static partial class Api
                 new { text = $"Expiring in {c.S.Seed["expiry"]["warndays"]} days", value = Sum(c.S.Expiring) }
             },
             coupondashboards = (object)null, banner = c.Url((string)prog["banner"]), banner2 = (object)null, iskycsubmitted = c.Me.kyc,
-            profilecompletionpercentage = (object)null, Garagephoto = (object)null, quizlink = "", playstoreversion = "", applestoreversion = "",
+            profilecompletionpercentage = (object)null, Garagephoto = (object)null, quizlink = "", playstoreversion = PlayStoreVersion, applestoreversion = "",
             Eligibility = false, ScratchedStatus = false, Result = false
         });
     }

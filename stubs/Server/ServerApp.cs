@@ -36,6 +36,7 @@ public static class ServerApp
         builder.WebHost.UseUrls(urls);
         var app = builder.Build();
         var store = new Store();
+        Api.PlayStoreVersion = builder.Configuration["playstoreversion"] ?? "";
         app.MapGet("/api/images/{name}", (string name) => store.Image(name));
         app.Map("/api/{name}", (HttpContext http, string name) => Handle(store, http, name));
         app.Lifetime.ApplicationStarted.Register(() => Output("DormeDex server listening on " + string.Join(", ", app.Urls)));
