@@ -91,6 +91,7 @@ public static class Screen
             {
                 Label label => label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text)) : label.Text,
                 Button button => button.Text,
+                RadioButton { Content: string content } => content,
                 InputView input => input.Text,
                 TextCell cell => string.Join(" | ", new[] { cell.Text, cell.Detail }.Where(t => !string.IsNullOrEmpty(t))),
                 Picker picker => picker.SelectedIndex >= 0 && picker.SelectedIndex < picker.Items.Count ? picker.Items[picker.SelectedIndex] : null,
