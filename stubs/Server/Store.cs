@@ -66,6 +66,8 @@ public sealed class Store
             AddTxn((string)b["user"], Ago(b), (string)b["description"], (int)b["points"], "Bonus", "Bonus", "");
         foreach (var r in Seed["redemptions"].AsArray())
             Redeem(Find((string)r["user"]), [((int)r["itemid"], (int)r["quantity"])], Ago(r), (string)r["status"]);
+        foreach (var e in Seed["entries"].AsArray())
+            Entries[$"{e["user"]}|{e["contest"]}"] = e.Deserialize<Entry>(In);
     }
 
     void Collect(JsonNode n)
