@@ -305,6 +305,7 @@ namespace DormeDex.ViewModels
                         // The message only shows once the contest is submitted. Otherwise it is
                         // cleared so a message from an earlier load does not remain.
                         SubmittedMessage = contestdata.issubmitted ? contestdata.message : string.Empty;
+                        ContestData.issubmitted = contestdata.issubmitted;
                         // A null or empty imagemaxcount means zero slots. A non-numeric value
                         // makes Convert throw, which the outer catch handles. For example, "2"
                         // builds slots 1 and 2 and leaves slot 3 hidden.

@@ -173,9 +173,9 @@ namespace DormeDex.Views
         }
         private void participantBtn_Clicked(object sender, EventArgs e)
         {
-            // At least one entry must carry an image before joining is allowed. Otherwise the user
-            // gets an alert and the view model is not called.
-            if (this.ViewModel.PhotoContestList.Where(p => p.image is not null).Any())
+            // At least one entry must carry a picked photo before joining is allowed. Otherwise the
+            // user gets an alert and the view model is not called.
+            if (this.ViewModel.PhotoContestList.Where(p => p.contestphoto64 is not null).Any())
             {
                 this.ViewModel.ParticipatePhotoContest();
             }
