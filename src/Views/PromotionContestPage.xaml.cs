@@ -25,16 +25,16 @@ namespace DormeDex.Views
         {
             InitializeComponent();
             pageTitle.Text = selectedpromotion.contestname;
-            // This is a static event on MediaOptionPopup, and the page subscribes once per
-            // construction. The shown code never unsubscribes, so each page instance stays
-            // reachable through the popup type.
-            MediaOptionPopup.mEventHandler += BackCall;
             this.ViewModel = new PromotionContestViewModel(selectedpromotion,programCode);
 
             // The bindings live only while the page is active, and DisposeWith removes them on
             // deactivation. Two-way Bind lets control changes flow back into the view model.
             this.WhenActivated(disposable =>
             {
+                // This is a static event on MediaOptionPopup: the page takes picked photos only while
+                // it is shown, so a page left earlier (with fewer slots) does not get them.
+                MediaOptionPopup.mEventHandler += BackCall;
+                Disposable.Create(() => MediaOptionPopup.mEventHandler -= BackCall).DisposeWith(disposable);
                 this.OneWayBind(this.ViewModel, vm => vm.PhotoContestList, v => v.photoContestList.ItemsSource).DisposeWith(disposable);
 
                 this.Bind(this.ViewModel, vm => vm.NotificationCount, v => v.notificationCount.Text).DisposeWith(disposable);
