@@ -15,6 +15,7 @@ public sealed class Phone
 {
     static readonly MethodInfo sendTapped = typeof(TapGestureRecognizer).GetMethod("SendTapped", BindingFlags.NonPublic | BindingFlags.Instance);
 
+    static Phone last;
     Window window;
 
     /// <summary>Sets up the platform (data in dataFolder), starts the app and waits until its first page is shown.</summary>
@@ -27,6 +28,8 @@ public sealed class Phone
         {
             foreach (var popup in Popup.OpenPopups.ToList())
                 popup.Close();
+            if (last?.window is IWindow ended)
+                ended.Destroying(); // the app of the phone switched off ends: its pages disappear
             var mauiApp = MauiProgram.CreateMauiApp();
             var context = new MauiContext(mauiApp.Services);
             var app = (Application)mauiApp.Services.GetRequiredService<IApplication>();
@@ -36,7 +39,7 @@ public sealed class Phone
         });
         _ = phone.Page;
         phone.Settle();
-        return phone;
+        return last = phone;
     }
 
     // The platform makes the page of the Shell's current content (from its template) when it shows it.
