@@ -92,7 +92,7 @@ public static partial class Api
     {
         id = (int)i["id"], points = (int)i["points"], categoryid = (int)i["categoryid"], productcode = (string)i["productcode"], modelnumber = (string)i["modelnumber"],
         brand = (string)i["brand"], productname = (string)i["productname"], productdescription = (string)i["productdescription"], imageurl = c.Url((string)i["image"]),
-        allowredeem = c.Me.status == 1, redeemmessage = c.Me.status == 1 ? "" : "Your account is not active for redemption",
+        allowredeem = true, redeemmessage = "",
         originalpoints = (string)i["originalpoints"] ?? "", discountedpercetage = (string)i["discountedpercetage"] ?? ""
     };
 
@@ -152,7 +152,7 @@ public static partial class Api
         if (cart.Count == 0) return Fail("The cart is empty");
         var bad = cart.FindIndex(l => c.S.Item(l.id) == null || l.qty < 1);
         if (bad >= 0) return Fail($"Reward {cart[bad].id} cannot be ordered in quantity {cart[bad].qty}");
-        int total = cart.Sum(l => l.qty * (int)c.S.Item(l.id)["points"]), balance = c.S.Balance(p);
+        int total = cart.Sum(l => l.qty * Store.Price(c.S.Item(l.id))), balance = c.S.Balance(p);
         if (total > balance) return Fail($"Not enough points: the order needs {total} points and the balance is {balance}");
         var ship = c.Body["shipping"] as JsonObject;
         if ((string)ship?["addresstype"] == "o")

@@ -114,6 +114,9 @@ public sealed class Store
 
     public JsonNode Item(int id) => Seed["rewards"]["items"].AsArray().FirstOrDefault(i => (int)i["id"] == id);
 
+    /// <summary>What one unit costs: the app charges originalpoints when an item has them (points is then the price before the discount).</summary>
+    public static int Price(JsonNode i) => int.TryParse((string)i["originalpoints"], out var p) ? p : (int)i["points"];
+
     /// <summary>Records a pending (or seeded) order of the cart lines and the points it takes; the caller checks the balance.</summary>
     public string Redeem(Pax p, List<(int id, int qty)> cart, DateTime date, string status)
     {
@@ -124,7 +127,7 @@ public sealed class Store
             var i = Item(id);
             var r = new Red
             {
-                Id = Reds.Count + 1, shippingid = ship, quantity = qty, unititempoints = (int)i["points"], totalpoints = qty * (int)i["points"], User = p.username,
+                Id = Reds.Count + 1, shippingid = ship, quantity = qty, unititempoints = Price(i), totalpoints = qty * Price(i), User = p.username,
                 redemptionconfirmationno = conf, productcode = (string)i["productcode"], transactiondescription = (string)i["productname"], status = status,
                 image = (string)i["image"], date = date
             };
