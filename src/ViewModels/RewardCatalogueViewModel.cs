@@ -397,9 +397,10 @@ namespace DormeDex.ViewModels
                     RewardCatelogueItem = RewardCatelogueItem.Where(r => r.productname.ToLower().Contains(SearchText.ToLower()) || r.productcode.ToLower().Contains(SearchText.ToLower()) || r.modelnumber.ToLower().Contains(SearchText.ToLower())).ToList();
                     if (RewardCatelogueItem.Count > 0)
                     {
-                        // Both "no record" flags are set together so the two empty-state views
-                        // always agree after a search.
-                        NoDataRecordVisible = NoRecordVisible = false;
+                        // The balance strip and search box stay shown (NoDataRecordVisible) so the
+                        // list can be searched again or cleared.
+                        NoRecordVisible = false;
+                        NoDataRecordVisible = true;
                     }
                     else
                     {
