@@ -93,6 +93,7 @@ public static class Screen
                 Button button => button.Text,
                 RadioButton { Content: string content } => content,
                 InputView input => input.Text,
+                RadioButton radio => radio.Content?.ToString(),
                 TextCell cell => string.Join(" | ", new[] { cell.Text, cell.Detail }.Where(t => !string.IsNullOrEmpty(t))),
                 Picker picker => picker.SelectedIndex >= 0 && picker.SelectedIndex < picker.Items.Count ? picker.Items[picker.SelectedIndex] : null,
                 _ => null,
