@@ -3,7 +3,7 @@
 using DormeDex.Host;
 using Platform = DormeDex.Host.Platform;
 
-var phone = Phone.Start(args.Length > 0 ? args[0] : ".phone");
+var phone = Phone.Start(args.Length > 0 ? args[0] : ".phone", Environment.GetEnvironmentVariable("DORMEDEX_OFFLINE") != "1");
 var shown = phone.Current;
 Platform.Output(phone.Show().TrimEnd());
 for (string line; (line = Console.ReadLine()) != null && line.Trim() != "quit";)

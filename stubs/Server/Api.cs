@@ -160,6 +160,7 @@ public static partial class Api
     static object RegisterDevice(Ctx c)
     {
         c.Me.onesignalid = c["onesignalid"];
+        ServerApp.Output($"[push] {c.Me.username} gets pushes on device {c.Me.onesignalid}");
         return Ok("Device registered");
     }
 

@@ -9,7 +9,7 @@ namespace DormeDex.Server;
 
 public static class ServerApp
 {
-    /// <summary>Where the server writes what it would send by SMS (OTPs, new passwords); tests may capture it.</summary>
+    /// <summary>Where the server writes what it would send by SMS (OTPs, new passwords) and the devices it would push to; tests may capture it.</summary>
     public static Action<string> Output = Console.WriteLine;
 
     public static void Main(string[] args) => Build(args).Run();
