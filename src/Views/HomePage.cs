@@ -82,7 +82,7 @@ public partial class HomePage : ReactiveUI.Maui.ReactiveContentPage<ViewModels.H
                                 // Update valid credentials
                                 Constants.AppConstants.LoginUserName = userName;
                                 Preferences.Default.Set("loginUserName", userName);
-                                Preferences.Default.Set("loginUserPassword", password);
+                                await SecureStorage.Default.SetAsync("loginUserPassword", password);
                                 userName = password = string.Empty;
                                 // Route Page Acc to User Type
                                 if (Constants.AppConstants.Profile.values.currentrole == "msrdsr")

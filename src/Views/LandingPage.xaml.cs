@@ -82,7 +82,7 @@ public partial class LandingPage : ReactiveContentPage<LandingViewModel>
                         {
                             AppConstants.LoginUserName = Username;
                             Preferences.Default.Set("loginUserName", Username);
-                            Preferences.Default.Set("loginUserPassword", Password);
+                            await SecureStorage.Default.SetAsync("loginUserPassword", Password);
                             Username = Password = string.Empty;
                             if (AppConstants.Profile.values.currentrole == "msrdsr")
                             {

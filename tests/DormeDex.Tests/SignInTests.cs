@@ -202,6 +202,7 @@ public class SignInTests : AppTest
         Assert.Equal(page, PageName);
         Assert.NotEqual(token, AppConstants.Profile.values.paxtoken);
         Assert.Equal(culture, DormeDex.Host.Platform.Ui.Invoke(() => Preferences.Default.Get("SelectedLang", "")));
+        Assert.False(DormeDex.Host.Platform.Ui.Invoke(() => Preferences.Default.ContainsKey("loginUserPassword")));
     }
 
     [Fact]
