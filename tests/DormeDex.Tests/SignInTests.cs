@@ -145,6 +145,7 @@ public class SignInTests : AppTest
     public void J5_EmptyFieldsAMismatchAndAWrongCurrentPasswordAreRefused()
     {
         SignIn("7000000001", "Sales@123");
+        Phone.Tap("open");
         Phone.Tap("menulist#7");
         Phone.Tap("settingsMenu#0");
         Phone.Tap("updatePwdBtn");
@@ -184,6 +185,7 @@ public class SignInTests : AppTest
     public void J6_TheSalesRepLogsOutFromLanding()
     {
         SignIn("7000000001", "Sales@123");
+        Phone.Tap("open");
         Phone.Tap("menulist#9");
         Assert.Equal("LoginPage", PageName);
         Assert.Contains(AppResources.LandingMenuViewToastYouareLoggedout, Shown());
