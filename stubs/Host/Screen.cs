@@ -91,7 +91,6 @@ public static class Screen
             {
                 Label label => label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text)) : label.Text,
                 Button button => button.Text,
-                RadioButton { Content: string content } => content,
                 InputView input => input.Text,
                 RadioButton radio => radio.Content?.ToString(),
                 TextCell cell => string.Join(" | ", new[] { cell.Text, cell.Detail }.Where(t => !string.IsNullOrEmpty(t))),
