@@ -10,14 +10,13 @@ public partial class ClaimsPointPage : ReactiveUI.Maui.ReactiveContentPage<Dorme
         try
         {
             InitializeComponent();
-            // These handlers are static events, so each new page adds another subscription and
-            // none is removed here; an older page still reacts to confirmations and scans.
-            CouponConfirmationPopup.confirmationEventHandler += (s, confirm) =>
+            // These handlers are static events, so the newest page takes them over.
+            CouponConfirmationPopup.confirmationEventHandler = (s, confirm) =>
             {
                 Confirmation(s, confirm);
                 confirm = false;
             };
-            ScannerPopup.scanEventHandler += (s, coupon) =>
+            ScannerPopup.scanEventHandler = (s, coupon) =>
             {
                 // The scanner event can be raised off the UI thread, and adding a code changes the
                 // bound coupon list, so the add is marshalled to the main thread.
