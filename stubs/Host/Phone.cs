@@ -143,6 +143,13 @@ public sealed class Phone
                 return;
             }
         }
+        // With nothing around it, the finger lands on what the view shows: the first shown view in it with a tap gesture.
+        if (target.GetVisualTreeDescendants().OfType<View>().Where(Screen.Shown)
+                .Select(v => (View: v, Tap: v.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault())).FirstOrDefault(v => v.Tap != null) is { Tap: not null } inner)
+        {
+            sendTapped.Invoke(inner.Tap, [inner.View, null]);
+            return;
+        }
         throw new Refused($"nothing in or around {name} answers a tap");
     });
 
@@ -203,6 +210,7 @@ public sealed class Phone
         var effect = (target as View)?.Effects.OfType<TouchEffect>().FirstOrDefault()
             ?? throw new Refused($"{name} takes no touches");
         var view = (View)target;
+        Fit(Current, 360, 640);
         double Size(double laidOut, double requested) => laidOut > 0 ? laidOut : requested > 0 ? requested : 100;
         var (width, height) = (Size(view.Width, view.WidthRequest), Size(view.Height, view.HeightRequest));
         effect.OnTouchAction(view, new TouchActionEventArgs(1, TouchActionType.Pressed, new Point(width / 4, height / 2)));
@@ -210,6 +218,18 @@ public sealed class Phone
         effect.OnTouchAction(view, new TouchActionEventArgs(1, TouchActionType.Moved, new Point(width * 3 / 4, height / 2)));
         effect.OnTouchAction(view, new TouchActionEventArgs(1, TouchActionType.Released, new Point(width * 3 / 4, height / 2)));
     });
+
+    // The platform has laid the screen out before a finger lands on it: a view takes the size it requests, else its parent's.
+    static void Fit(Element element, double width, double height)
+    {
+        if (element is VisualElement view)
+        {
+            (width, height) = (view.WidthRequest > 0 ? view.WidthRequest : width, view.HeightRequest > 0 ? view.HeightRequest : height);
+            view.Layout(new Rect(0, 0, width, height));
+        }
+        foreach (var child in ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>())
+            Fit(child, width, height);
+    }
 
     /// <summary>Holds a code in front of the camera on the screen.</summary>
     public void Scan(string code) => Act(null, _ =>
