@@ -14,7 +14,8 @@ public sealed record Row(object Item, View View, int Group, int Index, Cell Cell
 public static class Screen
 {
     static readonly Assembly app = typeof(DormeDex.Constants.AppConstants).Assembly;
-    static readonly ConditionalWeakTable<ItemsView, Dictionary<object, View>> realized = new();
+    // The row views of a list, by its ItemsSource: a new source gets its rows made and bound anew, as the platform does.
+    static readonly ConditionalWeakTable<ItemsView, ConditionalWeakTable<object, Dictionary<object, View>>> realized = new();
 
     /// <summary>The x:Name'd controls (fields of the app's own pages and views) of root and the views in it.</summary>
     public static List<(string Name, View View)> Named(Element root)
@@ -46,7 +47,7 @@ public static class Screen
         }
         if (list is ItemsView itemsView)
         {
-            var views = realized.GetOrCreateValue(itemsView);
+            var views = itemsView.ItemsSource == null ? null : realized.GetOrCreateValue(itemsView).GetOrCreateValue(itemsView.ItemsSource);
             return itemsView.ItemsSource?.Cast<object>().Select((item, i) => new Row(item, Realize(itemsView, views, item), 0, i, null)).ToList() ?? [];
         }
         if (list is Layout layout && (BindableLayout.GetItemsSource(layout) != null || layout is DormeDex.Controls.Repeater))
