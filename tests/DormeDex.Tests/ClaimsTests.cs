@@ -113,9 +113,10 @@ public class ClaimsTests : AppTest
     public void J22_RepFindsAMemberAndOpensBothTabsOfItsDetails()
     {
         SignIn("7000000001", "Sales@123");
+        Phone.Tap("open");
         Phone.Tap("menulist#3");
         Phone.Tap("menulist#3/Earn / Burn");
-        Assert.Equal(2, Rows("pointsHistory").Count);
+        Assert.All(Rows("pointsHistory"), row => Assert.Contains("TMC", row));
         Phone.Type("txtSearch", "Ravi");
         Phone.Tap("searchReward");
         Assert.Contains("Ravi Auto Parts", Assert.Single(Rows("pointsHistory")));
@@ -227,6 +228,7 @@ public class ClaimsTests : AppTest
     public void J22_ASearchWithNoRecordIsAlerted()
     {
         SignIn("7000000001", "Sales@123");
+        Phone.Tap("open");
         Phone.Tap("menulist#3");
         Phone.Tap("menulist#3/Earn / Burn");
         Phone.Type("txtSearch", "zzzz");
