@@ -17,7 +17,7 @@ public static class ServerApp
     /// <summary>Starts a fresh server (fresh seed state) on the loopback url, e.g. "http://127.0.0.1:0"; app.Urls has the bound address.</summary>
     public static WebApplication Start(string url)
     {
-        var app = Build(["--urls", url]);
+        var app = Build(["--urls", url, "--hostBuilder:reloadConfigOnChange=false"]); // no file watcher a stopped server would keep
         app.StartAsync().GetAwaiter().GetResult();
         return app;
     }
