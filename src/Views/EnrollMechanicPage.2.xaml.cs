@@ -341,9 +341,10 @@ public partial class EnrollMechanicPage : ReactiveContentPage<EnrollMechanicView
     {
         var picker = sender as BorderlessPicker;
         var selected = picker.SelectedItem as State;
-        // Assumes a State is selected and its value parses as an integer. Convert.ToInt32 throws
-        // on text that is not a number, and a cleared picker gives a null SelectedItem.
-        ViewModel.GetDistrictList(Convert.ToInt32(selected.value));
+        // The state value must parse as an integer. A picker cleared when its list arrives has no
+        // item and loads no districts.
+        if (selected != null)
+            ViewModel.GetDistrictList(Convert.ToInt32(selected.value));
     }
 
     private void maritalstatus_SelectedIndexChanged(System.Object sender, System.EventArgs e)
@@ -352,7 +353,7 @@ public partial class EnrollMechanicPage : ReactiveContentPage<EnrollMechanicView
         ViewModel.Selectedmaritalstatus = picker.SelectedItem as MaritalStatus;
         // The anniversary field is shown for every marital status except value "2". Its visibility
         // follows the status value, not its position in the picker.
-        ViewModel.MrgAnniversaryVisible = !(ViewModel.Selectedmaritalstatus.value == "2");
+        ViewModel.MrgAnniversaryVisible = ViewModel.Selectedmaritalstatus != null && ViewModel.Selectedmaritalstatus.value != "2";
     }
 
     /// <summary>
@@ -436,6 +437,8 @@ public partial class EnrollMechanicPage : ReactiveContentPage<EnrollMechanicView
     {
         var picker = sender as BorderlessPicker;
         var selected = picker.SelectedItem as GarageIDS;
+        if (selected == null)
+            return;
         // A garage value of "0" shows the free-text name field and clears GarageName so the user
         // types it. Any other value copies the picker's display text into GarageName.
         ViewModel.GarageNameVisible = selected.value.Equals("0");
