@@ -262,11 +262,12 @@ public static partial class Api
         var id = Int(c.Body["participantid"]);
         var p = c.S.All.FirstOrDefault(x => x.id == id) ?? c.S.Find(c["username"]);
         if (p == null || !p.InProgram(program) || (p != c.Me && (!c.Me.IsRep || p.IsRep))) return NotFound;
+        if (p.status != 1) return Fail($"The enrolment of {p.firstname} {p.lastname} ({p.username}) is pending for approval");
         p.profile = Clean(c.Body);
         return Ok($"<p>The profile of {p.firstname} {p.lastname} ({p.username}) has been updated.</p>");
     }
 
-    /// <summary>Creates a member whose user name is the mobile number (the form's username is the enrolling rep's).</summary>
+    /// <summary>Creates a member whose user name is the mobile number (the form's username is the enrolling rep's), pending for approval (status 0).</summary>
     static object Enrol(Ctx c, string program)
     {
         if (!c.Me.IsRep) return Fail("Only a sales representative can enrol members");
@@ -277,7 +278,7 @@ public static partial class Api
         var p = c.S.Add(new Pax
         {
             username = mobile, password = "Dx@" + c.S.Otp(), programcode = program, firstname = name[0], lastname = name.Length > 1 ? name[1] : "",
-            region = c.Me.region, areaoffice = c.Me.areaoffice, profile = Clean(c.Body)
+            region = c.Me.region, areaoffice = c.Me.areaoffice, profile = Clean(c.Body), status = 0
         });
         p.profile["s2mobileno"] = mobile;
         ServerApp.Output($"[sms] to {mobile}: welcome to {c.S.Program(program)["name"]}; user name {p.username}, password {p.password}");
