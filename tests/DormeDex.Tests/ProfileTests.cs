@@ -20,6 +20,7 @@ public class ProfileTests : AppTest
     {
         if (PageName == "LoginPage")
             SignIn("7000000001", "Sales@123");
+        Phone.Tap("open");
         Phone.Tap($"menulist#{group}");
         Phone.Tap($"menulist#{group}/{item}");
     }
