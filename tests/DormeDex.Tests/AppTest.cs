@@ -54,6 +54,7 @@ public abstract class AppTest : IDisposable
     public void Dispose()
     {
         Server.StopAsync().GetAwaiter().GetResult();
+        Server.DisposeAsync().AsTask().GetAwaiter().GetResult();
         Directory.Delete(Data, true);
     }
 }
