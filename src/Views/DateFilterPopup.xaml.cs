@@ -88,7 +88,7 @@ namespace DormeDex.Views
         {
             try
             {
-                enddate.MinimumDate = startdate.MaximumDate;
+                enddate.MinimumDate = startdate.Date;
             }
             catch (Exception ex)
             {

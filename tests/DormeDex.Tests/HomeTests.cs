@@ -142,6 +142,10 @@ public class HomeTests : AppTest
         Assert.Equal("HomePage", PageName);
         Assert.EndsWith("banner-tmg.png", Picture("homeBanner"));
         Assert.Equal("1700", Text("earnedPoints"));
+        Phone.Tap("moreBlk"); // the tab bar's drawer on that page has the same role groups
+        Phone.Tap("menulist#2");
+        Phone.Tap("menulist#2/Enroll Member");
+        Assert.Equal("EnrollReborerPage", PageName);
     }
 
     [Fact]
