@@ -111,6 +111,7 @@ public class Rewards
     public string discountedpercetage { get; set; }
     public int id { get; set; }
     public string imageurl { get; set; }
+    public string safeimageurl => imageurl.Contains("https") ? imageurl : imageurl.Replace("http", "https");
     public ImageSource imageurlSrc => string.IsNullOrEmpty(imageurl) ? (ImageSource)string.Empty : ImageSource.FromUri(new Uri(imageurl));
 
     public string displayOrgPoints => string.IsNullOrEmpty(originalpoints) ? string.Empty : originalpoints + " Points";
