@@ -39,8 +39,9 @@ public partial class MediaOptionPopup : Popup
         if (photo == null)
             return;
         using var stream = await photo.OpenReadAsync();
-        var bytes = new MemoryStream();
-        await stream.CopyToAsync(bytes);
-        mEventHandler?.Invoke(this, new Base64ImageSource { SrcByte = bytes.ToArray(), base64Src = Convert.ToBase64String(bytes.ToArray()), imagetype = docType });
+        var copy = new MemoryStream();
+        await stream.CopyToAsync(copy);
+        var bytes = copy.ToArray();
+        mEventHandler?.Invoke(this, new Base64ImageSource { SrcByte = bytes, base64Src = Convert.ToBase64String(bytes), imagetype = docType });
     }
 }
