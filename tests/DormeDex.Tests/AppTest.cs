@@ -43,6 +43,12 @@ public abstract class AppTest : IDisposable
     /// <summary>What the app showed (alerts, toasts, ...) since the mark.</summary>
     protected string Shown(int mark = 0) => string.Join("\n", Phone.Log.Skip(mark));
 
+    /// <summary>Whether the control is shown: it and every view around it visible.</summary>
+    protected bool Visible(string name) => DormeDex.Host.Platform.Ui.Invoke(() => DormeDex.Host.Screen.Shown(Phone.Find(name)));
+
+    /// <summary>The balance line of the rewards and earn history pages.</summary>
+    protected static string Balance(int points) => $"{DormeDex.Resources.String.AppResources.InternalCSPageTextBalancePoints} : {points}";
+
     protected string Text(string name) => DormeDex.Host.Platform.Ui.Invoke(() => Phone.Find(name) switch
     {
         Label label => label.Text,

@@ -6,13 +6,9 @@ namespace DormeDex.Tests;
 
 public class ClaimsTests : AppTest
 {
-    static string Balance(int points) => $"{AppResources.InternalCSPageTextBalancePoints} : {points}";
-
     List<string> Rows(View list) => DormeDex.Host.Platform.Ui.Invoke(() => DormeDex.Host.Screen.Rows(list).Select(r => DormeDex.Host.Screen.Text((Element)r.View ?? r.Cell)).ToList());
 
     List<string> Rows(string list) => Rows(Phone.Find<View>(list));
-
-    bool Visible(string name) => DormeDex.Host.Platform.Ui.Invoke(() => DormeDex.Host.Screen.Shown(Phone.Find(name)));
 
     string Top => Phone.Current.GetType().Name;
 

@@ -13,8 +13,6 @@ public class HomeTests : AppTest
 
     string Top => Phone.Current.GetType().Name;
 
-    bool Visible(string name) => DormeDex.Host.Platform.Ui.Invoke(() => DormeDex.Host.Screen.Shown(Phone.Find(name)));
-
     string All(string name) => DormeDex.Host.Platform.Ui.Invoke(() => DormeDex.Host.Screen.Text(Phone.Find(name)));
 
     string Picture(string name) => DormeDex.Host.Platform.Ui.Invoke(() => (Phone.Find<Image>(name).Source as UriImageSource)?.Uri.ToString());

@@ -6,8 +6,6 @@ namespace DormeDex.Tests;
 /// <summary>J26-J31: notifications and their detail, help and support, program details, website and settings.</summary>
 public class InfoTests : AppTest
 {
-    bool Visible(string name) => DormeDex.Host.Platform.Ui.Invoke(() => DormeDex.Host.Screen.Shown(Phone.Find(name)));
-
     string Row(string list, int index) => DormeDex.Host.Platform.Ui.Invoke(() => DormeDex.Host.Screen.Text(Phone.Find($"{list}#{index}")));
 
     string Html(string name) => DormeDex.Host.Platform.Ui.Invoke(() => ((HtmlWebViewSource)Phone.Find<WebView>(name).Source).Html);

@@ -11,10 +11,6 @@ public class RewardsTests : AppTest
     string[] Rows(string list) => DormeDex.Host.Platform.Ui.Invoke(() =>
         DormeDex.Host.Screen.Rows(Phone.Find<View>(list)).Select(r => DormeDex.Host.Screen.Text((Element)r.View ?? r.Cell)).ToArray());
 
-    bool Visible(string name) => DormeDex.Host.Platform.Ui.Invoke(() => DormeDex.Host.Screen.Shown(Phone.Find(name)));
-
-    static string Balance(int points) => AppResources.InternalCSPageTextBalancePoints + " : " + points;
-
     void OpenRewards()
     {
         SignIn("9000000001", "Champ@123");

@@ -230,6 +230,4 @@ public class SignInTests : AppTest
     }
 
     IReadOnlyList<Page> Stack => DormeDex.Host.Platform.Ui.Invoke(() => Phone.Page.Navigation.NavigationStack.ToList());
-
-    bool Visible(string name) => DormeDex.Host.Platform.Ui.Invoke(() => Phone.Find<VisualElement>(name).IsVisible);
 }
