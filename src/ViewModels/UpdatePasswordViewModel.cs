@@ -460,6 +460,7 @@ namespace DormeDex.ViewModels
                                     // body. On failure its error text is shown instead.
                                     if (jsondata.success)
                                     {
+                                        await SecureStorage.Default.SetAsync("loginUserPassword", this.NewPassword);
                                         UserDialogs.Instance.HideLoading();
                                         Acr.UserDialogs.UserDialogs.Instance.Alert(jsondata.values, AppResources.CheckOutSuccessPageSuccess, AppResources.CheckOutSuccessPageOk);
                                     }

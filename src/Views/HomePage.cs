@@ -44,6 +44,8 @@ public partial class HomePage : ReactiveUI.Maui.ReactiveContentPage<ViewModels.H
         {
             if (await DisplayAlert(DormeDex.Resources.String.AppResources.HomePageAlertLogoutDormeDex, DormeDex.Resources.String.AppResources.HomePageAlertAreyousure, DormeDex.Resources.String.AppResources.HomePageAlertYes, DormeDex.Resources.String.AppResources.HomePageAlertNo))
             {
+                Microsoft.Maui.Storage.Preferences.Clear();
+                Microsoft.Maui.Storage.SecureStorage.Default.RemoveAll();
                 await Application.Current.MainPage.Navigation.PushAsync(new LoginPage());
                 DependencyService.Get<DependencyServices.IToast>().ShowToastMsg(DormeDex.Resources.String.AppResources.HomePageAlertYouareLoggedout);
             }

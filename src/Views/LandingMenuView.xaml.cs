@@ -270,6 +270,14 @@ public partial class LandingMenuView : ReactiveContentView<BottomDrawerMenuViewM
                 await Application.Current.MainPage.Navigation.PushAsync(new SettingsPage(selectedmenu.settingsmenu));
 
             }
+            else if (selectedmenu.code == "program")
+            {
+                await Application.Current.MainPage.Navigation.PushAsync(new ProgramDetailsPage(AppConstants.Profile.values.programcode));
+            }
+            else if (selectedmenu.code == "earnburn")
+            {
+                await Application.Current.MainPage.Navigation.PushAsync(new EarnBurnHistoryPage(AppConstants.Profile.values.programcode, AppConstants.LoginUserName));
+            }
         }
     }
 

@@ -44,6 +44,8 @@ public partial class LandingPage : ReactiveContentPage<LandingViewModel>
             var AllowLogout = await DisplayAlert(AppResources.LandingPageLogoutDormeDex, AppResources.LandingPageAreLeaveDormeDex, AppResources.BottomDrawerMenuYes, AppResources.BottomDrawerMenuNo);
             if (AllowLogout)
             {
+                Microsoft.Maui.Storage.Preferences.Clear();
+                Microsoft.Maui.Storage.SecureStorage.Default.RemoveAll();
                 await Application.Current.MainPage.Navigation.PushAsync(new LoginPage());
                 DependencyService.Get<IToast>().ShowToastMsg(AppResources.LandingPageYouareLoggedout);
             }

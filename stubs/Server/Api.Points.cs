@@ -65,11 +65,11 @@ public static partial class Api
         };
     }
 
-    /// <summary>Points earned in the date range, by kind (coupon, bonus, ...) and product group, with a total row.</summary>
+    /// <summary>Points earned in the date range (for a rep, by the program's members), by kind (coupon, bonus, ...) and product group, with a total row.</summary>
     static object PointSummary(Ctx c)
     {
         if (!Store.TryDate(c["fromdate"], out var from) || !Store.TryDate(c["todate"], out var to)) return Fail("The date range is not valid");
-        var earned = c.S.Of(c.Me).Where(t => t.Points > 0 && t.Date >= from.Date && t.Date < to.Date.AddDays(1)).ToList();
+        var earned = (c.Me.IsRep ? c.S.Members(c["programcode"]) : [c.Me]).SelectMany(c.S.Of).Where(t => t.Points > 0 && t.Date >= from.Date && t.Date < to.Date.AddDays(1)).ToList();
         static object Row(string group, IEnumerable<Txn> t) =>
             new { ProductGroup = group, UniqueLineItems = t.Select(x => x.Code == "" ? "#" + x.Id : x.Code).Distinct().Count(), Points = t.Sum(x => x.Points) };
         var rows = earned.GroupBy(t => t.Type).Select(g => new { Type = g.Key, Products = g.GroupBy(t => t.Group).Select(pg => Row(pg.Key, pg)).ToList() }).ToList();

@@ -130,6 +130,13 @@ public class HomeTests : AppTest
         Assert.Equal("LandingPage", PageName);
         Assert.EndsWith("logo-msr.png", Picture("logo"));
         Assert.Equal("2", Text("notificationCount"));
+        foreach (var (item, page) in new[] { (4, "ProgramDetailsPage"), (5, "EarnBurnHistoryPage") })
+        {
+            Phone.Tap("open");
+            Phone.Tap($"menulist#{item}");
+            Assert.Equal(page, PageName);
+            Phone.Back();
+        }
         Phone.Tap("open");
         Assert.Equal(["Home", "DormeDex Guru (Mechanic)", "DormeDex Reborer", "DormeDex Champion (Retailer)"],
             Enumerable.Range(0, 4).Select(i => All($"menulist#{i}")));
@@ -140,6 +147,9 @@ public class HomeTests : AppTest
         Assert.Equal("HomePage", PageName);
         Assert.EndsWith("banner-tmg.png", Picture("homeBanner"));
         Assert.Equal("1700", Text("earnedPoints"));
+        Phone.Tap("pointstatementFilter"); // the point summary of the program's members
+        Assert.Contains("Coupon | Engine | 120", All("pointSummaryList"));
+        Phone.Back();
         Phone.Tap("moreBlk"); // the tab bar's drawer on that page has the same role groups
         Phone.Tap("menulist#2");
         Phone.Tap("menulist#2/Enroll Member");

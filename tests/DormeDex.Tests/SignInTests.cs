@@ -135,6 +135,10 @@ public class SignInTests : AppTest
         Phone.Type("ConfrimPasswordEntry", "Champ@789");
         Phone.Tap("updatePwdBtn");
         Phone.Tap("Backbtn");
+        Phone.Pick("langculture", "4"); // the re-login after a language change uses the saved password
+        Assert.True(AppConstants.Profile.success);
+        Restart();
+        Assert.Equal("HomePage", PageName);
         Phone.Tap("moreBlk");
         Phone.Tap("menulist#3");
         SignIn("9000000001", "Champ@789");
@@ -179,6 +183,11 @@ public class SignInTests : AppTest
         Assert.Equal("LoginPage", PageName);
         Restart();
         Assert.Equal(("LoginPage", ""), (PageName, Text("txtUsername")));
+        SignIn("9000000001", "Champ@123");
+        Phone.Back();
+        Phone.Answer(true);
+        Restart();
+        Assert.Equal(("LoginPage", ""), (PageName, Text("txtUsername")));
     }
 
     [Fact]
@@ -191,6 +200,10 @@ public class SignInTests : AppTest
         Assert.Contains(AppResources.LandingMenuViewToastYouareLoggedout, Shown());
         Restart();
         Assert.Equal("LoginPage", PageName);
+        SignIn("7000000001", "Sales@123");
+        Phone.Back();
+        Phone.Answer(true);
+        Assert.Equal(("LoginPage", ""), (PageName, Text("txtUsername")));
     }
 
     [Theory]
