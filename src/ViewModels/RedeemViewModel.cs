@@ -219,9 +219,9 @@ namespace DormeDex.ViewModels
             }
             else
             {
-                // Compares against values.points, while the deduction below prefers originalpoints
-                // when present.
-                if (BalancePoints >= RewardItem.values.points)
+                // Compares against the price that SetBalancePointsForCartItem deducts: originalpoints
+                // when present, else points.
+                if (BalancePoints >= (!string.IsNullOrEmpty(RewardItem.values.originalpoints) ? Convert.ToInt32(RewardItem.values.originalpoints) : RewardItem.values.points))
                 {
                     List<Cart> CartItem = new List<Cart>();
                     int quantity = 1;
@@ -238,13 +238,12 @@ namespace DormeDex.ViewModels
                         this.CartCount = AppConstants.CartCount.ToString();
                         this.CartCountVisible = AppConstants.CartCount > 0;
 
-                        // Matches on product and user, but the increment below matches on product
-                        // alone, so every user's row for this product is incremented.
+                        // Matches on product and user, as the increment below does.
                         if(CartItem.Any(x => x.productid == RewardItem.values.id && x.UserName == UserName))
                         {
                             // ToList forces the lazy Select so the quantity side effect runs; the
                             // result itself is discarded.
-                            CartItem.Where(x => x.productid == RewardItem.values.id).Select(y => { y.quantity = y.quantity + quantity; return y; }).ToList();
+                            CartItem.Where(x => x.productid == RewardItem.values.id && x.UserName == UserName).Select(y => { y.quantity = y.quantity + quantity; return y; }).ToList();
                             var list = System.Text.Json.JsonSerializer.Serialize(CartItem);
                             Preferences.Default.Set("CartItem", list);
                             UserDialogs.Instance.Alert(Resources.String.AppResources.RedeemViewModelAlertItemquantity, Resources.String.AppResources.CheckOutSuccessPageSuccess, Resources.String.AppResources.CheckOutSuccessPageOk);
@@ -313,12 +312,6 @@ namespace DormeDex.ViewModels
                 Preferences.Default.Set("AccountSummary", AccountSummaryitem);
             }
             BalancePoints = currentaccount.BalancePoints;
-            // A balance of zero or below falls back to OrgBalancePoints, so a spent-out balance
-            // reads as full again in memory while the stored value stays reduced.
-            if (BalancePoints <= 0)
-            {
-                BalancePoints = OrgBalancePoints;
-            }
         }
 
         /// <summary>

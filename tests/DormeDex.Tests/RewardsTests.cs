@@ -110,28 +110,39 @@ public class RewardsTests : AppTest
         Assert.Contains(AppResources.RedeemViewModelAlertItemadded, Shown(mark));
         Assert.Equal("RewardCataloguePage", PageName);
         Assert.Equal(Balance(2050), Text("balPoint"));
-        Add(0);
-        Add(1);
+        Phone.Back();
+        Phone.Back();
+        Add(5);
         Assert.Contains(AppResources.RedeemViewModelAlertItemquantity, Shown(mark));
-        Assert.Equal(Balance(550), Text("balPoint"));
+        Phone.Back();
+        Phone.Back();
+        Add(0); // 1550 left pays the speaker's discounted 1500
+        Assert.Equal(Balance(50), Text("balPoint"));
         Assert.Equal("2", Text("cartCount"));
         Phone.Tap("cart");
-        Assert.Equal(["Amazon Voucher 500 | 2", "Flipkart Voucher 1000 | 1"], Rows("cartlist").Select(r => r.Split(" | ")[0] + " | " + r.Split(" | ")[^2]));
+        Assert.Equal(["Amazon Voucher 500 | 2", "Bluetooth Speaker | 1"], Rows("cartlist").Select(r => r.Split(" | ")[0] + " | " + r.Split(" | ")[^2]));
     }
 
     [Theory]
     [InlineData("9000000001", "Champ@123", 2, nameof(AppResources.RedeemViewModelAlertNotsufficient))]
+    [InlineData("9000000002", "Guru@1234", 5, nameof(AppResources.RedeemViewModelAlertNotsufficient), 1, 4)] // 900 + 800 spend all 1700
     [InlineData("9000000007", "Champ@789", 5, nameof(AppResources.RedeemViewModelAlertYouarenot))]
-    public void J14_AddingIsRefusedWithoutEnoughPointsOrToAMemberWhoseStatusIsNotOne(string user, string password, int row, string alert)
+    public void J14_AddingIsRefusedWithoutEnoughPointsOrToAMemberWhoseStatusIsNotOne(string user, string password, int row, string alert, params int[] spent)
     {
         SignIn(user, password);
         Phone.Tap("RewardBlk");
+        foreach (var item in spent)
+        {
+            Add(item);
+            Phone.Back();
+            Phone.Back();
+        }
         var mark = Phone.Log.Count;
         Add(row);
         Assert.Contains(AppResources.ResourceManager.GetString(alert), Shown(mark));
         Assert.Equal("RedeemPage", PageName);
         Phone.Tap("cart");
-        Assert.Empty(Rows("cartlist"));
+        Assert.Equal(spent.Length, Rows("cartlist").Length);
     }
 
     [Fact]
@@ -229,15 +240,25 @@ public class RewardsTests : AppTest
     public void J17_TheRepRedeemsAndClaimsForAMemberWithTheMembersOtp()
     {
         SignInRep();
+        ActFor("9000000004", "RewardBlk");
+        Add(5); // another member's cart line
+        Phone.Back();
+        Phone.Back();
         ActFor("9000000001", "RewardBlk");
         Assert.Equal("RewardsCategoryPage", PageName);
         Assert.Equal(Balance(2550), Text("balPoint"));
         Add(5);
+        Add(0);
         Phone.Tap("cart");
         Phone.Tap("checkoutBtn");
+        Assert.False(Visible("yes")); // the order goes to the member's address
         Phone.Tap("checkoutCart");
-        Assert.Contains("for 500 points has been placed. Balance: 2050 points.", Text("successMessage"));
+        Assert.Contains("for 1000 points has been placed. Balance: 1550 points.", Text("successMessage"));
         Phone.Tap("okBtn");
+        ActFor("9000000004", "RewardBlk");
+        Phone.Tap("cart");
+        Assert.EndsWith("| - | 1 | +", Assert.Single(Rows("cartlist")));
+        Phone.Back();
         ActFor("9000000001", "ScanBlk");
         Assert.Equal("ClaimsPointPage", PageName);
         Phone.Type("couponCode", "TMC2001");
