@@ -10,25 +10,26 @@ public partial class ClaimsPointPage : ReactiveUI.Maui.ReactiveContentPage<Dorme
         try
         {
             InitializeComponent();
-            // These handlers are static events, so the newest page takes them over.
-            CouponConfirmationPopup.confirmationEventHandler = (s, confirm) =>
-            {
-                Confirmation(s, confirm);
-                confirm = false;
-            };
-            ScannerPopup.scanEventHandler = (s, coupon) =>
-            {
-                // The scanner event can be raised off the UI thread, and adding a code changes the
-                // bound coupon list, so the add is marshalled to the main thread.
-                MainThread.BeginInvokeOnMainThread(() =>
-                {
-                    ScannedCode(s, coupon);
-                });
-            };
             ViewModel = new DormeDex.ViewModels.ClaimsPointViewModel(programCode, userName, otp);
 
             this.WhenActivated(disposable =>
             {
+                // These handlers are static events, so the page on the screen (the last one
+                // activated) takes them over.
+                CouponConfirmationPopup.confirmationEventHandler = (s, confirm) =>
+                {
+                    Confirmation(s, confirm);
+                    confirm = false;
+                };
+                ScannerPopup.scanEventHandler = (s, coupon) =>
+                {
+                    // The scanner event can be raised off the UI thread, and adding a code changes the
+                    // bound coupon list, so the add is marshalled to the main thread.
+                    MainThread.BeginInvokeOnMainThread(() =>
+                    {
+                        ScannedCode(s, coupon);
+                    });
+                };
                 this.OneWayBind(ViewModel, x => x.NotificationCommand, x => x.notification.Command).DisposeWith(disposable);
                 this.OneWayBind(ViewModel, x => x.HelpSupportCommand, x => x.helpsupport.Command).DisposeWith(disposable);
                 this.OneWayBind(ViewModel, x => x.BackRedirectCommand, x => x.Backbtn.Command).DisposeWith(disposable);

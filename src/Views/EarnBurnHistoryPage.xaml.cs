@@ -64,8 +64,8 @@ public partial class EarnBurnHistoryPage : ReactiveContentPage<EarnBurnHistoryPa
         string txtsalesdate = "";
         string txttxnnos = "";
 
-        // Only the search bar text is passed; the other three filters always go as empty strings.
-        ViewModel.SearchTexted(txttxnnos, txtsalesdate, txt_GarageRetail, searhdata);
+        // The page's program code and the search bar text are passed; the other two filters always go as empty strings.
+        ViewModel.SearchTexted(ProgramCode, txtsalesdate, txt_GarageRetail, searhdata);
 
 
     }

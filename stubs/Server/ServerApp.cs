@@ -82,11 +82,11 @@ public sealed class Ctx
 
     public string Url(string image) => string.IsNullOrEmpty(image) ? "" : Img + image;
 
-    /// <summary>The member a call is about: a sales rep names one (in the given program), anyone else is the member.</summary>
+    /// <summary>The member a call is about: a sales rep names one (in the given program, any in his own), anyone else is the member.</summary>
     public Pax Who(string user, string program = null)
     {
         if (!Me.IsRep) return string.IsNullOrEmpty(user) || Me.Is(user) ? Me : null;
         var p = S.Find(user);
-        return p == null || p.IsRep || (!string.IsNullOrEmpty(program) && !p.InProgram(program)) ? null : p;
+        return p == null || p.IsRep || (!string.IsNullOrEmpty(program) && !p.InProgram(program) && !Me.InProgram(program)) ? null : p;
     }
 }

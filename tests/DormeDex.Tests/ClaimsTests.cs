@@ -53,6 +53,8 @@ public class ClaimsTests : AppTest
     {
         SignIn("9000000001", "Champ@123");
         Phone.Tap("ScanBlk");
+        Phone.Tap("ScanBlk");
+        Phone.Tap("Backbtn"); // the claim page shown again owns the scanner and the confirmation
         Phone.Tap("clickscanqr");
         Assert.Equal("ScannerPopup", Top);
         Phone.Scan("TMC2002");
@@ -113,6 +115,9 @@ public class ClaimsTests : AppTest
         Phone.Tap("menulist#3");
         Phone.Tap("menulist#3/Earn / Burn");
         Assert.All(Rows("pointsHistory"), row => Assert.Contains("TMC", row));
+        Phone.Tap("Backbtn");
+        Phone.Tap("open");
+        Phone.Tap("menulist#5"); // the rep's own program lists and details every program's members
         Phone.Type("txtSearch", "Ravi");
         Phone.Tap("searchReward");
         Assert.Contains("Ravi Auto Parts", Assert.Single(Rows("pointsHistory")));
@@ -198,16 +203,23 @@ public class ClaimsTests : AppTest
     // --- J21: an empty search, and a range the wrong way round ---
 
     [Fact]
-    public void J21_ASearchWithNoMatchShowsNoRecordUntilAll_ARowOpensItsDescription_AReversedRangeIsFlagged()
+    public void J21_ASearchWithNoMatchShowsNoRecordUntilAFilterFindsRows_ARowOpensItsDescription_AReversedRangeIsFlagged()
     {
         SignIn("9000000001", "Champ@123");
         Phone.Tap("earnPointStatementBtn");
-        Phone.Type("txtSearch", "nothing like this");
-        Phone.Tap("searchBtn");
-        Assert.True(Visible("recordNotFound"));
-        Assert.False(Visible("balstack"));
+        foreach (var filter in new[] { "selectAll", "selectSevenDays", "selectThirtyDays", "selectDateRange", "searchBtn" })
+        {
+            Phone.Type("txtSearch", "nothing like this");
+            Phone.Tap("searchBtn");
+            Assert.True(Visible("recordNotFound"));
+            Assert.False(Visible("balstack"));
+            Phone.Type("txtSearch", filter == "searchBtn" ? "coupon" : "");
+            Phone.Tap(filter);
+            if (filter == "selectDateRange")
+                Phone.Tap("applyBtn");
+            Assert.Equal((false, true, true), (Visible("recordNotFound"), Visible("balstack"), Visible("pointsHistory")));
+        }
         Phone.Tap("selectAll");
-        Assert.False(Visible("recordNotFound"));
         Assert.Equal(5, Rows("pointsHistory").Count);
         Phone.Tap("pointsHistory#0/expandBtn");
         Assert.Equal(4, Rows("pointsHistory")[0].Split(" | ").Length);
@@ -227,7 +239,7 @@ public class ClaimsTests : AppTest
         Phone.Tap("open");
         Phone.Tap("menulist#3");
         Phone.Tap("menulist#3/Earn / Burn");
-        Phone.Type("txtSearch", "zzzz");
+        Phone.Type("txtSearch", "Patil"); // mechanics, of another program
         Phone.Tap("searchReward");
         Assert.Contains(AppResources.EarnBurnHistoryPageAlertNoRecord, Shown());
         Assert.Empty(Rows("pointsHistory"));

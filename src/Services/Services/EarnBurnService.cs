@@ -77,8 +77,7 @@ namespace DormeDex.Services.Services
             };
 
             var FilterValue = JsonSerializer.Serialize(filterValue);
-            // This uses the programcode from Profile, not the programCode argument.
-            var url = AppConstants.ApiUrl.BaseAPIUrl + string.Format(AppConstants.ApiUrl.GetEarnBurnSearch, Profile.values.paxtoken, Profile.values.programcode, FilterValue);
+            var url = AppConstants.ApiUrl.BaseAPIUrl + string.Format(AppConstants.ApiUrl.GetEarnBurnSearch, Profile.values.paxtoken, programCode, FilterValue);
             try
             {
                 HttpResponseMessage response = await NetworkConnector.CreateGetRequest(url);
