@@ -269,6 +269,8 @@ namespace DormeDex.ViewModels
             ContestPhoto2 = "placeholder.jpg";
             ContestPhoto1 = "placeholder.jpg";
             ContestPhoto3 = "placeholder.jpg";
+            NotificationCount = AppConstants.NotificationCount.ToString();
+            NotificationCountVisible = AppConstants.NotificationCount > 0;
             SetUIComponents();
             NotificationCommand = ReactiveCommand.Create(() => { ExecuteNotificationCommand(); });
             HelpSupportCommand = ReactiveCommand.Create(() => { ExecuteHelpSupportCommand(); });

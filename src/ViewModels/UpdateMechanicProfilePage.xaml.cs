@@ -2087,6 +2087,8 @@ namespace DormeDex.ViewModels
             EditUser.TotalGarageAreainSqft = GarageAreaSQFT;
             if (SelectedDistrict != null) { EditUser.s1district = SelectedDistrict.value; }
             if (SelectedState != null) { EditUser.s1state = SelectedState.value; }
+            if (SelectedEducation != null) { EditUser.s2education = Convert.ToInt32(SelectedEducation.value); }
+            if (AccountTypeSelectedItem != null) { EditUser.MechanicAccountType = AccountTypeSelectedItem.value; }
             EditUser.Insite = InSite;
             EditUser.TDSlite = TDSLite;
             EditUser.Others = Others;

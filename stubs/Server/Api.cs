@@ -289,7 +289,7 @@ public static partial class Api
     static object NotificationCount(Ctx c)
     {
         int Unread(string type) => Notes(c, type).Count(n => !c.Me.read.Contains((int)n["id"]));
-        return Ok(new { total = Unread(null), updates = Unread("update"), promotions = Unread("promotion") });
+        return Ok(new { total = Unread(null), updates = Notes(c, "update").Count(), promotions = Notes(c, "promotion").Count() });
     }
 
     static object Notifications(Ctx c)

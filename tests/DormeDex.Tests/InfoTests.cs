@@ -49,7 +49,11 @@ public class InfoTests : AppTest
         Phone.Tap("helpsupport");
         Assert.Equal("2", Text("notificationCount"));
         Phone.Tap("notification");
-        Assert.Equal("1", Text("promotionCount"));
+        Phone.Tap("promotionList#1/Know more");
+        Phone.Back();
+        Phone.Tap("helpsupport");
+        Phone.Tap("notification"); // every promotion read: the tab still lists them
+        Assert.Equal(("2", true), (Text("promotionCount"), Visible("promotionList")));
     }
 
     [Fact]

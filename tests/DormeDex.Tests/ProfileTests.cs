@@ -165,10 +165,13 @@ public class ProfileTests : AppTest
         Phone.Type("garageareasqft", "1500");
         Phone.Pick("shopstate", "3");
         Phone.Pick("shopdistrict", "0");
+        Phone.Pick("education", "3");
+        Phone.Pick("acctType", "1");
         Photo("garagephotoupload");
         Success("guruSubmit", "has been updated");
         Phone.Tap("updateProfile");
         Assert.Equal(("1500", "Bengaluru Urban"), (Text("garageareasqft"), Chosen("shopdistrict")));
+        Assert.Equal(("Graduate", "Electrician"), (Chosen("education"), Chosen("acctType")));
         Assert.Equal(Png, ((UpdateMechanicProfilePage)Phone.Page).ViewModel.EditUser.garagePhoto);
     }
 

@@ -56,6 +56,7 @@ public class PromotionsTests : AppTest
         Phone.Tap("pointsHistory#1"); // open, terms accepted: straight to the contest
         Assert.Equal(("PromotionContestPage", "Workshop Heroes"), (PageName, Text("pageTitle")));
         Assert.True(Shows("participantBtn"));
+        Assert.Equal(("3", true), (Text("notificationCount"), Visible("notificationCount")));
         Phone.Back();
 
         Phone.Tap("pointsHistory#0"); // open, terms not accepted: the terms first
