@@ -1,4 +1,5 @@
 using DormeDex.Host;
+using DormeDex.Resources.String;
 using Xunit;
 
 namespace DormeDex.Tests;
@@ -62,8 +63,8 @@ public class InfoTests : AppTest
         SignIn("9000000001", "Champ@123");
         Phone.Tap("helpsupport");
         Assert.Equal("ContactUsPage", PageName);
-        Assert.StartsWith("SELLANEX Techline | Speak With Our SELLANEX Techline Representative", Row("contactUs", 0));
-        Assert.StartsWith("Distributor help line", Row("contactUs", 3));
+        Assert.StartsWith($"{AppResources.ContactUsPageSELLANEXTechline} | {AppResources.ContactUsPageSpeakWithOurSELLANEXTechlineRepresentative}", Row("contactUs", 0));
+        Assert.StartsWith(AppResources.ContactUsPageDistributorHelpline, Row("contactUs", 3));
         var mark = Phone.Log.Count;
         Phone.Tap("contactUs#0/Call");
         Assert.Contains("[dialer] 18002090230", Shown(mark));
@@ -165,8 +166,8 @@ public class InfoTests : AppTest
         var mark = Phone.Log.Count;
         Phone.Tap("contactUs#1/Call");
         Assert.Equal("HelpLinePopup", Phone.Current.GetType().Name);
-        Assert.Equal("Loyalty support desk", Text("titleLabel"));
-        Assert.Equal("18001234567 | Call", Row("contactlist", 0));
+        Assert.Equal(AppResources.ContactUsPageLoyaltySupportDesk, Text("titleLabel"));
+        Assert.Equal("18001234567 | " + AppResources.HelpLinePopupCall, Row("contactlist", 0));
         Assert.DoesNotContain("[dialer]", Shown(mark));
         Phone.Tap("contactlist#1/Call");
         Assert.Contains("[dialer] 18001234568", Shown(mark));

@@ -55,7 +55,7 @@ public class RewardsTests : AppTest
         var rows = Rows("rewardcategory");
         Assert.Equal(7, rows.Length);
         Assert.Equal("Bluetooth Speaker | 1800 Points | 1500 Points | Save : 17%", rows[0]);
-        Assert.Equal([2, 4, 6], Enumerable.Range(0, 7).Where(i => rows[i].EndsWith("| More")));
+        Assert.Equal([2, 4, 6], Enumerable.Range(0, 7).Where(i => rows[i].EndsWith("| " + AppResources.RewardsCategoryPageViewMore)));
     }
 
     [Fact]
@@ -64,7 +64,7 @@ public class RewardsTests : AppTest
         OpenRewards();
         Phone.Type("searchtext", "voucher");
         Phone.Tap("searchReward");
-        Assert.Equal(["Amazon Voucher 500 | 500 Points", "Flipkart Voucher 1000 | 1000 Points | More"], Rows("rewardcategory"));
+        Assert.Equal(["Amazon Voucher 500 | 500 Points", "Flipkart Voucher 1000 | 1000 Points | " + AppResources.RewardsCategoryPageViewMore], Rows("rewardcategory"));
         Phone.Tap("cleartext");
         Assert.Equal(7, Rows("rewardcategory").Length);
     }
@@ -303,7 +303,7 @@ public class RewardsTests : AppTest
         Phone.Tap("reportsBtn");
         var rows = Rows("pointsHistory");
         Assert.Equal(2, rows.Length);
-        Assert.StartsWith("Amazon Voucher 500 | Qty1 | Unit points500 | Total points500", rows[0]);
+        Assert.StartsWith($"Amazon Voucher 500 | {AppResources.RedemptionHistoryViewQty}1 | {AppResources.RedemptionHistoryViewUnitPoints}500 | {AppResources.RedemptionHistoryViewTotalPoints}500", rows[0]);
         Assert.Contains($"RD1002 | {AppResources.RedemptionHistoryViewPending}", rows[0]);
         Assert.Contains($"RD1001 | {AppResources.RedemptionHistoryViewDelivered}", rows[1]);
         Assert.Equal([[true, false, false, false], [false, false, false, true]], new[] { 0, 1 }.Select(Steps));
