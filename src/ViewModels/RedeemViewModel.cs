@@ -219,9 +219,8 @@ namespace DormeDex.ViewModels
             }
             else
             {
-                // Compares against the price that SetBalancePointsForCartItem deducts: originalpoints
-                // when present, else points.
-                if (BalancePoints >= (!string.IsNullOrEmpty(RewardItem.values.originalpoints) ? Convert.ToInt32(RewardItem.values.originalpoints) : RewardItem.values.points))
+                // Compares against the price that SetBalancePointsForCartItem deducts.
+                if (BalancePoints >= CartPoints(RewardItem.values))
                 {
                     List<Cart> CartItem = new List<Cart>();
                     int quantity = 1;
@@ -271,6 +270,12 @@ namespace DormeDex.ViewModels
             await App.Current.MainPage.Navigation.PushAsync(new RewardCataloguePage(this.ProgramCode, RewardItem.values.categoryid,this.UserName));
         }
         /// <summary>
+        /// The price a cart line costs: originalpoints when present, else points. Convert.ToInt32
+        /// throws a FormatException on a non-numeric originalpoints string.
+        /// </summary>
+        private static int CartPoints(RewardItem values) => !string.IsNullOrEmpty(values.originalpoints) ? Convert.ToInt32(values.originalpoints) : values.points;
+
+        /// <summary>
         /// Keeps the current user's balance in "AccountSummary". With cartadded it subtracts the
         /// item's points once, e.g. balance 500 and originalpoints "120" give 380.
         /// </summary>
@@ -288,9 +293,7 @@ namespace DormeDex.ViewModels
                     currentaccount = list.Where(x => x.Username == this.UserName).FirstOrDefault();
                     if (cartadded)
                     {
-                        // Convert.ToInt32 throws a FormatException on a non-numeric originalpoints
-                        // string.
-                        int subcrateitempoints = !string.IsNullOrEmpty(values.originalpoints) ? Convert.ToInt32(values.originalpoints) : values.points;
+                        int subcrateitempoints = CartPoints(values);
                         currentaccount.BalancePoints = currentaccount.BalancePoints - subcrateitempoints;
                     }
                     // Writes the adjusted balance back into the list entry so the serialized list
@@ -321,7 +324,7 @@ namespace DormeDex.ViewModels
         private void AddExtraCart(List<Cart> CartItem, int quantity)
         {
             Cart cart = new Cart();
-            cart.points = !string.IsNullOrEmpty(RewardItem.values.originalpoints) ? Convert.ToInt32(RewardItem.values.originalpoints) : RewardItem.values.points;
+            cart.points = CartPoints(RewardItem.values);
             cart.productid = RewardItem.values.id;
             cart.productcode = RewardItem.values.productcode;
             cart.productname = RewardItem.values.productname;
@@ -348,7 +351,7 @@ namespace DormeDex.ViewModels
         {
             CartItem = new List<Cart>();
             Cart cart = new Cart();
-            cart.points = !string.IsNullOrEmpty(RewardItem.values.originalpoints) ? Convert.ToInt32(RewardItem.values.originalpoints) : RewardItem.values.points;
+            cart.points = CartPoints(RewardItem.values);
             cart.productid = RewardItem.values.id;
             cart.productcode = RewardItem.values.productcode;
             cart.productname = RewardItem.values.productname;

@@ -49,7 +49,7 @@ public static partial class Api
     {
         var f = Filter(c);
         if (f == null) return Fail("The filter is not valid");
-        var list = (c.Me.IsRep ? c.S.Members(c["programcode"]) : [c.Me]).Where(p =>
+        var list = c.Scope.Where(p =>
             (string.IsNullOrWhiteSpace(f.GetValueOrDefault("region")) || Same(p.region, f["region"]))
             && (string.IsNullOrWhiteSpace(f.GetValueOrDefault("areaoffice")) || Same(p.areaoffice, f["areaoffice"]))
             && (string.IsNullOrWhiteSpace(f.GetValueOrDefault("search"))
@@ -69,7 +69,7 @@ public static partial class Api
     static object PointSummary(Ctx c)
     {
         if (!Store.TryDate(c["fromdate"], out var from) || !Store.TryDate(c["todate"], out var to)) return Fail("The date range is not valid");
-        var earned = (c.Me.IsRep ? c.S.Members(c["programcode"]) : [c.Me]).SelectMany(c.S.Of).Where(t => t.Points > 0 && t.Date >= from.Date && t.Date < to.Date.AddDays(1)).ToList();
+        var earned = c.Scope.SelectMany(c.S.Of).Where(t => t.Points > 0 && t.Date >= from.Date && t.Date < to.Date.AddDays(1)).ToList();
         static object Row(string group, IEnumerable<Txn> t) =>
             new { ProductGroup = group, UniqueLineItems = t.Select(x => x.Code == "" ? "#" + x.Id : x.Code).Distinct().Count(), Points = t.Sum(x => x.Points) };
         var rows = earned.GroupBy(t => t.Type).Select(g => new { Type = g.Key, Products = g.GroupBy(t => t.Group).Select(pg => Row(pg.Key, pg)).ToList() }).ToList();

@@ -245,7 +245,7 @@ public static partial class Api
     static object Dashboard(Ctx c)
     {
         var prog = c.S.Program(c["programcode"]) ?? c.S.Program(c.Me);
-        var who = c.Me.IsRep ? c.S.Members(c["programcode"]).ToList() : [c.Me];
+        var who = c.Scope.ToList();
         string Sum(Func<Pax, int> f) => who.Sum(f).ToString();
         return Ok(new
         {

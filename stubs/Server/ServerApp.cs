@@ -82,6 +82,9 @@ public sealed class Ctx
 
     public string Url(string image) => string.IsNullOrEmpty(image) ? "" : Img + image;
 
+    /// <summary>The members a call covers: for a sales rep the given program's members, for anyone else the member.</summary>
+    public IEnumerable<Pax> Scope => Me.IsRep ? S.Members(this["programcode"]) : [Me];
+
     /// <summary>The member a call is about: a sales rep names one (in the given program, any in his own), anyone else is the member.</summary>
     public Pax Who(string user, string program = null)
     {
