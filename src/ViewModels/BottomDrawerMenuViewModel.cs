@@ -63,9 +63,9 @@ namespace DormeDex.ViewModels
         /// </summary>
         private async void GetMenus()
         {
-            // Uri throws on a null or malformed menuimageurl, and this line sits outside the try,
-            // so the constructor fails too.
-            RoleLogo = ImageSource.FromUri(new Uri(AppConstants.Profile.values.menuimageurl));
+            // A null or malformed menuimageurl leaves RoleLogo unset.
+            if (Uri.TryCreate(AppConstants.Profile.values.menuimageurl, UriKind.Absolute, out var roleLogoUri))
+                RoleLogo = ImageSource.FromUri(roleLogoUri);
             MenuLogo = ImageSource.FromFile("secondarylogo.png");
             // Only "msrdsr" hides promotions; any other role string, including null, shows them.
             PromotionVisible = AppConstants.Profile.values.currentrole == "msrdsr" ? false : true;
