@@ -98,6 +98,8 @@ namespace DormeDex.ViewModels
 
         private List<Cart> CartItem { get; set; }
 
+        private bool _spendRefused;
+
         public CartViewModel(string programCode, string userName)
         {
             NotificationCommand = ReactiveCommand.Create(() => { ExecuteNotificationCommand(); });
@@ -152,6 +154,7 @@ namespace DormeDex.ViewModels
         /// </summary>
         private void SetBalancePoints(int points,bool Ischange, string quantityadded)
         {
+            _spendRefused = false;
             var hasAccounts = Preferences.Default.ContainsKey("AccountSummary");
             List<LocalAccountSummary> accounts = new List<LocalAccountSummary>();
             LocalAccountSummary currentaccount = new LocalAccountSummary();
@@ -161,9 +164,9 @@ namespace DormeDex.ViewModels
                 if (!string.IsNullOrEmpty(analytics) || analytics != "[]")
                 {
                     accounts = JsonSerializer.Deserialize<List<LocalAccountSummary>>(analytics);
-                    // FirstOrDefault gives null when no saved summary matches UserName, and the
-                    // reads that follow have no check for that.
-                    currentaccount = accounts.Where(x => x.Username == UserName).FirstOrDefault();
+                    // FirstOrDefault gives null when no saved summary matches UserName, so an empty
+                    // summary with a zero balance stands in for it.
+                    currentaccount = accounts.Where(x => x.Username == UserName).FirstOrDefault() ?? new LocalAccountSummary();
                     if (Ischange)
                     {
                         if (quantityadded == "increase")
@@ -174,6 +177,7 @@ namespace DormeDex.ViewModels
                             if ((currentaccount.BalancePoints) < (points))
                             {
                                 UserDialogs.Instance.Alert(Resources.String.AppResources.CartViewModelAlertNotsufficientpoints, Resources.String.AppResources.BottomDrawerMenuAlert, Resources.String.AppResources.CheckOutSuccessPageOk);
+                                _spendRefused = true;
                                 return;
                             }
                             currentaccount.BalancePoints -= points;
@@ -267,9 +271,14 @@ namespace DormeDex.ViewModels
 
                     int points = (selectedcart.points);
                     SetBalancePoints(points, true, quantityadded);
-                    // Only this user's rows are serialized here, so this write replaces whatever
-                    // other users had saved under "CartItem".
-                    string json = JsonSerializer.Serialize(CartList);
+                    if (_spendRefused)
+                    {
+                        selectedcart.quantity = selectedcart.quantity - 1;
+                        CartList.Replace(selectedcart, selectedcart);
+                        return;
+                    }
+                    // All users' rows are serialized here, so other users' saved carts are kept.
+                    string json = JsonSerializer.Serialize(CartItem);
                     Preferences.Set("CartItem", json);
                 }
                 catch (Exception ex)
@@ -296,7 +305,7 @@ namespace DormeDex.ViewModels
                     templist.Remove(selectedcart);
                     CartList = templist;
 
-                    CartItem = new List<Cart>(CartList);
+                    CartItem.Remove(selectedcart);
                     string json = JsonSerializer.Serialize(CartItem);
                     Preferences.Set("CartItem", json);
 
@@ -305,7 +314,7 @@ namespace DormeDex.ViewModels
                     SetBalancePoints(points, true,"decrease");
                     CheckOutBtnEnable = CartList.Count > 0 ? true : false;
                     CheckOutBtnOpacity = CheckOutBtnEnable ? 1 : 0.5;
-                    AppConstants.CartCount = CartItem.Count;
+                    AppConstants.CartCount = CartList.Count;
                     CartCountVisible = AppConstants.CartCount > 0 ? true : false;
                 }
             }
@@ -320,7 +329,7 @@ namespace DormeDex.ViewModels
             bool answer = await UserDialogs.Instance.ConfirmAsync(AppResources.CartPageAllyourCartitemsRemoved, AppResources.CartPageAreyouSure, AppResources.BottomDrawerMenuYes, AppResources.BottomDrawerMenuNo);
             if (answer){
                 string json = Preferences.Default.Get("CartItem", string.Empty);
-                List<Cart> cartItem = JsonSerializer.Deserialize<List<Cart>>(json);
+                List<Cart> cartItem = string.IsNullOrEmpty(json) ? new List<Cart>() : JsonSerializer.Deserialize<List<Cart>>(json);
             var user = AppConstants.Profile.values.currentrole == "msrdsr" ? Preferences.Default.Get("RedeemUser", string.Empty) : Preferences.Get("loginUserName", string.Empty);
 
             foreach (var car in cartItem.Where(c=>c.UserName == user).ToList())
