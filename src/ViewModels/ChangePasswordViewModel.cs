@@ -117,10 +117,12 @@ namespace DormeDex.ViewModels
         {
             try
             {
-                // The work runs inside a main-thread callback, so the surrounding try/catch does
-                // not see exceptions thrown after the first await.
+                // The work runs inside a main-thread callback, so its exceptions are caught
+                // inside it; the surrounding try/catch does not see them.
                 Device.BeginInvokeOnMainThread(async () =>
                 {
+                    try
+                    {
 
                     // All three fields must be neither null nor empty before anything is validated
                     // or sent.
@@ -137,9 +139,14 @@ namespace DormeDex.ViewModels
                         bool confrimpassisMatch = Regex.IsMatch(ConfrimPasswordEntryText, regex1);
 
 
-                        // Only equality of the two entries is checked here; the pattern results
-                        // above do not affect whether the request is sent.
-                        if (!(ConfrimPasswordEntryText == NewPasswordEntryText))
+                        // Both pattern results and the equality of the two entries decide whether
+                        // the request is sent.
+                        if (!newpassisMatch || !confrimpassisMatch)
+                        {
+                            PasswordWrongEntryText = true;
+                            UserDialogs.Instance.HideLoading();
+                        }
+                        else if (!(ConfrimPasswordEntryText == NewPasswordEntryText))
                         {
                             ConfrimPasswordWrongEntryText = true;
                             UserDialogs.Instance.HideLoading();
@@ -184,6 +191,12 @@ namespace DormeDex.ViewModels
                         NewPasswordEntryFrame = Color.FromHex("#c30");
                         ConfrimPasswordEntryFrame = Color.FromHex("#c30");
                         UserDialogs.Instance.Alert(AppResources.ChangePasswordAlertEnterFields, AppResources.BottomDrawerMenuAlert, AppResources.CheckOutSuccessPageOk);
+                    }
+                    }
+                    catch (Exception ex)
+                    {
+                        UserDialogs.Instance.HideLoading();
+                        Console.WriteLine(ex);
                     }
 
                 });
