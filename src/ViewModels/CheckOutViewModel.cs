@@ -223,6 +223,8 @@ namespace DormeDex.ViewModels
 
         public RedeemUser AlternateUser { get; set; }
 
+        private bool _isCheckingOut;
+
         private bool _alternateOptionVisible;
 
         public bool AlternateOptionVisible
@@ -415,7 +417,13 @@ namespace DormeDex.ViewModels
             // only this lambda, and the command reports completion at once regardless of outcome.
             Device.BeginInvokeOnMainThread(async () =>
             {
-
+                if (_isCheckingOut)
+                {
+                    return;
+                }
+                _isCheckingOut = true;
+                try
+                {
                 // Only a profile with Status 1 may redeem; any other status gets an alert and no
                 // request.
                 if (AppConstants.Profile.values.Status != 1)
@@ -567,6 +575,11 @@ namespace DormeDex.ViewModels
                                 }
                             }
                     }
+                }
+                }
+                finally
+                {
+                    _isCheckingOut = false;
                 }
             });
             return Observable.Return(Unit.Default);
