@@ -269,7 +269,7 @@ namespace DormeDex.ViewModels
                         // rejection the codes stay for correction.
                         CouponCodeList = new ObservableCollection<Couponcode>();
                         var obj = responseData.values;
-                        var products = new ObservableCollection<Couponcode>(responseData.values.products);
+                        var products = obj.products != null ? new ObservableCollection<Couponcode>(obj.products) : null;
                             if (obj.products != null && obj.products.Count > 0)
                             {
                                 // The false flag reuses the confirmation popup to show the
