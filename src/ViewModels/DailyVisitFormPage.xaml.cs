@@ -3,6 +3,7 @@ using CommunityToolkit.Maui.Views;
 using Microsoft.Maui.Controls;
 using ReactiveUI;
 using System;
+using System.Globalization;
 using System.Net;
 using System.Reactive.Subjects;
 using DormeDex.Constants;
@@ -343,11 +344,10 @@ namespace DormeDex.ViewModels
                             DistributorName = LastVsit.distributorname;
                             AreaOffice = LastVsit.areaoffice;
                             PreviousFeedback = LastVsit.previousfeedback;
-                            // Convert.ToDateTime uses the current culture, so a day/month order
-                            // that differs from the server's can swap day and month or throw; a
-                            // throw lands in the empty catch after the earlier fields are already
-                            // set.
-                            PreviousVisitDate = string.IsNullOrEmpty(LastVsit.previousvisitdate) ? (DateTime?)null : Convert.ToDateTime(LastVsit.previousvisitdate);
+                            // Parsed with the invariant culture, so the server's date (yyyy-MM-dd) reads the same
+                            // whatever the device culture; a throw lands in the empty catch after
+                            // the earlier fields are already set.
+                            PreviousVisitDate = string.IsNullOrEmpty(LastVsit.previousvisitdate) ? (DateTime?)null : Convert.ToDateTime(LastVsit.previousvisitdate, CultureInfo.InvariantCulture);
                             // A null feedbackcategory makes this constructor throw, leaving
                             // FeedBackList from the previous member.
                             FeedBackList = new System.Collections.ObjectModel.ObservableCollection<Feedbackcategory>(LastVsit.feedbackcategory);
@@ -425,7 +425,7 @@ namespace DormeDex.ViewModels
                 }
                 catch (Exception ex)
                 {
-
+                    UserDialogs.Instance.Alert(ex.Message, AppResources.BottomDrawerMenuAlert, AppResources.CheckOutSuccessPageOk);
                 }
             });
             return System.Reactive.Linq.Observable.Return(System.Reactive.Unit.Default);
@@ -467,7 +467,7 @@ namespace DormeDex.ViewModels
             CreateVisitForm.username = UserName;
             // Fixed month-first format regardless of culture; for example 5 March 2024 becomes
             // "03/05/2024".
-            CreateVisitForm.visitdate = CurrentVisitDate.Value.ToString("MM/dd/yyyy");
+            CreateVisitForm.visitdate = CurrentVisitDate.Value.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
         }
         private System.IObservable<System.Reactive.Unit> ExecuteBackRedirectCommand()
         {
