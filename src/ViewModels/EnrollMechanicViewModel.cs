@@ -1679,7 +1679,7 @@ namespace DormeDex.ViewModels
                     }
                     catch (Exception ex)
                     {
-
+                        UserDialogs.Instance.Alert(ex.Message);
                     }
                     finally
                     {
