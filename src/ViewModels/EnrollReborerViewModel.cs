@@ -791,7 +791,9 @@ namespace DormeDex.ViewModels
 						}
 					}
 					catch (Exception ex)
-					{ }
+					{
+						UserDialogs.Instance.Alert(ex.Message, null, null);
+					}
 					finally
 					{
 						UserDialogs.Instance.HideLoading();
@@ -812,8 +814,8 @@ namespace DormeDex.ViewModels
             EditUser.adharcardno = UserAdharNo;
             EditUser.pancardno = UserPANNo;
             // Convert.ToInt32 throws on text that is not numeric. Validation only checks that the
-            // field is non-empty, so such input reaches the outer catch, the submit is silently
-            // dropped and only the loading dialog is hidden.
+            // field is non-empty, so such input reaches the outer catch, the submit is not sent
+            // and the error message is shown.
             EditUser.NoofDependents = Convert.ToInt32(NoOfDependents);
             if (SelectedDistrict != null)
             {
