@@ -869,8 +869,9 @@ namespace DormeDex.ViewModels
                             }
                         }
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        UserDialogs.Instance.Alert(ex.Message);
                     }
                     finally
                     {
