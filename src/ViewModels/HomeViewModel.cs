@@ -468,6 +468,7 @@ namespace DormeDex.ViewModels
             catch (Exception e)
             {
                 Console.WriteLine(e);
+                UserDialogs.Instance.HideLoading();
             }
         }
 
