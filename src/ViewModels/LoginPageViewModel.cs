@@ -178,11 +178,18 @@ public class LoginPageViewModel : ReactiveObject
 
                         if (AppConstants.Profile.success)
                         {
-                            // Clears all stored preferences and secure values, including
-                            // "SelectedLang", before saving this user's credentials, so the chosen
-                            // language resets to the default after each successful sign-in.
+                            // Clears stored preferences and secure values before saving this user's
+                            // credentials, keeping "SelectedLang" so the chosen language survives
+                            // each successful sign-in.
+                            string selectedLang = Preferences.Default.ContainsKey("SelectedLang")
+                                ? Preferences.Default.Get<string>("SelectedLang", null)
+                                : null;
                             Preferences.Clear();
                             SecureStorage.Default.RemoveAll();
+                            if (selectedLang != null)
+                            {
+                                Preferences.Default.Set<string>("SelectedLang", selectedLang);
+                            }
 
                             AppConstants.LoginUserName = Username;
                             Preferences.Default.Set<string>("loginUserName", Username);
