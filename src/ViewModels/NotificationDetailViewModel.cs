@@ -63,6 +63,7 @@ public class NotificationDetailViewModel : ReactiveObject
         catch (Exception ex)
         {
             Console.WriteLine(ex);
+            UserDialogs.Instance.HideLoading();
         }
     }
 
