@@ -88,6 +88,8 @@ public class NotificationPageViewModel : ReactiveObject
         catch (Exception ex)
         {
             Console.WriteLine(ex);
+            UserDialogs.Instance.HideLoading();
+            UserDialogs.Instance.Alert("Unable to load updates. Please try again later.");
         }
     }
 
@@ -116,6 +118,8 @@ public class NotificationPageViewModel : ReactiveObject
         catch (Exception ex)
         {
             Console.WriteLine(ex);
+            UserDialogs.Instance.HideLoading();
+            UserDialogs.Instance.Alert("Unable to load promotions. Please try again later.");
         }
     }
 
@@ -176,6 +180,8 @@ public class NotificationPageViewModel : ReactiveObject
         catch (Exception ex)
         {
             Console.WriteLine(ex);
+            UserDialogs.Instance.HideLoading();
+            UserDialogs.Instance.Alert("Unable to load notification counts. Please try again later.");
         }
     }
 
