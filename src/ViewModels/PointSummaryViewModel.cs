@@ -213,9 +213,9 @@ namespace DormeDex.ViewModels
 
         /// <summary>
         /// Counts the rows the table needs: a header, one row per product, and one separator row
-        /// per product. For example, types with 3 and 1 products give dataCount 4, boxViewCount 4
-        /// and totalCount 9. The loop runs 10 times because of "&lt;=", and with the header row
-        /// already in PointRows that makes 11 rows.
+        /// per product plus one per type. For example, types with 3 and 1 products give dataCount 4,
+        /// boxViewCount 6 and totalCount 11. The loop runs 12 times because of "&lt;=", and with the
+        /// header row already in PointRows that makes 13 rows.
         /// </summary>
         private void GetRowsCount()
         {
@@ -224,10 +224,10 @@ namespace DormeDex.ViewModels
             foreach (var product in ProductLists)
             {
                 dataCount = dataCount + product.Products.Count;
-                // This guard changes nothing, since adding a count of zero leaves the sum
-                // unchanged, so boxViewCount always equals dataCount.
+                // Each type with products also takes one more row for its separator, so types
+                // with no products add nothing.
                 if (product.Products.Count > 0)
-                    boxViewCount = boxViewCount + product.Products.Count;
+                    boxViewCount = boxViewCount + product.Products.Count + 1;
             }
 
             var totalCount = dataCount + boxViewCount + 1;
