@@ -565,8 +565,8 @@ namespace DormeDex.ViewModels
         /// Runs as async void and is started from the constructor, so the constructor returns
         /// before the content arrives. The property changes made before the first await still
         /// happen during construction. Any exception, whether from the service call,
-        /// deserialization or a null member, is caught below and dropped, so a failed load leaves
-        /// only the initial state: the earn panel shown and no tab bar chosen.
+        /// deserialization or a null member, is caught below and written to the console, and a
+        /// failed load leaves only the initial state: the earn panel shown and no tab bar chosen.
         /// </summary>
         private async void SetUIComponents()
         {
@@ -738,7 +738,7 @@ namespace DormeDex.ViewModels
             }
             catch (Exception ex)
             {
-
+                Console.WriteLine(ex);
             }
         }
     }
