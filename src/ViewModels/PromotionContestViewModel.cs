@@ -509,9 +509,10 @@ namespace DormeDex.ViewModels
                 contestphoto.IsReplaceRequired = true;
                 PhotoContestList.Add(contestphoto);
             }
-            // This assumes PhotoContestList holds at least as many items as the limit, as built by
-            // the last successful load. If the list is shorter, indexing into it throws.
+            // Only slots that the last load built in PhotoContestList are read, so a shorter list
+            // limits the slots that are updated.
             int imagemaxlimit = !String.IsNullOrEmpty(ContestData.imagemaxcount) ? Convert.ToInt32(ContestData.imagemaxcount) : 0;
+            imagemaxlimit = Math.Min(imagemaxlimit, PhotoContestList.Count);
             if (imagemaxlimit >= 1)
             {
                 ContestData1IsDeleteRequired = PhotoContestList[0].IsDeleteRequired;
@@ -597,6 +598,7 @@ namespace DormeDex.ViewModels
                 // loop does not run and neither the success alert nor a reload happens.
                 var selectedcontestlist = PhotoContestList.Where(p => p.contestphoto64 != null && p.IsEdited == true).ToList();
                 int count = 0;
+                int successCount = 0;
                 foreach (var selectedcontest in selectedcontestlist)
                 {
                     count++;
@@ -626,6 +628,7 @@ namespace DormeDex.ViewModels
                                 SubmitBtnVisible = true;
                                 ParticipateBtnVisible = false;
                                 isParticipatedFlag = true;
+                                successCount++;
                             }
                             else
                             {
@@ -654,6 +657,7 @@ namespace DormeDex.ViewModels
                                 SubmitBtnVisible = true;
                                 ParticipateBtnVisible = false;
                                 isParticipatedFlag = true;
+                                successCount++;
                             }
                             else
                             {
@@ -682,6 +686,7 @@ namespace DormeDex.ViewModels
                                 SubmitBtnVisible = true;
                                 ParticipateBtnVisible = false;
                                 isParticipatedFlag = true;
+                                successCount++;
                             }
                             else
                             {
@@ -691,9 +696,9 @@ namespace DormeDex.ViewModels
                         }
                     }
                     
-                    // This fires after the last item whether or not each upload succeeded, so the
-                    // success alert and the reload follow even after an error alert.
-                    if (selectedcontestlist.Count == count)
+                    // This fires after the last item only when every upload succeeded, so no
+                    // success alert or reload follows an error.
+                    if (selectedcontestlist.Count == count && successCount == count)
                     {
                         UserDialogs.Instance.Alert(AppResources.SuccessContestParticipantMessage, "Success", "Ok");
                         SetUIComponents(); // when user click save after editing
