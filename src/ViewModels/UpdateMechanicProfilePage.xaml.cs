@@ -1757,6 +1757,7 @@ namespace DormeDex.ViewModels
                     }
                     catch (Exception exception)
                     {
+                        UserDialogs.Instance.Alert(exception.Message);
                     }
                     finally
                     {
@@ -1881,8 +1882,8 @@ namespace DormeDex.ViewModels
 
             if (SelectedGarageId != null)
             {
-                // Convert.ToInt32 throws on a non-numeric value. That exception escapes Validation
-                // and is swallowed by the catch around the submit.
+                // Convert.ToInt32 throws on a non-numeric value. That exception escapes Validation,
+                // which runs before the submit's try, so the catch there does not see it.
                 if (Convert.ToInt32(SelectedGarageId.value) == 0 && string.IsNullOrEmpty(GarageName))
                 {
                     UserDialogs.Instance.Alert(AppResources.UpdateMechanicProfileAlertGarageName);
