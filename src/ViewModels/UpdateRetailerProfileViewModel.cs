@@ -571,7 +571,7 @@ namespace DormeDex.ViewModels
                             {
                                 // Matched by string value the same way as marital status. If
                                 // nothing matches, SelectedEducation stays null, and
-                                // SetUpdatedValues later dereferences it.
+                                // SetUpdatedValues keeps the saved value.
                                 SelectedEducation = EducationStatus.Where(c => c.value == Convert.ToString(EditUser.s2education)).FirstOrDefault();
                                 SelectedEducationIndex = EducationStatus.IndexOf(SelectedEducation);
                             }
@@ -638,8 +638,7 @@ namespace DormeDex.ViewModels
                         {
                                 AccountType = new ObservableCollection<AccountType>(accounttyperesponse.values);
                                 // If the saved account type is empty, nothing is selected, and
-                                // SetUpdatedValues reads AccountTypeSelectedItem.value when it
-                                // runs.
+                                // SetUpdatedValues keeps the saved value.
                                 if (!string.IsNullOrEmpty(EditUser.s1accounttype))
                                 {
                                     AccountTypeSelectedItem = AccountType.Where(a => a.value == EditUser.s1accounttype).FirstOrDefault();
@@ -807,9 +806,9 @@ namespace DormeDex.ViewModels
             return Observable.Return(Unit.Default);
         }
         /// <summary>
-        /// Copies the screen fields into EditUser just before submit. It assumes the education,
-        /// account type, state and district selections are not null. State and district are checked
-        /// beforehand, but education and account type are not.
+        /// Copies the screen fields into EditUser just before submit. It assumes the state and
+        /// district selections are not null, which are checked beforehand. Education and account
+        /// type are copied only when selected, otherwise the loaded values are kept.
         /// </summary>
         private void SetUpdatedValues()
         {
@@ -818,7 +817,10 @@ namespace DormeDex.ViewModels
             EditUser.anniversarydate = UserDOA;
             EditUser.adharcardno = !string.IsNullOrEmpty(UserAdharNo) ? UserAdharNo : string.Empty;
             EditUser.pancardno = !string.IsNullOrEmpty(UserPANNo) ? UserPANNo : string.Empty;
-            EditUser.s2education = Convert.ToInt32(SelectedEducation.value);
+            if (SelectedEducation != null)
+            {
+                EditUser.s2education = Convert.ToInt32(SelectedEducation.value);
+            }
             if(Selectedmaritalstatus !=null)
             {
                 EditUser.s2maritalstatus = Convert.ToInt32(Selectedmaritalstatus.value);
@@ -833,7 +835,10 @@ namespace DormeDex.ViewModels
                     EditUser.anniversarydate = UserDOA;
                 }
             }
-            EditUser.s1accounttype = AccountTypeSelectedItem.value;
+            if (AccountTypeSelectedItem != null)
+            {
+                EditUser.s1accounttype = AccountTypeSelectedItem.value;
+            }
             EditUser.permonthcounterpotentialforlubricant = LubricantCount;
             EditUser.s1championcode = Championcode;
             EditUser.s1shopownersname = ShopOwnerName;
