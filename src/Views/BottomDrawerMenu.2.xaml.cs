@@ -233,6 +233,7 @@ public partial class BottomDrawerMenu : ReactiveContentView<BottomDrawerMenuView
         switch (e.StatusType)
         {
             case GestureStatus.Started:
+                CurrentDistance = moremenus.TranslationY;
                 break;
 
             case GestureStatus.Running:
@@ -245,7 +246,7 @@ public partial class BottomDrawerMenu : ReactiveContentView<BottomDrawerMenuView
                 // band it stays at the last applied position.
                 if (TemporaryDistance < MinY && TemporaryDistance > MaxY)
                 {
-                    menulist.HeightRequest = menulist.HeightRequest - e.TotalY;
+                    menulist.HeightRequest = menulist.HeightRequest - (TemporaryDistance - moremenus.TranslationY);
 
                     moremenus.TranslationY = TemporaryDistance;
                 }
