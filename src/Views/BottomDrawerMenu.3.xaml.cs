@@ -13,10 +13,10 @@ namespace DormeDex.Views
         /// default to 0.0, an opacity of zero, so every highlight starts fully transparent until a
         /// binding or setter supplies a value.
         /// </summary>
-        public double HomeOpacity { get; set; }
-        public double ScanOpacity { get; set; }
-        public double RewardOpacity { get; set; }
-        public double PromotionOpacity { get; set; }
+        public double HomeOpacity { get => (double)GetValue(HomeOpacityProperty); set => SetValue(HomeOpacityProperty, value); }
+        public double ScanOpacity { get => (double)GetValue(ScanOpacityProperty); set => SetValue(ScanOpacityProperty, value); }
+        public double RewardOpacity { get => (double)GetValue(RewardOpacityProperty); set => SetValue(RewardOpacityProperty, value); }
+        public double PromotionOpacity { get => (double)GetValue(PromotionOpacityProperty); set => SetValue(PromotionOpacityProperty, value); }
 
         // BindableProperty for HomeOpacity
         public static readonly BindableProperty HomeOpacityProperty = BindableProperty.Create
