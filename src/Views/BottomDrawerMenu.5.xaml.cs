@@ -12,6 +12,7 @@ public partial class BottomDrawerMenu : ReactiveContentView<BottomDrawerMenuView
 {
     public BottomDrawerMenu(string title, List<MenuItem> childArr)
     {
+        InitializeComponent();
         // The view model is built inside activation, so it is replaced each time the view is
         // activated, not once per constructor call.
         this.WhenActivated(disposables =>
