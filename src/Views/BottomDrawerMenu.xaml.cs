@@ -251,6 +251,10 @@ public partial class BottomDrawerMenu : ReactiveContentView<BottomDrawerMenuView
                 }
                 else
                 {
+                    moreBlk.ClassId = "collapse";
+                    moremenus.HeightRequest = 0;
+                    bgcolor.IsVisible = false;
+                    count = 1;
                     await CloseDrawer();
                 }
 
