@@ -71,13 +71,13 @@ namespace DormeDex.Views
 
         /// <summary>
         /// Runs for both radio buttons on every check change, so it fires for the button being
-        /// unchecked as well; the result depends only on which button sent it, so a Yes/No switch
-        /// can leave it set from the unchecked sender.
+        /// unchecked as well; events from the button being unchecked are ignored, so the result
+        /// follows the checked button.
         /// </summary>
         void RadioButton_CheckedChanged(System.Object sender, CheckedChangedEventArgs e)
         {
             RadioButton typerb = sender as RadioButton;
-            if (typerb.ClassId != null)
+            if (typerb.ClassId != null && e.Value)
             {
                 ViewModel.IsOptionalAddress = (typerb.ClassId == "Yes") ? true : false;
                 var ISEmailId = string.IsNullOrEmpty(ViewModel.RedeemUser.email) ? true : false;
