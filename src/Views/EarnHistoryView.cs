@@ -37,12 +37,8 @@ namespace DormeDex.Views
             selectSevenDays.TextColor = Color.FromHex("#cccccc");
             selectThirtyDays.TextColor = Color.FromHex("#cccccc");
             selectDateRange.TextColor = Color.FromHex("#cccccc");
-            // The handler is static on DateFilterPopup, so every constructed view adds one more
-            // subscription and each selected range reaches all of them.
-            DateFilterPopup.datehandler += (s, a) =>
-            {
-                BackCall(s,a);
-            };
+            // The handler is static on DateFilterPopup, so the view subscribes only while it is
+            // activated and removes its subscription on deactivation.
             // For the msrdsr role the programme code and user come from stored preferences rather
             // than the logged-in profile.
             if (AppConstants.Profile.values.currentrole == "msrdsr")
@@ -59,6 +55,8 @@ namespace DormeDex.Views
 
             this.WhenActivated(disposable =>
             {
+                DateFilterPopup.datehandler += BackCall;
+                Disposable.Create(() => DateFilterPopup.datehandler -= BackCall).DisposeWith(disposable);
                 this.OneWayBind(ViewModel, x => x.PointsHistory, x => x.pointsHistory.ItemsSource).DisposeWith(disposable);
                 this.OneWayBind(ViewModel, x => x.PointsHistoryVisible, x => x.pointsHistory.IsVisible).DisposeWith(disposable);
                 this.Bind(ViewModel, x => x.BalancePoints, x => x.balPoint.Text).DisposeWith(disposable);
