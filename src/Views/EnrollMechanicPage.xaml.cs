@@ -20,10 +20,8 @@ public partial class EnrollMechanicPage : ReactiveContentPage<EnrollMechanicView
         dob.MaximumDate = DateTime.Today;
         anniversarydate.MaximumDate = DateTime.Today;
         dobusinessincorp.MaximumDate = DateTime.Today;
-        // This subscribes to a static event on MediaOptionPopup, so the popup's result reaches
-        // BackCall on this page. The event is static, so it outlives the page. Each new
-        // EnrollMechanicPage adds one more handler, and nothing shown here removes it.
-        MediaOptionPopup.mEventHandler += (s, a) => BackCall(s, a);
+        // The static MediaOptionPopup event is subscribed inside WhenActivated below, so the
+        // popup's result reaches BackCall only while this page is active.
         // The view model must be assigned before WhenActivated runs, because the bindings read
         // ViewModel as their source. The enrolling user's name is sent with the form.
         ViewModel = new EnrollMechanicViewModel(programcode);
@@ -33,6 +31,10 @@ public partial class EnrollMechanicPage : ReactiveContentPage<EnrollMechanicView
         // again. Any new binding needs DisposeWith, or it outlives the activation.
         this.WhenActivated(disposable =>
         {
+            // The popup event is static, so the handler is removed again when the page deactivates.
+            MediaOptionPopup.mEventHandler += BackCall;
+            Disposable.Create(() => MediaOptionPopup.mEventHandler -= BackCall).DisposeWith(disposable);
+
             // Page Controls
             this.OneWayBind(ViewModel, x => x.BackRedirectCommand, x => x.Backbtn.Command).DisposeWith(disposable);
 
