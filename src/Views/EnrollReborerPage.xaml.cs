@@ -23,10 +23,6 @@ public partial class EnrollReborerPage : ReactiveContentPage<EnrollReborerViewMo
         dob.MaximumDate = DateTime.Today;
         anniversarydate.MaximumDate = DateTime.Today;
         dobusinessincorp.MaximumDate = DateTime.Today;
-        // This subscription is made in the constructor rather than inside WhenActivated, so it is
-        // not removed when the page deactivates and stays attached for as long as the publisher
-        // holds it.
-        MediaOptionPopup.mEventHandler += (s, a) => BackCall(s, a);
         // The view model must be assigned before WhenActivated runs, because every binding below
         // reads from ViewModel.
         ViewModel = new EnrollReborerViewModel(programcode);
@@ -36,6 +32,11 @@ public partial class EnrollReborerPage : ReactiveContentPage<EnrollReborerViewMo
         // only while the page is active and are rebuilt on each activation.
         this.WhenActivated(disposable =>
         {
+            // The media popup subscription is made here so it is removed when the page deactivates
+            // and made again on the next activation.
+            MediaOptionPopup.mEventHandler += BackCall;
+            Disposable.Create(() => MediaOptionPopup.mEventHandler -= BackCall).DisposeWith(disposable);
+
             this.OneWayBind(ViewModel, x => x.BackRedirectCommand, x => x.Backbtn.Command).DisposeWith(disposable);
             
             this.Bind(ViewModel, x => x.ProfilePicture, x => x.ProfileImage.Source).DisposeWith(disposable);
