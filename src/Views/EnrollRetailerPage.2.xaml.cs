@@ -110,10 +110,11 @@ namespace DormeDex.Views;
 
     private void shopstate_SelectedIndexChanged(object sender, EventArgs e)
     {
-        // If the selection is cleared or the item is not a State, pickerObj is null and reading
-        // value throws. Convert.ToInt32 throws on text that is not a number.
+        // If the selection is cleared or the item is not a State, pickerObj is null and no
+        // district list is loaded. Convert.ToInt32 throws on text that is not a number.
         var pickerObj = (sender as BorderlessPicker).SelectedItem as State;
-        ViewModel.GetDistrictList(Convert.ToInt32(pickerObj.value));
+        if (pickerObj != null)
+            ViewModel.GetDistrictList(Convert.ToInt32(pickerObj.value));
     }
 
     private void maritalstatus_SelectedIndexChanged(object sender, EventArgs e)
@@ -121,7 +122,7 @@ namespace DormeDex.Views;
         var pickerObj = sender as BorderlessPicker;
         ViewModel.Selectedmaritalstatus = pickerObj.SelectedItem as MaritalStatus;
         // Any status other than "2" shows the anniversary date, including an empty or unknown
-        // value. A null selection throws here, because value is read straight after the cast.
-        ViewModel.MrgAnniversaryVisible = ViewModel.Selectedmaritalstatus.value != "2" ? true : false;
+        // value. A null selection hides it.
+        ViewModel.MrgAnniversaryVisible = ViewModel.Selectedmaritalstatus != null && ViewModel.Selectedmaritalstatus.value != "2";
     }
 }
