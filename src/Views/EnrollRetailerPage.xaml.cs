@@ -22,12 +22,8 @@ namespace DormeDex.Views
             anniversarydate.MaximumDate = DateTime.Today;
             dobdependent.MaximumDate = DateTime.Today;
 
-            // Subscribes to a static event, so the handler outlives this page and keeps it
-            // reachable; every new page adds another handler and each one calls its own BackCall.
-            MediaOptionPopup.mEventHandler += (s, a) =>
-            {
-                BackCall(s, a);
-            };
+            // The static popup event is subscribed on activation and removed on deactivation,
+            // so a closed page is not kept reachable and does not receive popup events.
 
             // The view model must exist before WhenActivated runs, because every binding below
             // reads from ViewModel.
@@ -37,6 +33,8 @@ namespace DormeDex.Views
             // returning to the page rebuilds them without stacking duplicate subscriptions.
             this.WhenActivated(disposable =>
             {
+                MediaOptionPopup.mEventHandler += BackCall;
+                Disposable.Create(() => MediaOptionPopup.mEventHandler -= BackCall).DisposeWith(disposable);
                 this.OneWayBind(ViewModel,
                     x => x.BackRedirectCommand,
                     x => x.Backbtn.Command
