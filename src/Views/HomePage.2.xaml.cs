@@ -26,6 +26,8 @@ public partial class HomePage : ReactiveContentPage<HomeViewModel>
 
     public List<UserVehicle>? vehiclesList;
 
+    private readonly CompositeDisposable _appearingDisposables = new CompositeDisposable();
+
     public HomePage()
     {
         InitializeComponent();
@@ -136,7 +138,7 @@ public partial class HomePage : ReactiveContentPage<HomeViewModel>
                        adObjectsCV.BackgroundColor = (Color?)Application.Current?.Resources["PrimaryT"];
                    });
                }
-           });
+           }).DisposeWith(_appearingDisposables);
 
         // The placeholder refresh runs whenever IsAppLoadRequired is true; the spinner flag only
         // decides whether DataContext is assigned first.
@@ -152,7 +154,7 @@ public partial class HomePage : ReactiveContentPage<HomeViewModel>
                 PlaceHolderView_Loaded(this, EventArgs.Empty);
             }
            
-        });
+        }).DisposeWith(_appearingDisposables);
 
         ViewModel?.WhenAnyValue(vm => vm.IsAppLoadRequired).Subscribe(a =>
         {
@@ -169,7 +171,7 @@ public partial class HomePage : ReactiveContentPage<HomeViewModel>
             {
                 headerLabel.Text = ViewModel?.FullName;
             });
-        });
+        }).DisposeWith(_appearingDisposables);
         // Shown when the ad collection has no items.
         adObjectsCV.EmptyView = new NoAdEmptyView();
         // Must run before SetwidgetBackGround, which reads the count afterwards; seven groups
@@ -197,6 +199,12 @@ public partial class HomePage : ReactiveContentPage<HomeViewModel>
         RefreshView.IsRefreshing = false;
     }
 
+    protected override void OnDisappearing()
+    {
+        base.OnDisappearing();
+        _appearingDisposables.Clear();
+    }
+
     private void RemoveBannerIfExpired()
     {
         if (ViewModel?.CustomerDetails is not null && !string.IsNullOrEmpty(ViewModel.CustomerDetails.RoDetails))
@@ -211,7 +219,7 @@ public partial class HomePage : ReactiveContentPage<HomeViewModel>
                     TestDriveCarsCV.IsVisible = false;
                     adObjectsCV.IsVisible = false;
                 }
-                else
+                else if (ViewModel.AdGroups.Count is 7)
                 {
                     // Needs at least six groups, since index 5 is removed.
                     ViewModel.AdGroups.RemoveAt(5);
