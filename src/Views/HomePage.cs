@@ -54,7 +54,7 @@ public partial class HomePage : ReactiveUI.Maui.ReactiveContentPage<ViewModels.H
     }
     private async void langculture_SelectedIndexChanged(object sender, EventArgs e)
     {
-        if (ViewModel.LanguageDDVisible)
+        if (ViewModel.LanguageDDVisible && ((Renderer.BorderlessPicker)sender).SelectedItem is Models.Languages)
         {
             if (Preferences.Default.Get("SelectedLang", "en-GB") != (((Renderer.BorderlessPicker)sender).SelectedItem as Models.Languages).culture)
             {
