@@ -84,7 +84,13 @@ public partial class LandingMenuView : ReactiveContentView<BottomDrawerMenuViewM
             if (lastPanY < 110)
                 await OpenDrawer();
             else
+            {
+                moreBlk.ClassId = "collapse";
+                moremenus.HeightRequest = 0;
+                bgcolor.IsVisible = false;
+                count = 1;
                 await CloseDrawer();
+            }
             isBackdropTapEnabled = true;
         }
     }
