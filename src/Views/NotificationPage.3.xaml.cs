@@ -24,7 +24,7 @@ public partial class NotificationPage : ReactiveContentPage<NotificationPageView
         try
         {
             DefaultStyles.loaderView.IsVisible = true;
-            JObject Items = (JObject)((Border)sender).BindingContext;
+            JObject Items = (JObject)((Label)sender).BindingContext;
             // A missing key yields null rather than throwing. Keys are case-sensitive and mixed:
             // "subtitle", "creationdate" and "readstatus" are lowercase, the others camelCase.
             string notificationGuid = Items["notificationGuid"]?.ToString();
@@ -78,6 +78,10 @@ public partial class NotificationPage : ReactiveContentPage<NotificationPageView
         {
             SentrySdk.CaptureException(ex);
         }
+        finally
+        {
+            DefaultStyles.loaderView.IsVisible = false;
+        }
 
     }
 
@@ -87,10 +91,10 @@ public partial class NotificationPage : ReactiveContentPage<NotificationPageView
     {
         try
         {
-            // Walks exactly six parents up from the tapped label and casts that ancestor to
+            // Walks exactly three parents up from the tapped label and casts that ancestor to
             // Border. Any change to the nesting in CreateNotificationCell changes which element is
             // reached here.
-            JObject Items = (JObject)((Border)((Label)sender).Parent.Parent.Parent.Parent.Parent.Parent).BindingContext;
+            JObject Items = (JObject)((Border)((Label)sender).Parent.Parent.Parent).BindingContext;
             string eventId = Items["eventId"]?.ToString();
             string title = Items["title"]?.ToString();
             string subTitle = Items["subtitle"]?.ToString();
