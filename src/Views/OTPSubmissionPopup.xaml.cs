@@ -158,7 +158,7 @@ public partial class OTPSubmissionPopup : CommunityToolkit.Maui.Views.Popup
                         if (getProfileResponse.StatusCode == System.Net.HttpStatusCode.OK)
                         {
 
-                            var userProfile = System.Text.Json.JsonSerializer.Deserialize<ErrorMessageResponse>(response.Content);
+                            var userProfile = System.Text.Json.JsonSerializer.Deserialize<ErrorMessageResponse>(getProfileResponse.Content);
                             if (userProfile.success)
                             {
                                 CloseAsync(); 
