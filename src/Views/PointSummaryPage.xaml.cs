@@ -20,13 +20,14 @@ public partial class PointSummaryPage : ReactiveContentPage<PointSummaryViewMode
         try
         {
             InitializeComponent();
-            // The filter popup raises datehandler with the picked range; BackCall reloads points
-            // from it. The handler is attached to a static event on every construction.
-            DateFilterPopup.datehandler += (s, a) => { BackCall(s, a); };
             ViewModel = new PointSummaryViewModel(programCode);
             // Bindings live only while the page is active and are disposed when it deactivates.
             this.WhenActivated(disposable =>
             {
+                // The filter popup raises datehandler with the picked range; BackCall reloads points
+                // from it. The handler is attached to the static event only while the page is active.
+                DateFilterPopup.datehandler += BackCall;
+                Disposable.Create(() => DateFilterPopup.datehandler -= BackCall).DisposeWith(disposable);
                 this.OneWayBind(ViewModel, x => x.NotificationCommand, x => x.notification.Command).DisposeWith(disposable);
                 this.OneWayBind(ViewModel, x => x.HelpSupportCommand, x => x.helpsupport.Command).DisposeWith(disposable);
                 this.OneWayBind(ViewModel, x => x.BackRedirectCommand, x => x.Backbtn.Command).DisposeWith(disposable);
