@@ -34,6 +34,8 @@ public partial class ScratchPopup : Popup
 
     SKRect rect;
 
+    private bool rewardClaimed;
+
     public string UserName { get; set; } = null!;
     public string ProgramCode { get; set; } = null!;
 
@@ -165,9 +167,12 @@ public partial class ScratchPopup : Popup
                     completedPaths.Add(inProgressPaths[args.Id]);
                     inProgressPaths.Remove(args.Id);
                     canvasView.InvalidateSurface();
-                    // Runs after every completed stroke, so the claim is submitted again on each
-                    // lift of a finger.
-                    GetRewardPoints();
+                    // The claim is submitted only after the first completed stroke.
+                    if (!rewardClaimed)
+                    {
+                        rewardClaimed = true;
+                        GetRewardPoints();
+                    }
                 }
                 break;
             case TouchActionType.Cancelled:
