@@ -61,8 +61,8 @@ public partial class SelectLanguagePopup : Popup
     }   
 
     /// <summary>
-    /// Fires for both the radio button being checked and the one being unchecked, so LanguageId
-    /// ends as the id of whichever event runs last; nothing here reads e.Value.
+    /// Fires for both the radio button being checked and the one being unchecked; only the
+    /// event whose e.Value is true sets LanguageId.
     /// </summary>
     private void Language_CheckedChanged(object sender, CheckedChangedEventArgs e)
     {
@@ -70,7 +70,7 @@ public partial class SelectLanguagePopup : Popup
 
         Language language = button.BindingContext as Language;
 
-        if (language != null)
+        if (language != null && e.Value)
         {
             LanguageId = language.languageId;
             selectlang.IsEnabled = true;
