@@ -36,7 +36,7 @@ public partial class SurveyMainQuestionPopup : Popup
     private void MainQstn_CheckedChanged(object sender, CheckedChangedEventArgs e)
     {
         RadioButton? radioButton = sender as RadioButton;
-        if (radioButton != null)
+        if (radioButton != null && e.Value)
         {
             // ClassId holds the bound choiceId as text.
             SelectedChoiceId = Convert.ToInt32(radioButton.ClassId);
