@@ -131,8 +131,7 @@ public partial class SurveySubQuestionPopup : Popup
     }
     /// <summary>
     /// Fires for both the checked and the unchecked button of a group, so a switch raises it twice.
-    /// The unchecked call still carries the same questionId, so it only rewrites that entry's
-    /// choiceId and never adds a second one.
+    /// The unchecked call returns early, so only the newly checked choice is stored.
     /// </summary>
     private void RadioButton_CheckedChanged(object sender, CheckedChangedEventArgs e)
     {
@@ -140,17 +139,18 @@ public partial class SurveySubQuestionPopup : Popup
         {
             var radiobutton = sender as RadioButton;
             var choice = radiobutton!.BindingContext as ChoiceList;
+            if (!e.Value)
+                return;
             if (SelectedChoiceList!.Count > 0 && SelectedChoiceList!.Any(s => s.questionId == choice!.questionId))
             {
-                // Updates the stored entry in place; ToList only forces the lazy Select to run,
-                // and its result is discarded. SelectedChoiceList therefore holds at most one
-                // entry per questionId.
-                SelectedChoiceList!.Where(c => c.questionId == choice!.questionId).Select(c => { c.choiceId = choice!.choiceId; return c; }).ToList();
+                // Replaces the stored entry with the newly checked choice. SelectedChoiceList
+                // therefore holds at most one entry per questionId.
+                SelectedChoiceList!.RemoveAll(c => c.questionId == choice!.questionId);
+                SelectedChoiceList!.Add(choice!);
             }
             else
             {
-                // The first answer for a question stores the bound ChoiceList itself, so later
-                // choiceId writes also change that row's item.
+                // The first answer for a question stores the bound ChoiceList itself.
                 SelectedChoiceList!.Add(choice!);
             }
             // TotalChoiceListCount is the number of groups, so the button enables once every
