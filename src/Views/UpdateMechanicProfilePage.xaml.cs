@@ -25,10 +25,8 @@ public partial class UpdateMechanicProfilePage : ReactiveContentPage<UpdateMecha
         anniversarydate.MaximumDate = DateTime.Today;
         dobusinessincorp.MaximumDate = DateTime.Today;
 
-        // The popup's event is static, and a lambda that captures this page is added to it on each
-        // construction and never removed. Each new page therefore adds another handler, and pages
-        // built earlier still receive the event.
-        MediaOptionPopup.mEventHandler += (s, a) => { BackCall(s, a); };
+        // The popup's event is static, so this page's handler is added on activation and removed
+        // on deactivation below.
 
         // ViewModel has to be set before WhenActivated runs its bindings, because every binding
         // below reads its properties.
@@ -39,6 +37,9 @@ public partial class UpdateMechanicProfilePage : ReactiveContentPage<UpdateMecha
         // the current view model values.
         this.WhenActivated(disposable =>
         {
+            MediaOptionPopup.mEventHandler += BackCall;
+            Disposable.Create(() => MediaOptionPopup.mEventHandler -= BackCall).DisposeWith(disposable);
+
             // Commands are bound one way only. A button never writes a command back to the view
             // model.
             this.OneWayBind(ViewModel, x => x.NotificationCommand, x => x.notification.Command).DisposeWith(disposable);
