@@ -22,13 +22,8 @@ public partial class UpdateRetailerProfilePage : ReactiveContentPage<UpdateRetai
             dob.MaximumDate = DateTime.Today;
             anniversarydate.MaximumDate = DateTime.Today;
             dobdependent.MaximumDate = DateTime.Today;
-            // The handler is added to a static-looking event on MediaOptionPopup and is never
-            // removed, so each new page stays reachable from it and also receives its callbacks.
-            MediaOptionPopup.mEventHandler += ((s, a) =>
-            {
-                BackCall(s, a);
-
-            });
+            // The handler for the static-looking event on MediaOptionPopup is added on activation
+            // and removed with it, so only the active page receives its callbacks.
             // The view model must be assigned before WhenActivated runs its bindings; every
             // binding below reads from this instance.
             ViewModel = new UpdateRetailerProfileViewModel(programcode, userName);
@@ -36,6 +31,8 @@ public partial class UpdateRetailerProfilePage : ReactiveContentPage<UpdateRetai
             // re-activation creates them again.
             this.WhenActivated(disposable =>
             {
+                MediaOptionPopup.mEventHandler += BackCall;
+                Disposable.Create(() => MediaOptionPopup.mEventHandler -= BackCall).DisposeWith(disposable);
                 this.OneWayBind(ViewModel, x => x.NotificationCommand, x => x.notification.Command).DisposeWith(disposable);
                 this.OneWayBind(ViewModel, x => x.HelpSupportCommand, x => x.helpsupport.Command).DisposeWith(disposable);
                 this.OneWayBind(ViewModel, x => x.BackRedirectCommand, x => x.Backbtn.Command).DisposeWith(disposable);
