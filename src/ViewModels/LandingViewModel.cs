@@ -131,13 +131,13 @@ public class LandingViewModel : ReactiveObject
                 }
             }
 
-            // Reached only when nothing above throws; after an exception the loading dialog stays
-            // on screen.
+            // Reached only when nothing above throws; the catch hides it otherwise.
             UserDialogs.Instance.HideLoading();
         }
         catch (Exception ex)
         {
             Console.WriteLine(ex);
+            UserDialogs.Instance.HideLoading();
         }
     }
 
