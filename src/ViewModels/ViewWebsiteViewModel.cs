@@ -125,8 +125,8 @@ namespace DormeDex.ViewModels
 
         }
         /// <summary>
-        /// This is async void, so its exceptions never reach a caller. The catch below swallows all
-        /// of them, and the page then stays blank with no message.
+        /// This is async void, so its exceptions never reach a caller. The catch below writes them
+        /// to the console, and the page then stays blank with no message.
         /// </summary>
         private async void SetUIComponents()
         {
@@ -175,7 +175,7 @@ namespace DormeDex.ViewModels
             }
             catch (Exception ex)
             {
-
+                Console.WriteLine(ex);
             }
         }
 
