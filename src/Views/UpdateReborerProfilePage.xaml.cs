@@ -23,9 +23,6 @@ public partial class UpdateReborerProfilePage : ReactiveContentPage<UpdateRebore
         dob.MaximumDate = DateTime.Today;
         anniversarydate.MaximumDate = DateTime.Today;
         dobusinessincorp.MaximumDate = DateTime.Today;
-        // Sends the media option popup's event to BackCall. This subscription lives for the life
-        // of the page, not for each activation, so it is not disposed with the bindings below.
-        MediaOptionPopup.mEventHandler += (s, a) => BackCall(s, a);
         #region Initialize view and views model for XAML binding.
         // The view model is set before WhenActivated. The bindings registered there then have a
         // source as soon as the page activates.
@@ -34,6 +31,10 @@ public partial class UpdateReborerProfilePage : ReactiveContentPage<UpdateRebore
         // removed on deactivation and does not pile up when the page is shown again.
         this.WhenActivated(disposable =>
         {
+            // The handler for the static event on MediaOptionPopup is added on activation and
+            // removed with it, so only the active page receives its callbacks.
+            MediaOptionPopup.mEventHandler += BackCall;
+            Disposable.Create(() => MediaOptionPopup.mEventHandler -= BackCall).DisposeWith(disposable);
             this.OneWayBind(ViewModel, x => x.NotificationCommand, x => x.notification.Command).DisposeWith(disposable);
             this.OneWayBind(ViewModel, x => x.HelpSupportCommand, x => x.helpsupport.Command).DisposeWith(disposable);
             this.OneWayBind(ViewModel, x => x.BackRedirectCommand, x => x.Backbtn.Command).DisposeWith(disposable);
