@@ -95,14 +95,14 @@ public partial class DailyVisitFormPage : ReactiveContentPage<DailyVisitFormPage
     }
 
     /// <summary>
-    /// Does not read e.Value, so the ClassId is written both when a button is checked and when it
-    /// is unchecked. The value held is whichever button raised the event last.
+    /// Fires for the checked and the unchecked button; only the checked one (e.Value) writes its
+    /// ClassId.
     /// </summary>
     private void PromotionalMaterial_CheckedChanged(object sender, CheckedChangedEventArgs e)
     {
         var rb = sender as RadioButton;
         // A button without a ClassId leaves the previous answer in place.
-        if (!string.IsNullOrEmpty(rb.ClassId))
+        if (e.Value && !string.IsNullOrEmpty(rb.ClassId))
         {
             // The answer is lowercased, so the view model sees the same value whatever case the
             // XAML ClassId uses.
@@ -113,7 +113,7 @@ public partial class DailyVisitFormPage : ReactiveContentPage<DailyVisitFormPage
     private void ProductLiterature_CheckedChanged(object sender, CheckedChangedEventArgs e)
     {
         var rb = sender as RadioButton;
-        if (!string.IsNullOrEmpty(rb.ClassId))
+        if (e.Value && !string.IsNullOrEmpty(rb.ClassId))
         {
             ViewModel.ProductLiterature = rb.ClassId.ToLower();
         }
@@ -122,7 +122,7 @@ public partial class DailyVisitFormPage : ReactiveContentPage<DailyVisitFormPage
     private void ShelfSpace_CheckedChanged(object sender, CheckedChangedEventArgs e)
     {
         var rb = sender as RadioButton;
-        if (!string.IsNullOrEmpty(rb.ClassId))
+        if (e.Value && !string.IsNullOrEmpty(rb.ClassId))
         {
             // Unlike the yes/no answers, the shelf rating keeps its ClassId casing unchanged.
             ViewModel.ShelfSpace = rb.ClassId;
@@ -132,7 +132,7 @@ public partial class DailyVisitFormPage : ReactiveContentPage<DailyVisitFormPage
     private void PartKnowledgeShared_CheckedChanged(object sender, CheckedChangedEventArgs e)
     {
         var rb = sender as RadioButton;
-        if (!string.IsNullOrEmpty(rb.ClassId))
+        if (e.Value && !string.IsNullOrEmpty(rb.ClassId))
         {
             ViewModel.PartKnowledgeShared = rb.ClassId.ToLower();
         }
