@@ -206,8 +206,9 @@ public partial class OTPSubmissionPopup : CommunityToolkit.Maui.Views.Popup
     private void RedeemRole_CheckedChanged(object sender, CheckedChangedEventArgs e)
     {
         var item = (sender as RadioButton).BindingContext as Role;
-        // ProgramCode stays null until a role button fires this handler. Both the request and
+        // ProgramCode stays null until a role button is checked. Both the request and
         // submit handlers stop before calling the service while it is empty.
-        ProgramCode = item.programcode;
+        if (e.Value)
+            ProgramCode = item.programcode;
     }
 }
