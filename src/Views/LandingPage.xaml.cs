@@ -58,7 +58,7 @@ public partial class LandingPage : ReactiveContentPage<LandingViewModel>
     private async void langculture_SelectedIndexChanged(object sender, EventArgs e)
     {
         var SelectedItem = (sender as BorderlessPicker).SelectedItem as Languages;
-        if (Preferences.Default.Get("SelectedLang", "en-GB") != SelectedItem.culture)
+        if (SelectedItem != null && Preferences.Default.Get("SelectedLang", "en-GB") != SelectedItem.culture)
         {
             Preferences.Default.Set("SelectedLang", SelectedItem.culture);
             System.Globalization.CultureInfo.CurrentUICulture = new System.Globalization.CultureInfo(SelectedItem.culture);
