@@ -428,14 +428,19 @@ namespace DormeDex.ViewModels
 
                         // Defines a regex for 8 to 20 characters, at least one upper/lower letter, number and special character
                         string sRegex = "^(?=.*?[A-Z])(?=.*?[a-z])(?=.*?[0-9])(?=.*?[$@!%*?&]).{8,20}$";
-                        // These two results are never read. A new password that fails the rule is
-                        // still sent to the server whenever it matches its confirmation.
+                        // Both pattern results and the equality of the two entries decide whether
+                        // the request is sent.
                         var passwordMatched = Regex.IsMatch(this.NewPassword, sRegex);
                         var confrimPasswordMatched = Regex.IsMatch(this.ConfirmPassword, sRegex);
 
                         // This uses ordinal, case-sensitive string equality. "Abc1!xyz" and
                         // "abc1!xyz" count as a mismatch and show the confirm error text.
-                        if (this.ConfirmPassword == this.NewPassword)
+                        if (!passwordMatched || !confrimPasswordMatched)
+                        {
+                            this.PasswordWrongEntryText = true;
+                            UserDialogs.Instance.HideLoading();
+                        }
+                        else if (this.ConfirmPassword == this.NewPassword)
                         {
                             this.ConfrimPasswordWrongEntryText = false;
 
