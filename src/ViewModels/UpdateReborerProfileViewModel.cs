@@ -1051,7 +1051,7 @@ namespace DormeDex.ViewModels
                     }
                     catch (Exception e)
                     {
-
+                        UserDialogs.Instance.Alert(e.Message);
                     }
                     finally
                     {
