@@ -794,7 +794,7 @@ namespace DormeDex.ViewModels
                     }
                     catch (Exception ex)
                     {
-
+                        UserDialogs.Instance.Alert(ex.Message);
                     }
                     finally
                     {
