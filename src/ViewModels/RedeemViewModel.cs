@@ -199,9 +199,9 @@ namespace DormeDex.ViewModels
             OrgBalancePoints = 0;
             if (balancestr != "[]" && !string.IsNullOrEmpty(balancestr))
             {
-                // FirstOrDefault gives null when no entry matches UserName, so the next line
-                // throws for a user absent from the list.
-                LocalAccountSummary balanceitems = System.Text.Json.JsonSerializer.Deserialize<List<LocalAccountSummary>>(balancestr).Where(o => o.Username == this.UserName).FirstOrDefault();
+                // FirstOrDefault gives null when no entry matches UserName, so an empty summary
+                // with a zero balance stands in for it.
+                LocalAccountSummary balanceitems = System.Text.Json.JsonSerializer.Deserialize<List<LocalAccountSummary>>(balancestr).Where(o => o.Username == this.UserName).FirstOrDefault() ?? new LocalAccountSummary();
                 OrgBalancePoints = balanceitems.BalancePoints;
             }
         }
@@ -290,7 +290,7 @@ namespace DormeDex.ViewModels
                 if (!string.IsNullOrEmpty(str) || str != "[]")
                 {
                     list = System.Text.Json.JsonSerializer.Deserialize<List<LocalAccountSummary>>(str);
-                    currentaccount = list.Where(x => x.Username == this.UserName).FirstOrDefault();
+                    currentaccount = list.Where(x => x.Username == this.UserName).FirstOrDefault() ?? new LocalAccountSummary();
                     if (cartadded)
                     {
                         int subcrateitempoints = CartPoints(values);
