@@ -98,16 +98,17 @@ public partial class EnrollReborerPage : ReactiveContentPage<EnrollReborerViewMo
     {
         var state = (sender as BorderlessPicker).SelectedItem as State;
         // The state value is held as a string and converted to an int before the district list is
-        // reloaded for that state.
-        ViewModel.GetDistrictList(Convert.ToInt32(state.value));
+        // reloaded for that state. A cleared picker has no item and loads no districts.
+        if (state != null)
+            ViewModel.GetDistrictList(Convert.ToInt32(state.value));
     }
     private void maritalstatus_SelectedIndexChanged(object sender, EventArgs e)
     {
         var state = sender as BorderlessPicker;
         ViewModel.Selectedmaritalstatus = state.SelectedItem as MaritalStatus;
         // The anniversary field is hidden only when the marital status value is "2"; every other
-        // value shows it.
-        ViewModel.MrgAnniversaryVisible = ViewModel.Selectedmaritalstatus.value != "2";
+        // value shows it. A null selection hides it.
+        ViewModel.MrgAnniversaryVisible = ViewModel.Selectedmaritalstatus != null && ViewModel.Selectedmaritalstatus.value != "2";
     }
     private void dormedex_CheckedChanged(object sender, CheckedChangedEventArgs e)
     {
@@ -169,6 +170,8 @@ public partial class EnrollReborerPage : ReactiveContentPage<EnrollReborerViewMo
         // A garage value of "0" shows the workshop name entry and empties GarageName for the user
         // to type. Any other value takes the picker's text as the garage name.
         var state = (sender as BorderlessPicker).SelectedItem as GarageIDS;
+        if (state == null)
+            return;
         ViewModel.EngineWorkShopNameVisible = state.value.Equals("0");
         ViewModel.GarageName = state.value.Equals("0") ? string.Empty : state.text;
     }
