@@ -107,16 +107,19 @@ namespace DormeDex.Views
             var shopstate = sender as BorderlessPicker;
             State selectedstate = shopstate.SelectedItem as State;
             // Reloads districts for the chosen state. Convert.ToInt32 turns a null value into 0
-            // and throws FormatException on text that is not a whole number.
-            this.ViewModel.GetDistrictList(Convert.ToInt32(selectedstate.value));
+            // and throws FormatException on text that is not a whole number. A cleared picker
+            // loads no districts.
+            if (selectedstate != null)
+                this.ViewModel.GetDistrictList(Convert.ToInt32(selectedstate.value));
         }
 
         private void maritalstatus_SelectedIndexChanged(object sender, EventArgs e)
         {
             var maritalstatus = sender as BorderlessPicker;
             this.ViewModel.Selectedmaritalstatus = maritalstatus.SelectedItem as MaritalStatus;
-            // The anniversary field stays visible for every marital status value except "2".
-            this.ViewModel.MrgAnniversaryVisible = this.ViewModel.Selectedmaritalstatus.value != "2" ? true : false;
+            // The anniversary field stays visible for every marital status value except "2". A
+            // null selection hides it.
+            this.ViewModel.MrgAnniversaryVisible = this.ViewModel.Selectedmaritalstatus != null && this.ViewModel.Selectedmaritalstatus.value != "2";
         }
 
         private void dormedex_CheckedChanged(object sender, CheckedChangedEventArgs e)
