@@ -56,8 +56,10 @@ public partial class UpdateRetailerProfilePage : ReactiveContentPage<UpdateRetai
     private void shopstate_SelectedIndexChanged(object sender, EventArgs e)
     {
         State State=(sender as Renderer.BorderlessPicker).SelectedItem as State;
-        // Districts reload for the chosen state; State.value must parse as an integer.
-        ViewModel.GetDistrictList(Convert.ToInt32(State.value));
+        // Districts reload for the chosen state; State.value must parse as an integer. A cleared
+        // picker loads no districts.
+        if (State != null)
+            ViewModel.GetDistrictList(Convert.ToInt32(State.value));
     }
 
     private void maritalstatus_SelectedIndexChanged(object sender, EventArgs e)
@@ -65,8 +67,8 @@ public partial class UpdateRetailerProfilePage : ReactiveContentPage<UpdateRetai
         var picker = sender as Renderer.BorderlessPicker;
         ViewModel.Selectedmaritalstatus = picker.SelectedItem as MaritalStatus;
         // The anniversary field is hidden only for status value "2" and shown for every other
-        // value.
-        ViewModel.MrgAnniversaryVisible = ViewModel.Selectedmaritalstatus.value == "2" ? false : true;
+        // value. A null selection hides it.
+        ViewModel.MrgAnniversaryVisible = ViewModel.Selectedmaritalstatus != null && ViewModel.Selectedmaritalstatus.value != "2";
     }
 
     private void resultImage1_Clicked(object sender, EventArgs e)
