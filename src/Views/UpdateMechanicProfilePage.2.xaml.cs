@@ -14,9 +14,11 @@ public partial class UpdateMechanicProfilePage : ReactiveContentPage<UpdateMecha
 	private void shopstate_SelectedIndexChanged(object sender, EventArgs e)
 	{
 		// The selected item must be a Models.State. Its value is converted with Convert.ToInt32,
-		// so a non-numeric value throws a FormatException and a null value becomes 0.
+		// so a non-numeric value throws a FormatException and a null value becomes 0. A cleared
+		// picker loads no districts.
 		var stateResp = ((BorderlessPicker)sender).SelectedItem as Models.State;
-		ViewModel.GetDistrictList(Convert.ToInt32(stateResp.value));
+		if (stateResp != null)
+			ViewModel.GetDistrictList(Convert.ToInt32(stateResp.value));
 	}
 
     private void maritalstatus_SelectedIndexChanged(object sender, EventArgs e)
@@ -24,8 +26,8 @@ public partial class UpdateMechanicProfilePage : ReactiveContentPage<UpdateMecha
 		var picker = sender as BorderlessPicker;
 		ViewModel.Selectedmaritalstatus = picker.SelectedItem as Models.MaritalStatus;
         // The anniversary field is hidden only when the status value is exactly "2". Any other
-        // value shows it.
-        ViewModel.MrgAnniversaryVisible = !(ViewModel.Selectedmaritalstatus.value == "2");
+        // value shows it. A null selection hides it.
+        ViewModel.MrgAnniversaryVisible = ViewModel.Selectedmaritalstatus != null && ViewModel.Selectedmaritalstatus.value != "2";
     }
 
     /// <summary>
