@@ -188,7 +188,9 @@ public class HomeTests : AppTest
         Assert.Equal(["Daily", "Weekly", "Yes", "No"], Enumerable.Range(0, 4).Select(i => All($"queslist#{i}")));
         Phone.Tap("queslist#1");
         Assert.Throws<Phone.Refused>(() => Phone.Tap("submitBtn"));
+        Phone.Tap("queslist#0");
         Phone.Tap("queslist#3");
+        Assert.Equal(["Daily", "No"], ((DormeDex.Views.SurveySubQuestionPopup)Phone.Current).SelectedChoiceList.Select(c => c.choiceValue));
         Phone.Tap("submitBtn");
         Assert.Equal("HomePage", Top);
     }

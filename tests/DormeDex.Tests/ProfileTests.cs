@@ -319,6 +319,9 @@ public class ProfileTests : AppTest
         Assert.EndsWith(AppResources.EnrollMechanicAlertPicwithMSRDSR, Submit("guruEnrollSubmit"));
         Photo(MechanicPhotos);
         Order("guruEnrollSubmit", ("pan", "FGHIJ", "FGHIJ5678K", AppResources.EnrollMechanicAlertvalidPANnumber));
+        Phone.Type("noofdependents", "2.5");
+        Assert.Contains("'2.5'", Submit("guruEnrollSubmit"));
+        Assert.Equal("EnrollMechanicPage", PageName);
     }
 
     [Fact]

@@ -123,6 +123,18 @@ public class PromotionsTests : AppTest
     }
 
     [Fact]
+    public void J25_AFailedUploadIsNotReportedAsEntered()
+    {
+        OpenContests("9000000002", "Guru@1234");
+        Phone.Tap("pointsHistory#1");
+        PickPhoto(1);
+        Phone.Offline();
+        var mark = Phone.Log.Count;
+        Phone.Tap("participantBtn");
+        Assert.DoesNotContain(AppResources.SuccessContestParticipantMessage, Shown(mark));
+    }
+
+    [Fact]
     public void J25_ParticipatingNeedsAPickedPhoto()
     {
         OpenContests("9000000002", "Guru@1234");

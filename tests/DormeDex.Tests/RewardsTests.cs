@@ -269,6 +269,25 @@ public class RewardsTests : AppTest
     }
 
     [Fact]
+    public void J17_ChangingOneMembersCartKeepsTheOtherMembersCart()
+    {
+        string savedCart() => DormeDex.Host.Platform.Ui.Invoke(() => Preferences.Default.Get("CartItem", ""));
+        SignInRep();
+        ActFor("9000000004", "RewardBlk");
+        Add(5);
+        Phone.Back();
+        Phone.Back();
+        ActFor("9000000001", "RewardBlk");
+        Add(5);
+        Phone.Tap("cart");
+        Phone.Tap("cartlist#0/+");
+        Assert.Contains("\"UserName\":\"9000000004\"", savedCart());
+        Phone.Tap("cartlist#0/removeitem");
+        Phone.Answer(true);
+        Assert.Contains("\"UserName\":\"9000000004\"", savedCart());
+    }
+
+    [Fact]
     public void J17_TheOtpPopupWantsAUserNameARoleAndTheRightOtp()
     {
         SignInRep();

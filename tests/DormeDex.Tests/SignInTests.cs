@@ -91,6 +91,10 @@ public class SignInTests : AppTest
         Phone.Type("userNameEntry", "9000000002");
         Phone.Tap("ReqOTPBtn");
         Phone.Type("OTPEntry", Regex.Match(Sent.Last(), @"(\d+) is your OTP").Groups[1].Value);
+        Phone.Type("NewPasswordEntry", "guru9999");
+        Phone.Type("ConfrimPasswordEntry", "guru9999");
+        Phone.Tap("Submit"); // the same weak password twice is not sent
+        Assert.Equal("ChangePasswordPage", PageName);
         Phone.Type("NewPasswordEntry", "Guru@9999");
         Phone.Type("ConfrimPasswordEntry", "Guru@9999");
         Phone.Tap("Submit");
