@@ -62,13 +62,13 @@ namespace DormeDex.ViewModels
             }
         }
 
-        public bool _noDataRecordVisible = false;
-        public bool NoDataRecordVisible
+        public bool _balanceAndSearchVisible = false;
+        public bool BalanceAndSearchVisible
         {
-            get => _noDataRecordVisible;
+            get => _balanceAndSearchVisible;
             set
             {
-                this.RaiseAndSetIfChanged(ref _noDataRecordVisible, value);
+                this.RaiseAndSetIfChanged(ref _balanceAndSearchVisible, value);
             }
         }
 
@@ -166,7 +166,7 @@ namespace DormeDex.ViewModels
             CategoryId = categoryId;
             ProgramCode = programCode;
             UserName = userName;
-            NoDataRecordVisible = true;
+            BalanceAndSearchVisible = true;
             // Called before the commands are created, and it is async void, so the constructor
             // returns while the catalogue request is still pending and the item list is null until
             // it completes.
@@ -397,14 +397,14 @@ namespace DormeDex.ViewModels
                     RewardCatelogueItem = RewardCatelogueItem.Where(r => r.productname.ToLower().Contains(SearchText.ToLower()) || r.productcode.ToLower().Contains(SearchText.ToLower()) || r.modelnumber.ToLower().Contains(SearchText.ToLower())).ToList();
                     if (RewardCatelogueItem.Count > 0)
                     {
-                        // The balance strip and search box stay shown (NoDataRecordVisible) so the
+                        // The balance strip and search box stay shown (BalanceAndSearchVisible) so the
                         // list can be searched again or cleared.
                         NoRecordVisible = false;
-                        NoDataRecordVisible = true;
+                        BalanceAndSearchVisible = true;
                     }
                     else
                     {
-                        NoDataRecordVisible = NoRecordVisible = true;
+                        BalanceAndSearchVisible = NoRecordVisible = true;
                     }
                 }
             }

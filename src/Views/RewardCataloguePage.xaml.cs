@@ -56,9 +56,9 @@ public partial class RewardCataloguePage
 
             // One flag drives both the balance strip and the search box, hiding them together when
             // there is no data.
-            this.Bind(ViewModel, x => x.NoDataRecordVisible, x => x.balstack.IsVisible).DisposeWith(disposable);
+            this.Bind(ViewModel, x => x.BalanceAndSearchVisible, x => x.balstack.IsVisible).DisposeWith(disposable);
 
-            this.Bind(ViewModel, x => x.NoDataRecordVisible, x => x.searchFrame.IsVisible).DisposeWith(disposable);
+            this.Bind(ViewModel, x => x.BalanceAndSearchVisible, x => x.searchFrame.IsVisible).DisposeWith(disposable);
 
 
             this.Bind(ViewModel, x => x.NotificationCount, x => x.notificationCount.Text).DisposeWith(disposable);
