@@ -26,7 +26,7 @@ public partial class HomePage : ReactiveUI.Maui.ReactiveContentPage<ViewModels.H
         Execute = false;
 
     }
-    public void Marque1()
+    public void Marquee()
     {
         Label1.Text = DormeDex.Resources.String.AppResources.HomePageAlertThisistosimulate;
         Label1.HorizontalOptions = LayoutOptions.Start;

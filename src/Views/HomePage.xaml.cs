@@ -23,7 +23,7 @@ public partial class HomePage: ReactiveContentPage<HomeViewModel>
         // Must run first: it creates the named controls that the binding expressions below reach
         // through.
         InitializeComponent();
-        Marque1();
+        Marquee();
         // Set before WhenActivated so that each binding has a view model to attach to once the
         // page activates.
         ViewModel = new HomeViewModel(programcode);
