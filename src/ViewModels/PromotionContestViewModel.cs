@@ -425,9 +425,9 @@ namespace DormeDex.ViewModels
                     ParticipateBtnVisible = false;
                 }
             }
-            catch (Exception crp)
+            catch (Exception ex)
             {
-                Console.WriteLine(crp);
+                Console.WriteLine(ex);
                 // The finally block hides the loading dialog as well, so it is hidden twice on
                 // failure.
                 UserDialogs.Instance.HideLoading();
@@ -569,7 +569,7 @@ namespace DormeDex.ViewModels
                             }
                         }
                     }
-                    catch(Exception crp)
+                    catch(Exception ex)
                     {
                         UserDialogs.Instance.HideLoading();
                     }
@@ -705,7 +705,7 @@ namespace DormeDex.ViewModels
                     }
                 }
             }
-            catch (Exception crp)
+            catch (Exception ex)
             {
                 UserDialogs.Instance.HideLoading();
             }
@@ -811,7 +811,7 @@ namespace DormeDex.ViewModels
                 }
 
             }
-            catch (Exception crp)
+            catch (Exception ex)
             {
                 UserDialogs.Instance.HideLoading();
             }
