@@ -150,7 +150,7 @@ namespace DormeDex.ViewModels
                 }
                 else
                 {
-                    PhoneDialer.Default.Open(callHelpLineNumber.ToString());
+                    PhoneDialer.Default.Open(callHelpLineNumber);
                 }
             }
             catch (Exception ex)

@@ -745,7 +745,7 @@ namespace DormeDex.ViewModels
                         //Play store version update validation
                         try
                         {
-                            var appVersion = VersionTracking.Default.CurrentVersion.ToString();
+                            var appVersion = VersionTracking.Default.CurrentVersion;
                             var playStoreVersion = DashboardValues.playstoreversion;
 
                             // When both strings parse as Version, the comparison is numeric: store

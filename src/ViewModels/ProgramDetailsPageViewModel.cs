@@ -558,7 +558,7 @@ namespace DormeDex.ViewModels
         /// </summary>
         public string IsValidURL(string URL)
         {
-            return Regex.Matches(URL, @"(www.+|http.+)([\s]|$)")[0].Value.ToString();
+            return Regex.Matches(URL, @"(www.+|http.+)([\s]|$)")[0].Value;
         }
 
         /// <summary>
