@@ -171,7 +171,7 @@ public static partial class Api
     {
         var p = c.Who(c["username"], c.Me.IsRep ? c["programcode"] : null);
         if (p == null) return NotFound;
-        var list = c.S.Reds.Where(r => r.User == p.username).OrderByDescending(r => r.date).ThenByDescending(r => r.Id).ToList();
+        var list = c.S.Redemptions.Where(r => r.User == p.username).OrderByDescending(r => r.date).ThenByDescending(r => r.Id).ToList();
         return new
         {
             total = list.Count, success = true,

@@ -26,7 +26,7 @@ public sealed class Pax
 
 public sealed record Txn(int Id, string User, DateTime Date, string Description, int Points, string Type, string Group, string Code);
 
-public sealed class Red
+public sealed class Redemption
 {
     public int Id, shippingid, quantity, unititempoints, totalpoints;
     public string User, redemptionconfirmationno, productcode, transactiondescription, status, image;
@@ -48,7 +48,7 @@ public sealed class Store
     public readonly JsonObject Seed;
     public readonly List<Pax> All = new();
     public readonly List<Txn> Txns = new();
-    public readonly List<Red> Reds = new();
+    public readonly List<Redemption> Redemptions = new();
     public readonly List<JsonObject> Visits = new(), Answers = new();
     public readonly Dictionary<string, string> Tokens = new(), Otps = new(), Used = new(StringComparer.OrdinalIgnoreCase);
     public readonly Dictionary<string, byte[]> Images = new();
@@ -120,18 +120,18 @@ public sealed class Store
     /// <summary>Records a pending (or seeded) order of the cart lines and the points it takes; the caller checks the balance.</summary>
     public string Redeem(Pax p, List<(int id, int qty)> cart, DateTime date, string status)
     {
-        var conf = "RD" + (1000 + Reds.Count + 1);
-        var ship = Reds.Count + 1;
+        var conf = "RD" + (1000 + Redemptions.Count + 1);
+        var ship = Redemptions.Count + 1;
         foreach (var (id, qty) in cart)
         {
             var i = Item(id);
-            var r = new Red
+            var r = new Redemption
             {
-                Id = Reds.Count + 1, shippingid = ship, quantity = qty, unititempoints = Price(i), totalpoints = qty * Price(i), User = p.username,
+                Id = Redemptions.Count + 1, shippingid = ship, quantity = qty, unititempoints = Price(i), totalpoints = qty * Price(i), User = p.username,
                 redemptionconfirmationno = conf, productcode = (string)i["productcode"], transactiondescription = (string)i["productname"], status = status,
                 image = (string)i["image"], date = date
             };
-            Reds.Add(r);
+            Redemptions.Add(r);
             AddTxn(p.username, date, $"Redeemed {qty} x {r.transactiondescription} (order {conf})", -r.totalpoints, "Redemption", "Redemption", r.productcode);
         }
         return conf;
