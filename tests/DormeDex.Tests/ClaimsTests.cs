@@ -36,7 +36,7 @@ public class ClaimsTests : AppTest
     }
 
     [Fact]
-    public void J18_ClaimedCodesAddTheirPointsToBalanceAndHistory()
+    public void ClaimedCodesAddTheirPointsToBalanceAndHistory()
     {
         SignIn("9000000001", "Champ@123");
         Phone.Tap("ScanBlk");
@@ -49,7 +49,7 @@ public class ClaimsTests : AppTest
     }
 
     [Fact]
-    public void J19_AScannedCodeJoinsTheListAndIsClaimed()
+    public void AScannedCodeJoinsTheListAndIsClaimed()
     {
         SignIn("9000000001", "Champ@123");
         Phone.Tap("ScanBlk");
@@ -66,7 +66,7 @@ public class ClaimsTests : AppTest
     }
 
     [Fact]
-    public void J20_AWinningCardIsScratchedAndItsBonusCredited()
+    public void AWinningCardIsScratchedAndItsBonusCredited()
     {
         SignIn("9000000001", "Champ@123");
         Phone.Tap("ScanBlk");
@@ -83,7 +83,7 @@ public class ClaimsTests : AppTest
     }
 
     [Fact]
-    public void J21_HistoryByPeriodRangeAndSearch_TilesLeadOn()
+    public void HistoryByPeriodRangeAndSearch_TilesLeadOn()
     {
         SignIn("9000000001", "Champ@123");
         Phone.Tap("earnPointStatementBtn");
@@ -108,7 +108,7 @@ public class ClaimsTests : AppTest
     }
 
     [Fact]
-    public void J22_RepFindsAMemberAndOpensBothTabsOfItsDetails()
+    public void RepFindsAMemberAndOpensBothTabsOfItsDetails()
     {
         SignIn("7000000001", "Sales@123");
         Phone.Tap("open");
@@ -130,10 +130,10 @@ public class ClaimsTests : AppTest
         Assert.StartsWith("Smart Watch", Assert.Single(Rows(redemptions)));
     }
 
-    // --- J18: what the phone refuses, and what the server refuses ---
+    // --- what the phone refuses, and what the server refuses ---
 
     [Fact]
-    public void J18_AnEmptyADuplicateAndANinthCodeAreRefused()
+    public void AnEmptyADuplicateAndANinthCodeAreRefused()
     {
         SignIn("9000000001", "Champ@123");
         Phone.Tap("ScanBlk");
@@ -148,7 +148,7 @@ public class ClaimsTests : AppTest
     }
 
     [Fact]
-    public void J18_ACodeTheServerRefusesIsToastedAndKept_AMixedClaimCreditsTheGoodOnes()
+    public void ACodeTheServerRefusesIsToastedAndKept_AMixedClaimCreditsTheGoodOnes()
     {
         SignIn("9000000001", "Champ@123");
         Phone.Tap("ScanBlk");
@@ -166,7 +166,7 @@ public class ClaimsTests : AppTest
     }
 
     [Fact]
-    public void J18_AClaimPageLeftBeforeDoesNotAnswerTheNextConfirmation()
+    public void AClaimPageLeftBeforeDoesNotAnswerTheNextConfirmation()
     {
         SignIn("9000000001", "Champ@123");
         Phone.Tap("ScanBlk");
@@ -179,10 +179,10 @@ public class ClaimsTests : AppTest
         Assert.Equal(["TMC2001 | 100"], Rows("couponcodeListdisplay"));
     }
 
-    // --- J20: a losing card and no card ---
+    // --- a losing card and no card ---
 
     [Fact]
-    public void J20_ALosingCardCreditsNothing_UnderTheThresholdNoCardComes()
+    public void ALosingCardCreditsNothing_UnderTheThresholdNoCardComes()
     {
         SignIn("9000000001", "Champ@123");
         Phone.Tap("ScanBlk");
@@ -200,10 +200,10 @@ public class ClaimsTests : AppTest
         Assert.Equal(Balance(2550 + 50 + 300), Text("balPoint"));
     }
 
-    // --- J21: an empty search, and a range the wrong way round ---
+    // --- an empty search, and a range the wrong way round ---
 
     [Fact]
-    public void J21_ASearchWithNoMatchShowsNoRecordUntilAFilterFindsRows_ARowOpensItsDescription_AReversedRangeIsFlagged()
+    public void ASearchWithNoMatchShowsNoRecordUntilAFilterFindsRows_ARowOpensItsDescription_AReversedRangeIsFlagged()
     {
         SignIn("9000000001", "Champ@123");
         Phone.Tap("earnPointStatementBtn");
@@ -230,10 +230,10 @@ public class ClaimsTests : AppTest
         Assert.True(Visible("validationLabel"));
     }
 
-    // --- J22: a search with no record ---
+    // --- a search with no record ---
 
     [Fact]
-    public void J22_ASearchWithNoRecordIsAlerted()
+    public void ASearchWithNoRecordIsAlerted()
     {
         SignIn("7000000001", "Sales@123");
         Phone.Tap("open");

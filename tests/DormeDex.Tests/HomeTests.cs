@@ -6,7 +6,7 @@ using Xunit;
 
 namespace DormeDex.Tests;
 
-/// <summary>J9 home dashboard, J10 point summary, J11b the sales rep's landing page, J40 survey, J41 terms, J42 garage question.</summary>
+/// <summary>The home dashboard, the point summary, the sales rep's landing page, the survey, the terms and the garage question.</summary>
 public class HomeTests : AppTest
 {
     static readonly string[] Slots = ["member", "bronze", "silver", "gold", "platinum"];
@@ -25,7 +25,7 @@ public class HomeTests : AppTest
     [InlineData("9000000001", "Champ@123", "Welcome Ravi", "5550", "3000", "2550", "2000", "banner-tmc.png", "UpdateRetailerProfilePage")]
     [InlineData("9000000002", "Guru@1234", "Welcome Suresh", "1700", "0", "1700", "0", "banner-tmg.png", "UpdateMechanicProfilePage")]
     [InlineData("9000000003", "Rebor@123", "Welcome Anil", "1300", "0", "1300", "0", "banner-tmr.png", "UpdateReborerProfilePage")]
-    public void J9_HomeShowsTheMembersPointsBannerAndBadge(string user, string password, string welcome, string earned, string redeemed,
+    public void HomeShowsTheMembersPointsBannerAndBadge(string user, string password, string welcome, string earned, string redeemed,
         string balance, string expiring, string banner, string profilePage)
     {
         SignIn(user, password);
@@ -44,7 +44,7 @@ public class HomeTests : AppTest
     }
 
     [Fact]
-    public void J9_EachHomeButtonOpensItsPage()
+    public void EachHomeButtonOpensItsPage()
     {
         SignIn("9000000001", "Champ@123");
         foreach (var (button, page) in new[]
@@ -63,7 +63,7 @@ public class HomeTests : AppTest
     [Theory]
     [InlineData("9000000001", "Champ@123")]
     [InlineData("9000000002", "Guru@1234")]
-    public void J9_TheLadderIsGreenUpToTheMembersTierAndTheMechanicSeesThePointsToTheNext(string user, string password)
+    public void TheLadderIsGreenUpToTheMembersTierAndTheMechanicSeesThePointsToTheNext(string user, string password)
     {
         SignIn(user, password);
         var tier = AppResources.ResourceManager.GetString($"HomePage{Text("tierType").Replace(" Tier", "")}Text");
@@ -77,7 +77,7 @@ public class HomeTests : AppTest
     }
 
     [Fact]
-    public void J9_ANewerStoreVersionOffersTheUpdateAndCancelQuits()
+    public void ANewerStoreVersionOffersTheUpdateAndCancelQuits()
     {
         var app = typeof(DormeDex.App).Assembly.GetName().Version;
         Api.PlayStoreVersion = app.ToString();
@@ -94,7 +94,7 @@ public class HomeTests : AppTest
     }
 
     [Fact]
-    public void J10_PointSummaryShowsTheLastTenDaysOrTheChosenRange()
+    public void PointSummaryShowsTheLastTenDaysOrTheChosenRange()
     {
         SignIn("9000000001", "Champ@123");
         Phone.Tap("SummaryBtn");
@@ -109,7 +109,7 @@ public class HomeTests : AppTest
     }
 
     [Fact]
-    public void J10_AFromDateAfterTheToDateIsFlaggedAndFindsNothing()
+    public void AFromDateAfterTheToDateIsFlaggedAndFindsNothing()
     {
         SignIn("9000000001", "Champ@123");
         Phone.Tap("SummaryBtn");
@@ -124,7 +124,7 @@ public class HomeTests : AppTest
     }
 
     [Fact]
-    public void J11b_TheSalesRepsDrawerHasAGroupPerRoleThatOpensItsDashboard()
+    public void TheSalesRepsDrawerHasAGroupPerRoleThatOpensItsDashboard()
     {
         SignIn("7000000001", "Sales@123");
         Assert.Equal("LandingPage", PageName);
@@ -157,7 +157,7 @@ public class HomeTests : AppTest
     }
 
     [Fact]
-    public void J40_TheSurveyIsAnsweredInTheChosenLanguageAndNotAskedAgain()
+    public void TheSurveyIsAnsweredInTheChosenLanguageAndNotAskedAgain()
     {
         SignIn("9000000004", "Champ@456");
         Assert.Equal("SelectLanguagePopup", Top);
@@ -176,7 +176,7 @@ public class HomeTests : AppTest
     }
 
     [Fact]
-    public void J40_EachSurveyStepWaitsForEveryAnswer()
+    public void EachSurveyStepWaitsForEveryAnswer()
     {
         SignIn("9000000004", "Champ@456");
         Assert.Throws<Phone.Refused>(() => Phone.Tap("selectlang"));
@@ -196,7 +196,7 @@ public class HomeTests : AppTest
     }
 
     [Fact]
-    public void J41_PendingTermsStayUntilAcceptedAndAreNotAskedAgain()
+    public void PendingTermsStayUntilAcceptedAndAreNotAskedAgain()
     {
         SignIn("9000000006", "Guru@5678");
         Assert.Equal("TermsndConditionPopup", Top);
@@ -212,7 +212,7 @@ public class HomeTests : AppTest
     [Theory]
     [InlineData(1, "UploadMediaPopTextPleaseuploadyour")]
     [InlineData(2, "UploadMediaPopTextPleaseuploadthepicture")]
-    public void J42_AMechanicWithoutAGaragePhotoIsAskedAboutHisGarage(int option, string prompt)
+    public void AMechanicWithoutAGaragePhotoIsAskedAboutHisGarage(int option, string prompt)
     {
         SignIn("9000000005", "Guru@9012");
         Assert.Equal("GaragePopup", Top);

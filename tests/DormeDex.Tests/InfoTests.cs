@@ -4,7 +4,7 @@ using Xunit;
 
 namespace DormeDex.Tests;
 
-/// <summary>J26-J31: notifications and their detail, help and support, program details, website and settings.</summary>
+/// <summary>Notifications and their detail, help and support, program details, website and settings.</summary>
 public class InfoTests : AppTest
 {
     string Row(string list, int index) => DormeDex.Host.Platform.Ui.Invoke(() => DormeDex.Host.Screen.Text(Phone.Find($"{list}#{index}")));
@@ -20,7 +20,7 @@ public class InfoTests : AppTest
     }
 
     [Fact]
-    public void J26_BellShowsPromotionsAndUpdatesWithTheirCounts()
+    public void BellShowsPromotionsAndUpdatesWithTheirCounts()
     {
         SignIn("9000000001", "Champ@123");
         Phone.Tap("notification");
@@ -37,7 +37,7 @@ public class InfoTests : AppTest
     }
 
     [Fact]
-    public void J27_KnowMoreShowsTheNotificationMarksItReadAndTheBadgeDrops()
+    public void KnowMoreShowsTheNotificationMarksItReadAndTheBadgeDrops()
     {
         SignIn("9000000001", "Champ@123");
         Assert.Equal("3", Text("notificationCount"));
@@ -58,7 +58,7 @@ public class InfoTests : AppTest
     }
 
     [Fact]
-    public void J28_HelplinesAreCalledThroughTheDialer()
+    public void HelplinesAreCalledThroughTheDialer()
     {
         SignIn("9000000001", "Champ@123");
         Phone.Tap("helpsupport");
@@ -71,7 +71,7 @@ public class InfoTests : AppTest
     }
 
     [Fact]
-    public void J29_ProgramDetailsShowsEachOfItsFourTabs()
+    public void ProgramDetailsShowsEachOfItsFourTabs()
     {
         SignIn("9000000001", "Champ@123");
         OpenDrawer("menulist#0");
@@ -91,7 +91,7 @@ public class InfoTests : AppTest
     }
 
     [Fact]
-    public void J30_VisitWebsiteLinksTheProgramSiteOverHttps()
+    public void VisitWebsiteLinksTheProgramSiteOverHttps()
     {
         SignIn("9000000001", "Champ@123");
         OpenDrawer("menulist#1");
@@ -100,7 +100,7 @@ public class InfoTests : AppTest
     }
 
     [Fact]
-    public void J31_SettingsChangePasswordOpensTheUpdatePasswordPage()
+    public void SettingsChangePasswordOpensTheUpdatePasswordPage()
     {
         SignIn("7000000001", "Sales@123");
         Phone.Tap("menulist#7");

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace DormeDex.Tests;
 
-/// <summary>J32-J39: profile updates, enrolment and the daily visit form (member groups on the rep's drawer: 1 mechanic, 2 reborer, 3 retailer).</summary>
+/// <summary>Profile updates, enrolment and the daily visit form (member groups on the rep's drawer: 1 mechanic, 2 reborer, 3 retailer).</summary>
 public class ProfileTests : AppTest
 {
     const string Png = "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGP4z8AAAAMBAQDJ/pLvAAAAAElFTkSuQmCC";
@@ -135,10 +135,10 @@ public class ProfileTests : AppTest
         Phone.Type("enginebuyfrom", "Kovai Parts");
     }
 
-    // --- J32-J34: a member updates the profile ---
+    // --- a member updates the profile ---
 
     [Fact]
-    public void J32_RetailerUpdatesTheProfile()
+    public void RetailerUpdatesTheProfile()
     {
         SignIn("9000000001", "Champ@123");
         Phone.Tap("updateProfile");
@@ -157,7 +157,7 @@ public class ProfileTests : AppTest
     }
 
     [Fact]
-    public void J33_MechanicUpdatesTheProfile()
+    public void MechanicUpdatesTheProfile()
     {
         SignIn("9000000002", "Guru@1234");
         Phone.Tap("updateProfile");
@@ -176,7 +176,7 @@ public class ProfileTests : AppTest
     }
 
     [Fact]
-    public void J34_ReborerUpdatesTheProfile()
+    public void ReborerUpdatesTheProfile()
     {
         SignIn("9000000003", "Rebor@123");
         Phone.Tap("updateProfile");
@@ -193,7 +193,7 @@ public class ProfileTests : AppTest
     // Seeded: 9000000004 has no shop photo; 9000000006 and 9000000003 have no marital status and no document proof.
 
     [Fact]
-    public void J32_RetailerChecksComeInTheCodesOrder()
+    public void RetailerChecksComeInTheCodesOrder()
     {
         RepOpensProfile(3, "9000000004");
         Assert.EndsWith(AppResources.UpdateRetailerProfileAlertDependentName, Submit("retailerSubmit"));
@@ -209,7 +209,7 @@ public class ProfileTests : AppTest
     }
 
     [Fact]
-    public void J33_MechanicChecksComeInTheCodesOrder()
+    public void MechanicChecksComeInTheCodesOrder()
     {
         RepOpensProfile(1, "9000000006");
         Assert.EndsWith(AppResources.UpdateMechanicProfileAlertMaritalStatus, Submit("guruSubmit"));
@@ -224,7 +224,7 @@ public class ProfileTests : AppTest
     }
 
     [Fact]
-    public void J34_ReborerChecksComeInTheCodesOrder()
+    public void ReborerChecksComeInTheCodesOrder()
     {
         RepOpensProfile(2, "9000000003");
         Assert.EndsWith(AppResources.UpdateReborerProfileAlertMaritalStatus, Submit("reborerSubmit"));
@@ -239,10 +239,10 @@ public class ProfileTests : AppTest
         Order("reborerSubmit", ("pan", "PQRST", "PQRST6789K", AppResources.UpdateReborerProfileAlertvalidPANnumber));
     }
 
-    // --- J35: the rep opens a member's profile ---
+    // --- the rep opens a member's profile ---
 
     [Fact]
-    public void J35_RepOpensAMembersProfileByUserName()
+    public void RepOpensAMembersProfileByUserName()
     {
         RepOpensProfile(3, "9000000001");
         Assert.IsType<UpdateRetailerProfilePage>(Phone.Page);
@@ -250,16 +250,16 @@ public class ProfileTests : AppTest
     }
 
     [Fact]
-    public void J35_AnEmptyUserNameOpensNothing()
+    public void AnEmptyUserNameOpensNothing()
     {
         RepOpensProfile(3, "");
         Assert.Equal("LandingPage", Phone.Current.GetType().Name);
     }
 
-    // --- J36-J38: the rep enrols a member ---
+    // --- the rep enrols a member ---
 
     [Fact]
-    public void J36_RepEnrolsARetailer()
+    public void RepEnrolsARetailer()
     {
         Rep(3, "Enroll Member");
         FillRetailer("9811122233");
@@ -269,7 +269,7 @@ public class ProfileTests : AppTest
     }
 
     [Fact]
-    public void J37_RepEnrolsAMechanic()
+    public void RepEnrolsAMechanic()
     {
         Rep(1, "Enroll Member");
         FillMechanic("9822233344");
@@ -279,7 +279,7 @@ public class ProfileTests : AppTest
     }
 
     [Fact]
-    public void J38_RepEnrolsAReborer()
+    public void RepEnrolsAReborer()
     {
         Rep(2, "Enroll Member");
         FillReborer("9833344455");
@@ -289,7 +289,7 @@ public class ProfileTests : AppTest
     }
 
     [Fact]
-    public void J36_RetailerEnrolmentChecksComeInTheCodesOrder()
+    public void RetailerEnrolmentChecksComeInTheCodesOrder()
     {
         Rep(3, "Enroll Member");
         Assert.EndsWith(AppResources.EnrollRetailerViewModelAlertMobileNumber, Submit("retailerSubmit"));
@@ -305,7 +305,7 @@ public class ProfileTests : AppTest
     }
 
     [Fact]
-    public void J37_MechanicEnrolmentChecksComeInTheCodesOrder()
+    public void MechanicEnrolmentChecksComeInTheCodesOrder()
     {
         Rep(1, "Enroll Member");
         Assert.EndsWith(AppResources.EnrollMechanicAlertMaritalStatus, Submit("guruEnrollSubmit"));
@@ -325,7 +325,7 @@ public class ProfileTests : AppTest
     }
 
     [Fact]
-    public void J38_ReborerEnrolmentChecksComeInTheCodesOrder()
+    public void ReborerEnrolmentChecksComeInTheCodesOrder()
     {
         Rep(2, "Enroll Member");
         Assert.EndsWith(AppResources.EnrollReborerViewModelAlertMobileNumber, Submit("reborerSubmit"));
@@ -341,7 +341,7 @@ public class ProfileTests : AppTest
         Order("reborerSubmit", ("pan", "JKLMN", "JKLMN4321P", AppResources.EnrollReborerViewModelAlertPleaseenter));
     }
 
-    // --- J39: the daily visit form ---
+    // --- the daily visit form ---
 
     void VisitForm(string member)
     {
@@ -357,7 +357,7 @@ public class ProfileTests : AppTest
     }
 
     [Fact]
-    public void J39_RepRecordsAVisitThatTheNextSearchShowsAsTheLast()
+    public void RepRecordsAVisitThatTheNextSearchShowsAsTheLast()
     {
         Rep(3, "Daily Visit Form");
         VisitForm("9000000001");
@@ -373,7 +373,7 @@ public class ProfileTests : AppTest
     }
 
     [Fact]
-    public void J39_AnEmptyRequiredFieldIsRefused()
+    public void AnEmptyRequiredFieldIsRefused()
     {
         Rep(3, "Daily Visit Form");
         VisitForm("9000000001");

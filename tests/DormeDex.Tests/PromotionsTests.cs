@@ -40,7 +40,7 @@ public class PromotionsTests : AppTest
     }
 
     [Fact]
-    public void J23_ATapOnAContestGoesByItsStatusAndEntry()
+    public void ATapOnAContestGoesByItsStatusAndEntry()
     {
         OpenContests("9000000002", "Guru@1234");
         Assert.Equal(["Best Shop Display:open", "Workshop Heroes:open", "Monsoon Service Camp:closed"],
@@ -64,7 +64,7 @@ public class PromotionsTests : AppTest
     }
 
     [Fact]
-    public void J23_AClosedContestWithoutAnEntryOnlyTellsItIsClosed()
+    public void AClosedContestWithoutAnEntryOnlyTellsItIsClosed()
     {
         OpenContests("9000000001", "Champ@123");
         Assert.Equal(["Best Shop Display", "Monsoon Service Camp"], Contests.Select(c => c.contestname));
@@ -75,7 +75,7 @@ public class PromotionsTests : AppTest
     }
 
     [Fact]
-    public void J24_AcceptedTermsOpenTheContestNowAndLater()
+    public void AcceptedTermsOpenTheContestNowAndLater()
     {
         OpenContests("9000000001", "Champ@123");
         Phone.Tap("pointsHistory#0");
@@ -89,7 +89,7 @@ public class PromotionsTests : AppTest
     }
 
     [Fact]
-    public void J24_ClosingTheTermsAcceptsNothing()
+    public void ClosingTheTermsAcceptsNothing()
     {
         OpenContests("9000000001", "Champ@123");
         Phone.Tap("pointsHistory#0");
@@ -100,7 +100,7 @@ public class PromotionsTests : AppTest
     }
 
     [Fact]
-    public void J25_PhotosPickedIntoSlotsAreEnteredAndSubmitted()
+    public void PhotosPickedIntoSlotsAreEnteredAndSubmitted()
     {
         OpenContests("9000000002", "Guru@1234");
         Phone.Tap("pointsHistory#1");
@@ -123,7 +123,7 @@ public class PromotionsTests : AppTest
     }
 
     [Fact]
-    public void J25_AFailedUploadIsNotReportedAsEntered()
+    public void AFailedUploadIsNotReportedAsEntered()
     {
         OpenContests("9000000002", "Guru@1234");
         Phone.Tap("pointsHistory#1");
@@ -135,7 +135,7 @@ public class PromotionsTests : AppTest
     }
 
     [Fact]
-    public void J25_ParticipatingNeedsAPickedPhoto()
+    public void ParticipatingNeedsAPickedPhoto()
     {
         OpenContests("9000000002", "Guru@1234");
         Phone.Tap("pointsHistory#1");
@@ -151,7 +151,7 @@ public class PromotionsTests : AppTest
     }
 
     [Fact]
-    public void J25_APickedPhotoGoesToTheContestOnTheScreenNotToOneLeftBefore()
+    public void APickedPhotoGoesToTheContestOnTheScreenNotToOneLeftBefore()
     {
         OpenContests("9000000002", "Guru@1234");
         Phone.Tap("pointsHistory#2"); // a contest with one slot
@@ -163,7 +163,7 @@ public class PromotionsTests : AppTest
     }
 
     [Fact]
-    public void J25_DeleteReplaceInEditAndASubmitAnsweredNo()
+    public void DeleteReplaceInEditAndASubmitAnsweredNo()
     {
         OpenContests("9000000002", "Guru@1234");
         Phone.Tap("pointsHistory#1");

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace DormeDex.Tests;
 
-/// <summary>J11 rewards, J11s search, J12 catalogue, J13 item, J14 add to cart, J15 cart, J16 checkout, J17 the rep acting for a member, J18r redemption history.</summary>
+/// <summary>Rewards, search, the catalogue, an item, adding to the cart, the cart, checkout, the rep acting for a member and the redemption history.</summary>
 public class RewardsTests : AppTest
 {
     string[] Rows(string list) => DormeDex.Host.Platform.Ui.Invoke(() =>
@@ -47,7 +47,7 @@ public class RewardsTests : AppTest
     string Otp(string member) => Regex.Match(Sent.Last(s => s.Contains($"to {member}:")), @": (\d{6}) ").Groups[1].Value;
 
     [Fact]
-    public void J11_RewardsListTheCatalogueByCategoryWithTheBalance()
+    public void RewardsListTheCatalogueByCategoryWithTheBalance()
     {
         OpenRewards();
         Assert.Equal("RewardsCategoryPage", PageName);
@@ -59,7 +59,7 @@ public class RewardsTests : AppTest
     }
 
     [Fact]
-    public void J11s_SearchFindsRewardsByTextAndClearBringsAllBack()
+    public void SearchFindsRewardsByTextAndClearBringsAllBack()
     {
         OpenRewards();
         Phone.Type("searchtext", "voucher");
@@ -70,7 +70,7 @@ public class RewardsTests : AppTest
     }
 
     [Fact]
-    public void J12_ViewMoreListsOneCategoryAndEachSearchNarrowsIt()
+    public void ViewMoreListsOneCategoryAndEachSearchNarrowsIt()
     {
         OpenRewards();
         Phone.Tap("rewardcategory#2/More");
@@ -88,7 +88,7 @@ public class RewardsTests : AppTest
     }
 
     [Fact]
-    public void J13_AnItemShowsItsDetailFromTheRewardsAndTheCataloguePage()
+    public void AnItemShowsItsDetailFromTheRewardsAndTheCataloguePage()
     {
         OpenRewards();
         Phone.Tap("rewardcategory#0");
@@ -102,7 +102,7 @@ public class RewardsTests : AppTest
     }
 
     [Fact]
-    public void J14_AddingItemsFillsTheCartAndTakesTheirPoints()
+    public void AddingItemsFillsTheCartAndTakesTheirPoints()
     {
         OpenRewards();
         var mark = Phone.Log.Count;
@@ -127,7 +127,7 @@ public class RewardsTests : AppTest
     [InlineData("9000000001", "Champ@123", 2, nameof(AppResources.RedeemViewModelAlertNotsufficient))]
     [InlineData("9000000002", "Guru@1234", 5, nameof(AppResources.RedeemViewModelAlertNotsufficient), 1, 4)] // 900 + 800 spend all 1700
     [InlineData("9000000007", "Champ@789", 5, nameof(AppResources.RedeemViewModelAlertYouarenot))]
-    public void J14_AddingIsRefusedWithoutEnoughPointsOrToAMemberWhoseStatusIsNotOne(string user, string password, int row, string alert, params int[] spent)
+    public void AddingIsRefusedWithoutEnoughPointsOrToAMemberWhoseStatusIsNotOne(string user, string password, int row, string alert, params int[] spent)
     {
         SignIn(user, password);
         Phone.Tap("RewardBlk");
@@ -146,7 +146,7 @@ public class RewardsTests : AppTest
     }
 
     [Fact]
-    public void J15_TheCartTakesMoreFewerRemoveAndClearAll()
+    public void TheCartTakesMoreFewerRemoveAndClearAll()
     {
         OpenRewards();
         Add(5);
@@ -172,7 +172,7 @@ public class RewardsTests : AppTest
     }
 
     [Fact]
-    public void J15_FewerStopsAtOneMoreNeedsPointsAndRemoveAsksFirst()
+    public void FewerStopsAtOneMoreNeedsPointsAndRemoveAsksFirst()
     {
         OpenRewards();
         Add(0);
@@ -190,7 +190,7 @@ public class RewardsTests : AppTest
     }
 
     [Fact]
-    public void J16_CheckoutToTheProfileAddressPlacesTheOrderAndEmptiesTheCart()
+    public void CheckoutToTheProfileAddressPlacesTheOrderAndEmptiesTheCart()
     {
         OpenRewards();
         Add(5);
@@ -209,7 +209,7 @@ public class RewardsTests : AppTest
     }
 
     [Fact]
-    public void J16_AnAlternateAddressNeedsEveryMarkedFieldAndIsKeptForNextTime()
+    public void AnAlternateAddressNeedsEveryMarkedFieldAndIsKeptForNextTime()
     {
         OpenRewards();
         Add(5);
@@ -237,7 +237,7 @@ public class RewardsTests : AppTest
     }
 
     [Fact]
-    public void J17_TheRepRedeemsAndClaimsForAMemberWithTheMembersOtp()
+    public void TheRepRedeemsAndClaimsForAMemberWithTheMembersOtp()
     {
         SignInRep();
         ActFor("9000000004", "RewardBlk");
@@ -269,7 +269,7 @@ public class RewardsTests : AppTest
     }
 
     [Fact]
-    public void J17_ChangingOneMembersCartKeepsTheOtherMembersCart()
+    public void ChangingOneMembersCartKeepsTheOtherMembersCart()
     {
         string savedCart() => DormeDex.Host.Platform.Ui.Invoke(() => Preferences.Default.Get("CartItem", ""));
         SignInRep();
@@ -288,7 +288,7 @@ public class RewardsTests : AppTest
     }
 
     [Fact]
-    public void J17_TheOtpPopupWantsAUserNameARoleAndTheRightOtp()
+    public void TheOtpPopupWantsAUserNameARoleAndTheRightOtp()
     {
         SignInRep();
         Phone.Tap("RewardBlk");
@@ -310,7 +310,7 @@ public class RewardsTests : AppTest
     }
 
     [Fact]
-    public void J18r_HistoryShowsEachOrdersStepAndFiltersByItsText()
+    public void HistoryShowsEachOrdersStepAndFiltersByItsText()
     {
         OpenRewards();
         Add(5);

@@ -13,7 +13,7 @@ public class SignInTests : AppTest
     [InlineData("9000000002", "Guru@1234", "HomePage")]
     [InlineData("9000000003", "Rebor@123", "HomePage")]
     [InlineData("7000000001", "Sales@123", "LandingPage")]
-    public void J1_EachRoleSignsInToItsPage(string user, string password, string page)
+    public void EachRoleSignsInToItsPage(string user, string password, string page)
     {
         SignIn(user, password);
         Assert.Equal(page, PageName);
@@ -21,7 +21,7 @@ public class SignInTests : AppTest
     }
 
     [Fact]
-    public void J1_EmptyFieldsAndAWrongPasswordAreRefused()
+    public void EmptyFieldsAndAWrongPasswordAreRefused()
     {
         SignIn("9000000001", "");
         Assert.Contains(AppResources.LoginPageAlertAllFieldsRequired, Shown());
@@ -32,7 +32,7 @@ public class SignInTests : AppTest
     }
 
     [Fact]
-    public void J1_SignInRegistersThePushDeviceAndReadsTheLocation()
+    public void SignInRegistersThePushDeviceAndReadsTheLocation()
     {
         DormeDex.Host.Platform.Location = new Location(18.52, 73.85);
         try
@@ -52,7 +52,7 @@ public class SignInTests : AppTest
     }
 
     [Fact]
-    public void J2_TheNextStartSignsInByItself()
+    public void TheNextStartSignsInByItself()
     {
         SignIn("9000000002", "Guru@1234");
         Restart();
@@ -61,7 +61,7 @@ public class SignInTests : AppTest
     }
 
     [Fact]
-    public void J2_APasswordSavedInPlainPreferencesIsMovedAndSignsIn()
+    public void APasswordSavedInPlainPreferencesIsMovedAndSignsIn()
     {
         DormeDex.Host.Platform.Ui.Invoke(() =>
         {
@@ -74,7 +74,7 @@ public class SignInTests : AppTest
     }
 
     [Fact]
-    public void J3_ForgotPasswordSendsAnOtp()
+    public void ForgotPasswordSendsAnOtp()
     {
         Phone.Tap("forgotpwdBtn");
         Assert.Single(Stack, p => p is ForgotPasswordPage);
@@ -85,7 +85,7 @@ public class SignInTests : AppTest
     }
 
     [Fact]
-    public void J4_TheOtpSetsANewPasswordToSignInWith()
+    public void TheOtpSetsANewPasswordToSignInWith()
     {
         Phone.Tap("forgotpwdBtn");
         Phone.Type("userNameEntry", "9000000002");
@@ -103,7 +103,7 @@ public class SignInTests : AppTest
     }
 
     [Fact]
-    public void J3_J4_EmptyFieldsAMismatchAnUnknownUserAndAWrongOtpAreRefused()
+    public void EmptyFieldsAMismatchAnUnknownUserAndAWrongOtpAreRefused()
     {
         Phone.Tap("forgotpwdBtn");
         Phone.Tap("ReqOTPBtn");
@@ -130,7 +130,7 @@ public class SignInTests : AppTest
     }
 
     [Fact]
-    public void J5_ChangePasswordWhileSignedIn()
+    public void ChangePasswordWhileSignedIn()
     {
         SignIn("9000000001", "Champ@123");
         Phone.Tap("updatepassword");
@@ -150,7 +150,7 @@ public class SignInTests : AppTest
     }
 
     [Fact]
-    public void J5_EmptyFieldsAMismatchAndAWrongCurrentPasswordAreRefused()
+    public void EmptyFieldsAMismatchAndAWrongCurrentPasswordAreRefused()
     {
         SignIn("7000000001", "Sales@123");
         Phone.Tap("open");
@@ -169,7 +169,7 @@ public class SignInTests : AppTest
     }
 
     [Fact]
-    public void J6_LogoutWithACartAsksFirstAndForgetsTheSavedSignIn()
+    public void LogoutWithACartAsksFirstAndForgetsTheSavedSignIn()
     {
         SignIn("9000000001", "Champ@123");
         Phone.Tap("RewardBlk");
@@ -195,7 +195,7 @@ public class SignInTests : AppTest
     }
 
     [Fact]
-    public void J6_TheSalesRepLogsOutFromLanding()
+    public void TheSalesRepLogsOutFromLanding()
     {
         SignIn("7000000001", "Sales@123");
         Phone.Tap("open");
@@ -213,7 +213,7 @@ public class SignInTests : AppTest
     [Theory]
     [InlineData("9000000001", "Champ@123", "HomePage", 1, "hi-IN")]
     [InlineData("7000000001", "Sales@123", "LandingPage", 4, "ta-IN")]
-    public void J7_ChangingTheLanguageSendsItAndSignsInAgain(string user, string password, string page, int language, string culture)
+    public void ChangingTheLanguageSendsItAndSignsInAgain(string user, string password, string page, int language, string culture)
     {
         SignIn(user, password);
         var token = AppConstants.Profile.values.paxtoken;
@@ -225,7 +225,7 @@ public class SignInTests : AppTest
     }
 
     [Fact]
-    public void J8_StartingOfflineShowsThePopupUntilTheNetworkIsBack()
+    public void StartingOfflineShowsThePopupUntilTheNetworkIsBack()
     {
         Restart(online: false);
         Assert.IsType<InternetStatusPopup>(Phone.Current);
@@ -237,7 +237,7 @@ public class SignInTests : AppTest
     }
 
     [Fact]
-    public void J1_J8_OfflineAnEmptyFieldShowsThePopupAndASignInFails()
+    public void OfflineAnEmptyFieldShowsThePopupAndASignInFails()
     {
         Phone.Offline();
         SignIn("9000000001", "Champ@123");
