@@ -10,11 +10,11 @@ namespace DormeDex.Models
 
     public class Dashboard
     {
-        public DBValues values { get; set; }
+        public DashboardValues values { get; set; }
         public bool success { get; set; }
     }
 
-    public class DBValues
+    public class DashboardValues
     {
         public List<DashboardPoints> dashboards { get; set; }
         /// <summary>

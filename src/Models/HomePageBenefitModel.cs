@@ -2,11 +2,11 @@ namespace DormeDex.Models
 {
     public class BenefitData
     {
-        public BDValues values { get; set; }
+        public BenefitDataValues values { get; set; }
         public bool success { get; set; }
     }
 
-    public class BDValues
+    public class BenefitDataValues
     {
         public bool IsNewUI { get; set; }
         public bool IsNewBasePointUI { get; set; }

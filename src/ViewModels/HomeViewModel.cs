@@ -389,8 +389,8 @@ namespace DormeDex.ViewModels
         public ReactiveCommand<Unit, Unit> UpdateProfileCommand { get; }
         public ReactiveCommand<Unit, Unit> UpdatePasswordCommand { get; }
         public ReactiveCommand<Unit, Unit> PointSummaryCommand { get; }
-        public DBValues DashboardValues { get; set; } = new DBValues();
-        public BDValues BenefitDataValues { get; set; } = new BDValues();
+        public DashboardValues DashboardValues { get; set; } = new DashboardValues();
+        public BenefitDataValues BenefitDataValues { get; set; } = new BenefitDataValues();
 
         public HomeViewModel(string programcode)
         {
