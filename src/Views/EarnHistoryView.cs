@@ -37,8 +37,6 @@ namespace DormeDex.Views
             selectSevenDays.TextColor = Color.FromHex("#cccccc");
             selectThirtyDays.TextColor = Color.FromHex("#cccccc");
             selectDateRange.TextColor = Color.FromHex("#cccccc");
-            // The handler is static on DateFilterPopup, so the view subscribes only while it is
-            // activated and removes its subscription on deactivation.
             // For the msrdsr role the programme code and user come from stored preferences rather
             // than the logged-in profile.
             if (AppConstants.Profile.values.currentrole == "msrdsr")
@@ -55,6 +53,8 @@ namespace DormeDex.Views
 
             this.WhenActivated(disposable =>
             {
+                // The handler is static on DateFilterPopup, so the view subscribes only while it is
+                // activated and removes its subscription on deactivation.
                 DateFilterPopup.datehandler += BackCall;
                 Disposable.Create(() => DateFilterPopup.datehandler -= BackCall).DisposeWith(disposable);
                 this.OneWayBind(ViewModel, x => x.PointsHistory, x => x.pointsHistory.ItemsSource).DisposeWith(disposable);

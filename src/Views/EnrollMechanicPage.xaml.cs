@@ -20,8 +20,6 @@ public partial class EnrollMechanicPage : ReactiveContentPage<EnrollMechanicView
         dob.MaximumDate = DateTime.Today;
         anniversarydate.MaximumDate = DateTime.Today;
         dobusinessincorp.MaximumDate = DateTime.Today;
-        // The static MediaOptionPopup event is subscribed inside WhenActivated below, so the
-        // popup's result reaches BackCall only while this page is active.
         // The view model must be assigned before WhenActivated runs, because the bindings read
         // ViewModel as their source. The enrolling user's name is sent with the form.
         ViewModel = new EnrollMechanicViewModel(programcode);

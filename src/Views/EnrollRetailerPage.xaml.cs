@@ -22,9 +22,6 @@ namespace DormeDex.Views
             anniversarydate.MaximumDate = DateTime.Today;
             dobdependent.MaximumDate = DateTime.Today;
 
-            // The static popup event is subscribed on activation and removed on deactivation,
-            // so a closed page is not kept reachable and does not receive popup events.
-
             // The view model must exist before WhenActivated runs, because every binding below
             // reads from ViewModel.
             ViewModel = new EnrollRetailerViewModel(programcode);
@@ -33,6 +30,8 @@ namespace DormeDex.Views
             // returning to the page rebuilds them without stacking duplicate subscriptions.
             this.WhenActivated(disposable =>
             {
+                // The static popup event is subscribed on activation and removed on deactivation,
+                // so a closed page is not kept reachable and does not receive popup events.
                 MediaOptionPopup.mEventHandler += BackCall;
                 Disposable.Create(() => MediaOptionPopup.mEventHandler -= BackCall).DisposeWith(disposable);
                 this.OneWayBind(ViewModel,

@@ -25,9 +25,6 @@ public partial class UpdateMechanicProfilePage : ReactiveContentPage<UpdateMecha
         anniversarydate.MaximumDate = DateTime.Today;
         dobusinessincorp.MaximumDate = DateTime.Today;
 
-        // The popup's event is static, so this page's handler is added on activation and removed
-        // on deactivation below.
-
         // ViewModel has to be set before WhenActivated runs its bindings, because every binding
         // below reads its properties.
         ViewModel = new UpdateMechanicProfileViewModel(programcode, userName);
@@ -37,6 +34,8 @@ public partial class UpdateMechanicProfilePage : ReactiveContentPage<UpdateMecha
         // the current view model values.
         this.WhenActivated(disposable =>
         {
+            // The popup's event is static, so this page's handler is added on activation and removed
+            // on deactivation.
             MediaOptionPopup.mEventHandler += BackCall;
             Disposable.Create(() => MediaOptionPopup.mEventHandler -= BackCall).DisposeWith(disposable);
 

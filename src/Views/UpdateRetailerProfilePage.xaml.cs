@@ -22,8 +22,6 @@ public partial class UpdateRetailerProfilePage : ReactiveContentPage<UpdateRetai
             dob.MaximumDate = DateTime.Today;
             anniversarydate.MaximumDate = DateTime.Today;
             dobdependent.MaximumDate = DateTime.Today;
-            // The handler for the static-looking event on MediaOptionPopup is added on activation
-            // and removed with it, so only the active page receives its callbacks.
             // The view model must be assigned before WhenActivated runs its bindings; every
             // binding below reads from this instance.
             ViewModel = new UpdateRetailerProfileViewModel(programcode, userName);
@@ -31,6 +29,8 @@ public partial class UpdateRetailerProfilePage : ReactiveContentPage<UpdateRetai
             // re-activation creates them again.
             this.WhenActivated(disposable =>
             {
+                // The handler for the static-looking event on MediaOptionPopup is added on activation
+                // and removed with it, so only the active page receives its callbacks.
                 MediaOptionPopup.mEventHandler += BackCall;
                 Disposable.Create(() => MediaOptionPopup.mEventHandler -= BackCall).DisposeWith(disposable);
                 this.OneWayBind(ViewModel, x => x.NotificationCommand, x => x.notification.Command).DisposeWith(disposable);
