@@ -98,8 +98,6 @@ namespace DormeDex.ViewModels
 
         private List<Cart> CartItem { get; set; }
 
-        private bool _spendRefused;
-
         public CartViewModel(string programCode, string userName)
         {
             NotificationCommand = ReactiveCommand.Create(() => { ExecuteNotificationCommand(); });
@@ -150,11 +148,10 @@ namespace DormeDex.ViewModels
         /// <summary>
         /// Adjusts the stored balance for one user: "increase" spends points, any other text
         /// refunds them. With a balance of 500 and points 120, "increase" leaves 380 and "decrease"
-        /// leaves 620.
+        /// leaves 620. Returns false when the spend is refused.
         /// </summary>
-        private void SetBalancePoints(int points,bool Ischange, string quantityadded)
+        private bool SetBalancePoints(int points,bool Ischange, string quantityadded)
         {
-            _spendRefused = false;
             var hasAccounts = Preferences.Default.ContainsKey("AccountSummary");
             List<LocalAccountSummary> accounts = new List<LocalAccountSummary>();
             LocalAccountSummary currentaccount = new LocalAccountSummary();
@@ -177,8 +174,7 @@ namespace DormeDex.ViewModels
                             if ((currentaccount.BalancePoints) < (points))
                             {
                                 UserDialogs.Instance.Alert(Resources.String.AppResources.CartViewModelAlertNotsufficientpoints, Resources.String.AppResources.BottomDrawerMenuAlert, Resources.String.AppResources.CheckOutSuccessPageOk);
-                                _spendRefused = true;
-                                return;
+                                return false;
                             }
                             currentaccount.BalancePoints -= points;
 
@@ -201,6 +197,7 @@ namespace DormeDex.ViewModels
             }
             // A zero or negative balance is shown as 0.
             BalancePoints = currentaccount.BalancePoints > 0 ? Resources.String.AppResources.InternalCSPageTextBalancePoints + " : " + currentaccount.BalancePoints.ToString() : Resources.String.AppResources.InternalCSPageTextBalancePoints + " : 0";
+            return true;
         }
 
         private IObservable<Unit> ExecuteNotificationCommand()
@@ -270,8 +267,7 @@ namespace DormeDex.ViewModels
                     CartList.Replace(selectedcart, cartitem);
 
                     int points = (selectedcart.points);
-                    SetBalancePoints(points, true, quantityadded);
-                    if (_spendRefused)
+                    if (!SetBalancePoints(points, true, quantityadded))
                     {
                         selectedcart.quantity = selectedcart.quantity - 1;
                         CartList.Replace(selectedcart, selectedcart);

@@ -181,9 +181,7 @@ public class LoginPageViewModel : ReactiveObject
                             // Clears stored preferences and secure values before saving this user's
                             // credentials, keeping "SelectedLang" so the chosen language survives
                             // each successful sign-in.
-                            string selectedLang = Preferences.Default.ContainsKey("SelectedLang")
-                                ? Preferences.Default.Get<string>("SelectedLang", null)
-                                : null;
+                            string selectedLang = Preferences.Default.Get<string>("SelectedLang", null);
                             Preferences.Clear();
                             SecureStorage.Default.RemoveAll();
                             if (selectedLang != null)
