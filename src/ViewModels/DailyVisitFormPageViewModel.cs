@@ -33,14 +33,15 @@ namespace DormeDex.ViewModels
 
         /// <summary>
         /// Replaced wholesale by each successful lookup; SetUpdatedValues reads member id, name,
-        /// shop name and previous visit date from here, so a submit before any lookup sends the
-        /// empty defaults.
+        /// shop name and previous visit date from here, and the user name from _lastVisitUserName,
+        /// so the visit goes to the member last looked up, whatever the search box holds now.
         /// </summary>
         public LastVisitUser LastVsit { get; set; }
 
         #region Temp Variables
 
         private string _userName;
+        private string _lastVisitUserName;
         private string _memberName;
         private string _garageName;
         private string _distributorCode;
@@ -336,6 +337,7 @@ namespace DormeDex.ViewModels
                         if (result.success)
                         {
                             LastVsit = result.values;
+                            _lastVisitUserName = UserName;
                             MemberName = LastVsit.membername;
                             // Empty or null shop names become string.Empty so the garage field
                             // never binds to null.
@@ -464,7 +466,7 @@ namespace DormeDex.ViewModels
             CreateVisitForm.shopname = !string.IsNullOrEmpty(LastVsit.shopname) ? LastVsit.shopname : string.Empty;
             CreateVisitForm.totallineitems = TotalLineItem;
             CreateVisitForm.uniquelineitems = UniqueLineItem;
-            CreateVisitForm.username = UserName;
+            CreateVisitForm.username = _lastVisitUserName;
             // Fixed month-first format regardless of culture; for example 5 March 2024 becomes
             // "03/05/2024".
             CreateVisitForm.visitdate = CurrentVisitDate.Value.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);

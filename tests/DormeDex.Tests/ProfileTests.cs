@@ -363,8 +363,9 @@ public class ProfileTests : AppTest
         VisitForm("9000000001");
         Assert.Equal(("Ravi Kumar", "Ravi Auto Parts", "Availability"), (Text("txtMemberName"), Text("txtShopGarageName"), Chosen("txtFeedbackType")));
         Phone.Type("collectiondone", "5000");
+        Phone.Type("txtSearch", "9000000004"); // typed, not looked up
         Phone.Tap("submitBtn");
-        Assert.Contains("10 Jun 2025 is saved", Text("htmlcontent"));
+        Assert.Contains("The visit to Ravi Kumar on 10 Jun 2025 is saved", Text("htmlcontent"));
         Phone.Tap("okBtn");
         Phone.Type("txtSearch", "9000000001");
         Phone.Tap("searchuser");
