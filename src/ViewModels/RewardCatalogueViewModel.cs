@@ -381,20 +381,19 @@ namespace DormeDex.ViewModels
         }
 
         /// <summary>
-        /// Filtering narrows the current list in place, so each search runs on the result of the
-        /// previous one. For example, searching "tv" and then "lg" keeps only items matching both.
-        /// The full list comes back only when SetUIComponents runs again.
+        /// Each search filters the category's full list, so searching "tv" and then "lg" shows
+        /// the items matching "lg", whatever the previous search found.
         /// </summary>
         IObservable<System.Reactive.Unit> ExecuteSearchRewardCommand()
         {
             try
             {
-                if (RewardCatelogueItem.Count > 0)
+                if (RewardCatelogue.values.rewarditems.Count > 0)
                 {
                     // The match is case-insensitive across product name, product code and model
                     // number. A null field or a null SearchText throws, and the catch then leaves
                     // the list unfiltered.
-                    RewardCatelogueItem = RewardCatelogueItem.Where(r => r.productname.ToLower().Contains(SearchText.ToLower()) || r.productcode.ToLower().Contains(SearchText.ToLower()) || r.modelnumber.ToLower().Contains(SearchText.ToLower())).ToList();
+                    RewardCatelogueItem = RewardCatelogue.values.rewarditems.Where(r => r.productname.ToLower().Contains(SearchText.ToLower()) || r.productcode.ToLower().Contains(SearchText.ToLower()) || r.modelnumber.ToLower().Contains(SearchText.ToLower())).ToList();
                     if (RewardCatelogueItem.Count > 0)
                     {
                         // The balance strip and search box stay shown (BalanceAndSearchVisible) so the

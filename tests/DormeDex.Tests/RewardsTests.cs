@@ -70,7 +70,7 @@ public class RewardsTests : AppTest
     }
 
     [Fact]
-    public void ViewMoreListsOneCategoryAndEachSearchNarrowsIt()
+    public void ViewMoreListsOneCategoryAndEachSearchFiltersIt()
     {
         OpenRewards();
         Phone.Tap("rewardcategory#2/More");
@@ -83,6 +83,9 @@ public class RewardsTests : AppTest
         Phone.Type("searchtext", "sw");
         Phone.Tap("searchReward");
         Assert.Equal(["Smart Watch | 3000 Points"], Rows("rewardcategory"));
+        Phone.Type("searchtext", "w");
+        Phone.Tap("searchReward");
+        Assert.Equal(2, Rows("rewardcategory").Length);
         Phone.Tap("cleartext");
         Assert.Equal(3, Rows("rewardcategory").Length);
     }
