@@ -2,6 +2,7 @@ using CommunityToolkit.Maui.Views;
 using DormeDex.Resources.String;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 namespace DormeDex.Views
@@ -20,6 +21,8 @@ namespace DormeDex.Views
             // midnight keeps the earlier day as its limit.
             startdate.MaximumDate = DateTime.Now;
             enddate.MaximumDate= DateTime.Now;
+            // DateSelected does not fire for the date the start picker shows at first.
+            selectedstartDate = startdate.Date.GetValueOrDefault();
             
         }
 
@@ -59,15 +62,13 @@ namespace DormeDex.Views
         public async void ApplyButtonClicked(object sender, EventArgs e)
         {
             DateTime todaydate = DateTime.Today;
-            // selectedstartDate is set only by DateSelected, so if the start picker is never
-            // changed it stays default(DateTime) and is sent as 01/01/0001.
-            string selecteddateshow = selectedstartDate.Date.ToString("MM/dd/yyyy");
-            string selectedenddateshow = selectedendDate.Date.ToString("MM/dd/yyyy");
+            string selecteddateshow = selectedstartDate.Date.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
+            string selectedenddateshow = selectedendDate.Date.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
             // An end date never picked leaves default(DateTime); in that case today's date is sent
             // as the end instead.
             if (selectedenddateshow == ("01/01/0001"))
             {
-                string dddd = todaydate.ToString("MM/dd/yyyy");
+                string dddd = todaydate.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
                 List<String> datem = new List<String>();
                 datem.Add(selecteddateshow);
                 datem.Add(dddd);

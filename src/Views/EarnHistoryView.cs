@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Linq;
 using System.Reactive.Disposables;
 using CommunityToolkit.Maui.Views;
@@ -118,11 +119,11 @@ namespace DormeDex.Views
             // Dates are formatted as MM/dd/yyyy; the view model receives strings, not DateTime
             // values.
             DateTime currentDate = DateTime.Today;
-            string STime = currentDate.ToString("MM/dd/yyyy");
+            string STime = currentDate.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
             string ETime;
             // The earlier date is the first argument: ETime is seven days back and STime is today,
             // so the call receives (from, to), e.g. 05/01/2024 and 05/08/2024.
-            ETime = DateTime.Now.AddDays(-7).ToString("MM/dd/yyyy");
+            ETime = DateTime.Now.AddDays(-7).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
             ViewModel.DateFiltersSeven(ETime, STime);
         }
         private void ThirtyDaysClicked(object sender, EventArgs e)
@@ -132,10 +133,10 @@ namespace DormeDex.Views
             selectThirtyDays.TextColor = Color.FromHex("#307fe2");
             selectDateRange.TextColor = Color.FromHex("#cccccc");
             DateTime currentDate = DateTime.Today;
-            string STime = currentDate.ToString("MM/dd/yyyy");
+            string STime = currentDate.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
             string ETime;
             // Same order as the seven-day filter: thirty days back first, today second.
-            ETime = DateTime.Now.AddDays(-30).ToString("MM/dd/yyyy");
+            ETime = DateTime.Now.AddDays(-30).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
             ViewModel.DateFiltersThirty(ETime, STime);
         }
         private void DateRangeClicked(object sender, EventArgs e)

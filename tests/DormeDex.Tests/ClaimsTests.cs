@@ -97,6 +97,21 @@ public class ClaimsTests : AppTest
         Phone.Pick("enddate", DateTime.Today.AddDays(-10).ToString("yyyy-MM-dd"));
         Phone.Tap("applyBtn");
         Assert.Equal([$"{DateTime.Today.AddDays(-12):dd MMM yyyy} | 250 | Earned"], Rows("pointsHistory"));
+        Phone.Tap("selectDateRange");
+        Phone.Tap("applyBtn"); // both pickers show today
+        Assert.True(Visible("recordNotFound"));
+        System.Globalization.CultureInfo.DefaultThreadCurrentCulture = new("de-DE");
+        try
+        {
+            Phone.Tap("selectDateRange");
+            Phone.Pick("startdate", DateTime.Today.AddDays(-13).ToString("yyyy-MM-dd"));
+            Phone.Tap("applyBtn");
+            Assert.Equal(3, Rows("pointsHistory").Count);
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.DefaultThreadCurrentCulture = null;
+        }
         Phone.Type("txtSearch", "coupon");
         Phone.Tap("searchBtn");
         Assert.Equal(2, Rows("pointsHistory").Count);
@@ -216,7 +231,10 @@ public class ClaimsTests : AppTest
             Phone.Type("txtSearch", filter == "searchBtn" ? "coupon" : "");
             Phone.Tap(filter);
             if (filter == "selectDateRange")
+            {
+                Phone.Pick("startdate", DateTime.Today.AddDays(-13).ToString("yyyy-MM-dd"));
                 Phone.Tap("applyBtn");
+            }
             Assert.Equal((false, true, true), (Visible("recordNotFound"), Visible("balstack"), Visible("pointsHistory")));
         }
         Phone.Tap("selectAll");
