@@ -258,8 +258,8 @@ namespace DormeDex.ViewModels
                     serviceResponse = await App.claimService.SubmitClaimCoupon(request);
                 }
 
-                // Responses that are not OK fall through silently; the pending list is kept so the
-                // user can submit again.
+                // A response that is not OK is alerted; the pending list is kept so the user can
+                // submit again.
                 if (serviceResponse.StatusCode == HttpStatusCode.OK)
                 {
                     SubmitCouponResponse responseData = JsonConvert.DeserializeObject<SubmitCouponResponse>(serviceResponse.Content);
@@ -293,16 +293,20 @@ namespace DormeDex.ViewModels
                         DependencyService.Get<IToast>().ShowToastMsg(responseData1.error);
                     }
                 }
+                else
+                {
+                    Acr.UserDialogs.UserDialogs.Instance.Alert("Unable to submit the coupon codes. Please try again later.");
+                }
                 CouponListVisible = CouponCodeList.Count > 0 ? true : false;
                 EmptyCouponVisible = !CouponListVisible;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Acr.UserDialogs.UserDialogs.Instance.Alert(ex.Message);
             }
             finally
             {
-                // The loading overlay is hidden on every path, including exceptions that the empty
-                // catch swallows.
+                // The loading overlay is hidden on every path, including exceptions.
                 Acr.UserDialogs.UserDialogs.Instance.HideLoading();
             }
         }

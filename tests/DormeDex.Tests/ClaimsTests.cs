@@ -40,7 +40,13 @@ public class ClaimsTests : AppTest
     {
         SignIn("9000000001", "Champ@123");
         Phone.Tap("ScanBlk");
+        Phone.Offline();
+        var mark = Phone.Log.Count;
         Claim("TMC2001", "ALL5001");
+        Assert.Contains("Unable to submit the coupon codes", Shown(mark));
+        Phone.Online();
+        Phone.Tap("couponSubmit");
+        Phone.Tap("confirm");
         Assert.Equal(["TMC2001 | 100", "ALL5001 | 50"], Rows("couponcodeListdisplay"));
         Phone.Tap("confirm");
         OpenStatement();
