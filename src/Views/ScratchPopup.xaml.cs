@@ -202,16 +202,19 @@ public partial class ScratchPopup : Popup
         try
         {
 
-            // Any exception from the claim is caught here and not reported, so the card still
-            // works offline.
+            // A claim that fails is alerted, so the user knows the reward was not credited.
             var scratchResult = await App.claimService.SubmitScratchCard(UserName, ProgramCode);
 
             var resposneScrtach = scratchResult.StatusCode;
+            if (resposneScrtach != System.Net.HttpStatusCode.OK)
+            {
+                Acr.UserDialogs.UserDialogs.Instance.Alert("Unable to submit the scratch card. Please try again later.");
+            }
 
         }
         catch (Exception e1)
         {
-
+            Acr.UserDialogs.UserDialogs.Instance.Alert(e1.Message);
         }
     }
 

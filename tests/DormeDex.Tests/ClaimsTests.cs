@@ -214,7 +214,11 @@ public class ClaimsTests : AppTest
         Assert.Equal("ScratchPopup", Top);
         Assert.False(Visible("scratchwin"));
         Assert.True(Visible("betterlucknexttime"));
+        Phone.Offline();
+        var mark = Phone.Log.Count;
         Phone.Touch("girdEfect");
+        Assert.Contains("Unable to submit the scratch card", Shown(mark));
+        Phone.Online();
         Phone.Back();
         Phone.Tap("confirm");
         OpenStatement();
