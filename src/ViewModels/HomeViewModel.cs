@@ -663,7 +663,7 @@ namespace DormeDex.ViewModels
                     Hindi.language = "Hindi";
                     Language.Add(Hindi);
                     DormeDex.Models.Languages Bengali = new DormeDex.Models.Languages();
-                    Bengali.culture = "bg-IN";
+                    Bengali.culture = "bn-IN";
                     Bengali.language = "Bengali";
                     Language.Add(Bengali);
                     DormeDex.Models.Languages Malayalam = new DormeDex.Models.Languages();
@@ -679,7 +679,7 @@ namespace DormeDex.ViewModels
                     Telugu.language = "Telugu";
                     Language.Add(Telugu);
                     DormeDex.Models.Languages Kannada = new DormeDex.Models.Languages();
-                    Kannada.culture = "ka-IN";
+                    Kannada.culture = "kn-IN";
                     Kannada.language = "Kannada";
                     Language.Add(Kannada);
 

@@ -68,7 +68,7 @@ public class LandingViewModel : ReactiveObject
             Language.Add(hindiLang);
 
             Models.Languages bengaliLang = new Languages();
-            bengaliLang.culture = "bg-IN";
+            bengaliLang.culture = "bn-IN";
             bengaliLang.language = "Bengali";
             Language.Add(bengaliLang);
 
@@ -88,7 +88,7 @@ public class LandingViewModel : ReactiveObject
             Language.Add(teluguLang);
 
             Models.Languages KannadaLang = new Languages();
-            KannadaLang.culture = "ka-IN";
+            KannadaLang.culture = "kn-IN";
             KannadaLang.language = "Kannada";
             Language.Add(KannadaLang);
 

@@ -217,6 +217,8 @@ public class SignInTests : AppTest
     {
         SignIn(user, password);
         var token = AppConstants.Profile.values.paxtoken;
+        Assert.Equal(["en-GB", "hi-IN", "bn-IN", "ml-IN", "ta-IN", "te-IN", "kn-IN"],
+            DormeDex.Host.Platform.Ui.Invoke(() => Phone.Find<Picker>("langculture").ItemsSource.Cast<DormeDex.Models.Languages>().Select(l => l.culture)));
         Phone.Pick("langculture", language.ToString());
         Assert.Equal(page, PageName);
         Assert.NotEqual(token, AppConstants.Profile.values.paxtoken);
