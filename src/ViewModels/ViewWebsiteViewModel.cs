@@ -106,16 +106,16 @@ namespace DormeDex.ViewModels
         public string IsValidURL(string URL)
         {
             string httpLink = string.Empty;
-            MatchCollection matches = Regex.Matches(URL, @"(www.+|http.+)([\s]|$)");
+            MatchCollection matches = Regex.Matches(URL, @"(www\S+|http\S+)");
             if (matches.Count == 0)
                 return httpLink;
            
             httpLink = matches[0].Value.ToString();
             // The check ignores case, but the replacement is case-sensitive. A match that starts
-            // with "www" has no "http" in it, so it comes back unchanged.
+            // with "www" gets the https scheme in front.
             if (!httpLink.ToLower().Contains("https"))
             {
-                httpLink = httpLink.Replace("http", "https");
+                httpLink = httpLink.StartsWith("www") ? "https://" + httpLink : httpLink.Replace("http", "https");
                 // VisitContent has to hold the rewritten address before the caller looks for the
                 // returned link in it. Otherwise the replace in SetUIComponents would not find the
                 // link.

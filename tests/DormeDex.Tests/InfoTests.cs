@@ -96,7 +96,13 @@ public class InfoTests : AppTest
         SignIn("9000000001", "Champ@123");
         OpenDrawer("menulist#1");
         Assert.Equal("ViewWebsitePage", PageName);
-        Assert.Contains("Learn more about DormeDex Champion (Retailer) at <a href='https://www.dormedex.example/loyalty' target='_self'>", Html("visitePageSrc"));
+        Assert.Contains("Learn more about DormeDex Champion (Retailer) at <a href='https://www.dormedex.example/loyalty' target='_self'>https://www.dormedex.example/loyalty</a> or ask", Html("visitePageSrc"));
+        Phone.Back();
+        Phone.Back();
+        Phone.Answer(true);
+        SignIn("9000000002", "Guru@1234");
+        OpenDrawer("menulist#1");
+        Assert.Contains("read more at <a href='https://www.dormedex.example/guru' target='_self'>https://www.dormedex.example/guru</a> every week.", Html("visitePageSrc"));
     }
 
     [Fact]
