@@ -357,34 +357,41 @@ namespace DormeDex.ViewModels
         /// </summary>
         private async void SetEmptyBalancePoints()
         {
-            var hasAccounts = Preferences.Default.ContainsKey("AccountSummary");
-            List<LocalAccountSummary> accounts = new List<LocalAccountSummary>();
-            LocalAccountSummary currentaccount = new LocalAccountSummary();
-            if (hasAccounts)
+            try
             {
-                string analytics = Preferences.Default.Get("AccountSummary", string.Empty);
-                if (!string.IsNullOrEmpty(analytics) || analytics != "[]")
+                var hasAccounts = Preferences.Default.ContainsKey("AccountSummary");
+                List<LocalAccountSummary> accounts = new List<LocalAccountSummary>();
+                LocalAccountSummary currentaccount = new LocalAccountSummary();
+                if (hasAccounts)
                 {
-                    accounts = JsonSerializer.Deserialize<List<LocalAccountSummary>>(analytics);
-                    currentaccount = accounts.Where(x => x.Username == UserName).FirstOrDefault();
-                    var result = await App.redeemService.GetAccountSummary(ProgramCode, UserName);
-                    if (result.StatusCode == HttpStatusCode.OK)
+                    string analytics = Preferences.Default.Get("AccountSummary", string.Empty);
+                    if (!string.IsNullOrEmpty(analytics) || analytics != "[]")
                     {
-                        AccountSummary acctData = JsonSerializer.Deserialize<AccountSummary>(result.Content);
-                        if (acctData.success)
+                        accounts = JsonSerializer.Deserialize<List<LocalAccountSummary>>(analytics);
+                        currentaccount = accounts.Where(x => x.Username == UserName).FirstOrDefault();
+                        var result = await App.redeemService.GetAccountSummary(ProgramCode, UserName);
+                        if (result.StatusCode == HttpStatusCode.OK)
                         {
-                            BalancePoints = Resources.String.AppResources.InternalCSPageTextBalancePoints + " : " + acctData.values.BalancePoints;
-                            // The server value is converted to int before it is stored, so a value
-                            // that is not a whole number throws.
-                            accounts.Where(x => x.Username == UserName).Select(x => { x.BalancePoints = Convert.ToInt32(acctData.values.BalancePoints); return x; }).ToList();
-                            analytics = JsonSerializer.Serialize<List<LocalAccountSummary>>(accounts);
-                            Preferences.Default.Set("AccountSummary", analytics);
+                            AccountSummary acctData = JsonSerializer.Deserialize<AccountSummary>(result.Content);
+                            if (acctData.success)
+                            {
+                                BalancePoints = Resources.String.AppResources.InternalCSPageTextBalancePoints + " : " + acctData.values.BalancePoints;
+                                // The server value is converted to int before it is stored, so a value
+                                // that is not a whole number throws.
+                                accounts.Where(x => x.Username == UserName).Select(x => { x.BalancePoints = Convert.ToInt32(acctData.values.BalancePoints); return x; }).ToList();
+                                analytics = JsonSerializer.Serialize<List<LocalAccountSummary>>(accounts);
+                                Preferences.Default.Set("AccountSummary", analytics);
+                            }
                         }
-                    }
                     
+                    }
                 }
-            }
 
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine(e);
+            }
         }
     }
 }
